@@ -17,6 +17,29 @@ namespace UtilitiesPartModeler
         private Inventor.Application application;
         private Inventor.ApplicationEvents applicationEvts;
         #endregion
+
+        public CaApplicationEvts(Inventor.Application application)
+        {
+            this.application = application;
+            applicationEvts = application.ApplicationEvents;
+            applicationEvts.OnActivateDocument += ApplicationEvts_OnActivateDocument;
+            applicationEvts.OnCloseDocument += ApplicationEvts_OnCloseDocument;
+            applicationEvts.OnNewDocument += ApplicationEvts_OnNewDocument;
+            applicationEvts.OnOpenDocument += ApplicationEvts_OnOpenDocument;
+            applicationEvts.OnSaveDocument += ApplicationEvts_OnSaveDocument;
+        }
+
+        public void Dispose()
+        {
+            if (applicationEvts == null)
+                return;
+            applicationEvts.OnActivateDocument -= ApplicationEvts_OnActivateDocument;
+            applicationEvts.OnCloseDocument -= ApplicationEvts_OnCloseDocument;
+            applicationEvts.OnNewDocument -= ApplicationEvts_OnNewDocument;
+            applicationEvts.OnOpenDocument -= ApplicationEvts_OnOpenDocument;
+            applicationEvts.OnSaveDocument -= ApplicationEvts_OnSaveDocument;
+            applicationEvts = null;
+        }
         #region Event handlers and responder methods
         /// <summary>
         /// Manages what the add in does after the active document usurps top position in the Inventor UI

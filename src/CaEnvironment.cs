@@ -165,7 +165,7 @@ namespace UtilitiesPartModeler
             // connector data for the UI to start from.
             if (!bFromSuspendResume)
             {
-                CaDocumentData data = CaDocumentManager.Instance[currentDoc];
+                CaDocument data = CaDocumentManager.Instance[currentDoc];
                 CaConnectorManager connectorMgr = data.ConnectorManager;
                 
                 // Create UI Manager. 
@@ -362,7 +362,7 @@ namespace UtilitiesPartModeler
 
             if (isInEnvironment)
             {
-                CaDocumentData data = CaDocumentManager.Instance[currentDoc];
+                CaDocument data = CaDocumentManager.Instance[currentDoc];
                 CaConnectorManager connectorMgr = data.ConnectorManager;
                 
                 // Create UI Manager. 

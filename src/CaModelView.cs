@@ -12,6 +12,32 @@ namespace UtilitiesPartModeler
         private PartEvents partEvents;
         private AssemblyEvents assemblyEvents;
 
+        public CaModelView(Document document)
+        {
+            this.document = document;
+            isAssembly = document is AssemblyDocument;
+            if (isAssembly)
+            {
+                assemblyEvents = ((AssemblyDocument)document).AssemblyEvents;
+                assemblyEvents.OnSurfaceBodyChanged += OnSurfaceBodyChange;
+            }
+            else if (document is PartDocument)
+            {
+                partEvents = ((PartDocument)document).PartEvents;
+                partEvents.OnSurfaceBodyChanged += OnSurfaceBodyChange;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (partEvents != null)
+                partEvents.OnSurfaceBodyChanged -= OnSurfaceBodyChange;
+            if (assemblyEvents != null)
+                assemblyEvents.OnSurfaceBodyChanged -= OnSurfaceBodyChange;
+            partEvents = null;
+            assemblyEvents = null;
+        }
+
         /// <summary>
         /// Runs on every surface body change event; only the after-timing call does work, and never
         /// during assembly generation.

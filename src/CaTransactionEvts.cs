@@ -15,6 +15,23 @@ namespace UtilitiesPartModeler
         private bool isEnvBeforeUndo;
         private bool isEnvBeforeRedo;
 
+        public CaTransactionEvts(Application application)
+        {
+            this.application = application;
+            transactionEvts = application.TransactionManager.TransactionEvents;
+            transactionEvts.OnUndo += OnUndo;
+            transactionEvts.OnRedo += OnRedo;
+        }
+
+        public void Dispose()
+        {
+            if (transactionEvts == null)
+                return;
+            transactionEvts.OnUndo -= OnUndo;
+            transactionEvts.OnRedo -= OnRedo;
+            transactionEvts = null;
+        }
+
         #region Undo Evt
         //Upon Undo, we need to see if we leave the Ca Environment to update the model.
         private void OnUndo(Transaction transactionObject, NameValueMap context, EventTimingEnum beforeOrAfter, out HandlingCodeEnum handlingCode)

@@ -15,6 +15,21 @@ namespace UtilitiesPartModeler
         // User input events.
         private UserInputEvents userInputEvts;
 
+        public CaUserInputEvts(Inventor.Application application)
+        {
+            this.application = application;
+            userInputEvts = application.CommandManager.UserInputEvents;
+            userInputEvts.OnContextMenu += UserInputEvents_OnContextMenu;
+        }
+
+        public void Dispose()
+        {
+            if (userInputEvts == null)
+                return;
+            userInputEvts.OnContextMenu -= UserInputEvents_OnContextMenu;
+            userInputEvts = null;
+        }
+
         /// <summary>
         /// InputEvent handler for OnContextMenu
         /// </summary>

@@ -18,6 +18,28 @@ namespace UtilitiesPartModeler
         // User interface events.
         private UserInterfaceEvents userInterfaceEvts;
 
+        public CaUserInterfaceEvts(Inventor.Application application)
+        {
+            this.application = application;
+            clientID = AdiCtInventorCommon.Globals.CaAddInGlobals.ClientID;
+            userInterfaceEvts = application.UserInterfaceManager.UserInterfaceEvents;
+            userInterfaceEvts.OnEnvironmentChange += UserInterfaceEvts_OnEnvironmentChange;
+            userInterfaceEvts.OnResetCommandBars += UserInterfaceEvts_OnResetCommandBars;
+            userInterfaceEvts.OnResetEnvironments += UserInterfaceEvts_OnResetEnvironments;
+            userInterfaceEvts.OnResetRibbonInterface += UserInterfaceEvts_OnResetRibbonInterface;
+        }
+
+        public void Dispose()
+        {
+            if (userInterfaceEvts == null)
+                return;
+            userInterfaceEvts.OnEnvironmentChange -= UserInterfaceEvts_OnEnvironmentChange;
+            userInterfaceEvts.OnResetCommandBars -= UserInterfaceEvts_OnResetCommandBars;
+            userInterfaceEvts.OnResetEnvironments -= UserInterfaceEvts_OnResetEnvironments;
+            userInterfaceEvts.OnResetRibbonInterface -= UserInterfaceEvts_OnResetRibbonInterface;
+            userInterfaceEvts = null;
+        }
+
         /// <summary>
         ///  OnEnvironmentChange event handler, called when the user enters or leaves an environment. 
         /// </summary>

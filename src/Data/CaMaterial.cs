@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using ZalmeFenInventorCommon.Common;
+using AdiCtInventorCommon.Common;
 using Inventor;
-using ZalmeFenInventorCommon.Data;
-using ZalmeFenInventorCommon.Globals;
+using AdiCtInventorCommon.Data;
+using AdiCtInventorCommon.Globals;
 using System.Xml.Serialization;
 using UtilitiesPartModeler.Common;
 using static System.FormattableString;
@@ -65,7 +65,7 @@ namespace UtilitiesPartModeler.Data
         public CaMaterial(int index)
         {
             Index = index;
-            ConnectorId = $"{ZalmeFenInventorCommon.Common.CaConstants.CONNECTIONPOINT_ID_PREFIX}{Index}";
+            ConnectorId = $"{AdiCtInventorCommon.Common.CaConstants.CONNECTIONPOINT_ID_PREFIX}{Index}";
 
             ExtraInitialize();
         }
@@ -362,7 +362,7 @@ namespace UtilitiesPartModeler.Data
                     {
                         Form = CoverGrateForm.Round;
 
-                        var diameter = (ZalmeFenInventorCommon.Common.MathUtilities.GetDependentRadius(CaAddInGlobals.Application, this.FaceObject) * 2);
+                        var diameter = (AdiCtInventorCommon.Common.MathUtilities.GetDependentRadius(CaAddInGlobals.Application, this.FaceObject) * 2);
                         Length = diameter;
                         Width = diameter;
                     }
@@ -556,7 +556,7 @@ namespace UtilitiesPartModeler.Data
                 DependentEntity = dependentEntity;
             }
 
-            Inventor.UnitVector direction = ZalmeFenInventorCommon.Common.MathUtilities.GetConnectionPointDirection(DependentEntity);
+            Inventor.UnitVector direction = AdiCtInventorCommon.Common.MathUtilities.GetConnectionPointDirection(DependentEntity);
 
             if (ReverseNormal)
             {
@@ -574,7 +574,7 @@ namespace UtilitiesPartModeler.Data
 
             // A null center point leaves the earlier center unchanged, while the direction is
             // still replaced.
-            Inventor.Point centerPoint = ZalmeFenInventorCommon.Common.MathUtilities.GetCenterPoint(DependentEntity);
+            Inventor.Point centerPoint = AdiCtInventorCommon.Common.MathUtilities.GetCenterPoint(DependentEntity);
             if (centerPoint != null)
             {
                 SetCenterPoint(centerPoint);

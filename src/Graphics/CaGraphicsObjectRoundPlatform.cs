@@ -1,6 +1,7 @@
 using Inventor;
 using AdiCtInventorCommon.Common;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace UtilitiesPartModeler.Graphics
 {

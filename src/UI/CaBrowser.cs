@@ -13,7 +13,7 @@ namespace UtilitiesPartModeler.UI
     using UtilitiesPartModeler.Processor.Request;
     using UtilitiesPartModeler.Processor;
 
-    public partial class CaBrowser : IDisposable
+    public partial class CaBrowser : IDisposable, ICaBrowser
     {
         #region Constructors and Destructors
 
@@ -513,9 +513,9 @@ namespace UtilitiesPartModeler.UI
             handlingCode = HandlingCodeEnum.kEventNotHandled;
         }
 
-        public void SuspendOnChangeEvents(bool bSuspend)
+        public void SuspendOnChangeEvents(bool enable)
         {
-            isSuspendOnChange = bSuspend;
+            isSuspendOnChange = enable;
         }
 
         private void HideBrowserPane(BrowserPane browserPane)
@@ -1541,6 +1541,46 @@ namespace UtilitiesPartModeler.UI
                 string strValue = string.Format("{0}", status);
                 CaUtils.SaveAttribute(browserNode, CaBrowserConstants.ATTRIBUTE_NAME_BROWSERNODE_STATUS, true, strValue);
             }
+        }
+
+        private void StartDocumentEvents()
+        {
+            if (documentEventsRegistered)
+                return;
+            documentEvents.OnChangeSelectSet += OnChangeSelectSet;
+            documentEvents.OnChange += OnChange;
+            documentEventsRegistered = true;
+        }
+
+        private void StopDocumentEvents()
+        {
+            if (!documentEventsRegistered)
+                return;
+            documentEvents.OnChangeSelectSet -= OnChangeSelectSet;
+            documentEvents.OnChange -= OnChange;
+            documentEventsRegistered = false;
+        }
+
+        private void StartBrowserPaneEvents()
+        {
+            if (browserPaneEventsRegistered)
+                return;
+            browserEvents.OnBrowserNodeActivate += OnBrowserNodeActivate;
+            browserEvents.OnBrowserNodeGetDisplayObjects += OnBrowserNodeGetDisplayObjects;
+            browserEvents.OnBrowserNodeLabelEdit += OnBrowserNodeLabelEdit;
+            browserEvents.OnHelp += OnHelp;
+            browserPaneEventsRegistered = true;
+        }
+
+        private void StopBrowserPaneEvents()
+        {
+            if (!browserPaneEventsRegistered)
+                return;
+            browserEvents.OnBrowserNodeActivate -= OnBrowserNodeActivate;
+            browserEvents.OnBrowserNodeGetDisplayObjects -= OnBrowserNodeGetDisplayObjects;
+            browserEvents.OnBrowserNodeLabelEdit -= OnBrowserNodeLabelEdit;
+            browserEvents.OnHelp -= OnHelp;
+            browserPaneEventsRegistered = false;
         }
 
         private void StartEvents()

@@ -223,7 +223,7 @@ namespace UtilitiesPartModeler.UI
 
             // Disabled takes precedence over sick: a disabled connector never shows the sick
             // status or its tooltip.
-            eDisplayState state = connector.DisplayState;
+            eDisplayState state = (eDisplayState)connector.DisplayState;
             switch (state)
             {
                 case eDisplayState.eDisableState:

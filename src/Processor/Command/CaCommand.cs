@@ -10,6 +10,18 @@ namespace UtilitiesPartModeler.Processor.Command
     {
         #region Property Members
 
+        protected CaCommand(Inventor.Application application, string internalName)
+        {
+            this.application = application;
+            this.internalName = internalName;
+            buttonDefinition = CaUIManager.Instance[internalName];
+            if (buttonDefinition != null)
+            {
+                onExecuteDelegate = new ButtonDefinitionSink_OnExecuteEventHandler(OnExecute);
+                buttonDefinition.OnExecute += onExecuteDelegate;
+            }
+        }
+
         public ButtonDefinition ButtonDefinition
         {
             get { return buttonDefinition; }

@@ -209,9 +209,8 @@ namespace UtilitiesPartModeler.Processor.Command
             this.interactionEvents.StatusBarText =
                             Resources.IDS_Interaction_Events_CGTool_StatusBar_Text;
 
-            // Two filters mean a round face, any other count a rectangular one; OnSelectValidate
-            // accepts only FaceShapeType.Face, so either value makes it reject the pick.
-            _selectedFaceShapeType = (filters.Count == 2) ? FaceShapeType.Round : FaceShapeType.Rect;
+            // The pick is validated against the shape type the dialog asked for.
+            _selectedFaceShapeType = fType;
         }
 
         public virtual void OnEndSelection()

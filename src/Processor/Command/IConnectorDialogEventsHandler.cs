@@ -15,7 +15,7 @@ namespace UtilitiesPartModeler.Processor.Command
   public interface IConnectorDialogEventsHandler
   {
     //初始选择
-    void OnBeginSelection(IList<SelectionFilterEnum> filters, FaceShapeType fType, bool isDirection);
+    void OnBeginSelection(IList<SelectionFilterEnum> filters, FaceShapeType fType = FaceShapeType.Undefined, bool isDirection = false);
     void OnEndSelection();
 
     /// <summary>
