@@ -84,6 +84,14 @@ namespace UtilitiesPartModeler.Processor.Command
             StopCommand();
         }
 
+        /// <summary>
+        /// Nested JSON objects become dictionaries, as the generation code reads them.
+        /// </summary>
+        private static Dictionary<string, object> ToDictionary(Newtonsoft.Json.Linq.JObject json)
+        {
+            return System.Linq.Enumerable.ToDictionary(json.Properties(), p => p.Name, p => p.Value is Newtonsoft.Json.Linq.JObject o ? ToDictionary(o) : (p.Value as Newtonsoft.Json.Linq.JValue)?.Value ?? (object)p.Value);
+        }
+
         private void InitAssemblyAutoGenerate(string defFileName, string outFile = null, bool copyOc = true)
         {
             this.m_defFileName = defFileName;
@@ -93,7 +101,7 @@ namespace UtilitiesPartModeler.Processor.Command
                 using (StreamReader reader = new StreamReader(defFileName))
                 {
                     string alljson = reader.ReadToEnd();
-                    this.m_jsonData = JsonConvert.DeserializeObject<Dictionary<string, object>>(alljson);
+                    this.m_jsonData = ToDictionary(Newtonsoft.Json.Linq.JObject.Parse(alljson));
                 }
 
                 this.m_fileNamePath = System.IO.Path.GetTempPath();
@@ -131,6 +139,7 @@ namespace UtilitiesPartModeler.Processor.Command
                                 {
                                     UtilitiesPartModeler.Common.CaUtils.AdjustCamera();
                                     oDoc.Update();
+                                    CaAddInGlobals.IsAssemblyGeneration = false;
                                     return true;
                                 }
                 }

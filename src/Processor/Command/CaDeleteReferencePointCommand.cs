@@ -33,7 +33,7 @@ namespace UtilitiesPartModeler.Processor.Command
             if (this.deletedReferencePoint.Count > 0)
             {
                 CaRequest request = CaAddInModelerGlobals.CaTransactionManager.
-                                          GetRequest(CaModelerConstants.ReferencePointDeleteRequestID);
+                                          GetRequest(CaModelerConstants.ConnectorDeleteRequestID);
 
                 request.RequestContext = this.deletedReferencePoint;
 

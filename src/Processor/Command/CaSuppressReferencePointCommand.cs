@@ -35,7 +35,7 @@ namespace UtilitiesPartModeler.Processor.Command
             if (operatedReferencePoint.Count > 0)
             {
                 // Get the request object
-                CaRequest request = CaAddInModelerGlobals.CaTransactionManager.GetRequest(CaModelerConstants.ReferencePointSuppressRequestID);
+                CaRequest request = CaAddInModelerGlobals.CaTransactionManager.GetRequest(CaModelerConstants.ConnectorSuppressRequestID);
                 request.RequestContext = operatedReferencePoint;
                 request.Execute(application.ActiveDocument, false);
             }

@@ -50,6 +50,13 @@ namespace UtilitiesPartModeler.Processor.Request
         private bool isTransact = true;
         #endregion
 
+        protected CaRequest()
+        {
+            onReplayDelegate = new ChangeDefinitionSink_OnReplayEventHandler(OnReplay);
+            onExecuteDelegate = new ChangeProcessorSink_OnExecuteEventHandler(OnExecute);
+            onTerminateDelegate = new ChangeProcessorSink_OnTerminateEventHandler(OnTerminate);
+        }
+
         #region Functions
         public abstract string GetInternalName();
         public abstract string GetCommandName();
@@ -82,8 +89,6 @@ namespace UtilitiesPartModeler.Processor.Request
         {
             this.changeDef = changeDef;
 
-            // The delegate fields are never assigned here, so these subscriptions add and remove
-            // null handlers.
             this.changeDef.OnReplay += this.onReplayDelegate;
         }
 
