@@ -97,7 +97,8 @@ namespace UtilitiesPartModeler
             CaAddInModelerGlobals.CaTransactionManager.Dispose();
 
             // Release objects.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(application);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(application))
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(application);
             application = null;
 
             // Finalizers run first so that COM wrappers they release are gone before the final

@@ -167,14 +167,20 @@ namespace UtilitiesPartModeler.Data
                 string attributeSetValue = GetXmlAttributeSet( document, m_ContentBuilderAttributeSets, m_ContentBuilderAttribute );
                 doc = XmlUtility<CaPartDocument>.Deserialize( attributeSetValue, System.Text.Encoding.UTF8 );
                 if( doc != null)
+                {
+                    doc.Document = document;
                     DeserializeConnectorDepency( doc );
+                }
             }
             else if( document is AssemblyDocument )
             {
                 string attributeSetValue = GetXmlAttributeSet( document, m_ContentBuilderAttributeSets, m_ContentBuilderAttribute );
                 doc = XmlUtility<CaAssemblyDocument>.Deserialize( attributeSetValue, System.Text.Encoding.UTF8 );
                 if (doc != null)
+                {
+                    doc.Document = document;
                     DeserializeConnectorDepency( doc );
+                }
             }
 
             return doc;

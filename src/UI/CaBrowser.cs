@@ -1662,6 +1662,10 @@ namespace UtilitiesPartModeler.UI
                         else if (IsConnectorDefinitionNode(type))
                         {
                             selectStatus.SelectedConnectors.Add(this.GetNodeId(nodeDef));
+                            if (type == BrowserNodeType.eReferencePointDefinitionNode)
+                            {
+                                selectStatus.ReferencePointsGroupNodeSelected = true;
+                            }
                         }
                     }
                 }

@@ -218,7 +218,8 @@ namespace AdiCtInventorCommon.Common
                 {
                     serializer.Serialize(writer, value);
                 }
-                return encoding.GetString(stream.ToArray());
+                // Without the byte order mark, so the text can be stored and compared as it is.
+                return encoding.GetString(stream.ToArray()).TrimStart('\uFEFF');
             }
         }
 

@@ -62,7 +62,13 @@ namespace AdiCtInventorCommon.Data
     [XmlInclude(typeof(CaUCSConnector))]
     public abstract partial class CaConnector
     {
-        protected CaConnector() { DisplayState = Inventor.BrowserNodeDisplayStateEnum.kDefaultDisplayState; GraphicsNodeId = -1; }
+        protected CaConnector()
+        {
+            DisplayState = Inventor.BrowserNodeDisplayStateEnum.kDefaultDisplayState;
+            GraphicsNodeId = -1;
+            CenterPoint = new Point3d();
+            Direction = new Vector3d(0, 0, 1);
+        }
 
         protected CaConnector(string connectorId, ConnectorType type) : this()
         {
@@ -75,7 +81,10 @@ namespace AdiCtInventorCommon.Data
         }
 
         public string ConnectorId { get; set; }
-        public ConnectorType ConnectorType { get; set; }
+        /// <summary>Written by name (ConnectorTypeName): several names share a value, and a name reads back to its value on any runtime.</summary>
+        [XmlIgnore] public ConnectorType ConnectorType { get; set; }
+        [XmlElement("ConnectorType")]
+        public string ConnectorTypeName { get { return ConnectorType.ToString(); } set { ConnectorType = (ConnectorType)Enum.Parse(typeof(ConnectorType), value); } }
         public string ConnectorName { get; set; }
         public string ConnectorDescription { get; set; }
         public int Index { get; set; }
@@ -85,30 +94,32 @@ namespace AdiCtInventorCommon.Data
         public bool IsMovePoint { get; set; }
         public bool IsRotatePoint { get; set; }
         public bool ReverseNormal { get; set; }
-        public Inventor.BrowserNodeDisplayStateEnum DisplayState { get; set; }
+        [XmlIgnore] public Inventor.BrowserNodeDisplayStateEnum DisplayState { get; set; }
+        [XmlElement("DisplayState")]
+        public string DisplayStateName { get { return DisplayState.ToString(); } set { DisplayState = (Inventor.BrowserNodeDisplayStateEnum)Enum.Parse(typeof(Inventor.BrowserNodeDisplayStateEnum), value); } }
         [XmlIgnore] public string DisplayStateString { get; set; }
         public Point3d CenterPoint { get; set; }
         public Vector3d Direction { get; set; }
         public abstract CaConnectorGraphicsType ConnectorGraphicsType { get; }
 
         [XmlIgnore] public Inventor.Document Document { get; set; }
-        [XmlIgnore] public object DependentPositionEntity { get; set; }
-        [XmlIgnore] public object DependentDirectionEntity { get; set; }
-        [XmlIgnore] public bool IsSick { get; set; }
+        [XmlIgnore] public object DependentPositionEntity { get; private set; }
+        [XmlIgnore] public object DependentDirectionEntity { get; private set; }
+        [XmlIgnore] public bool IsSick { get; private set; }
     }
 
-    public class CaConeConnector : CaConnector
+    public partial class CaConeConnector : CaConnector
     {
-        public CaConeConnector() { }
-        public CaConeConnector(string connectorId, ConnectorType type) : base(connectorId, type) { }
+        public CaConeConnector() { Radius = 1; }
+        public CaConeConnector(string connectorId, ConnectorType type) : base(connectorId, type) { Radius = 1; }
         public double Radius { get; set; }
         public override CaConnectorGraphicsType ConnectorGraphicsType { get { return CaConnectorGraphicsType.Conical; } }
     }
 
-    public class CaCircularConnector : CaConnector
+    public partial class CaCircularConnector : CaConnector
     {
-        public CaCircularConnector() { }
-        public CaCircularConnector(string connectorId, ConnectorType type) : base(connectorId, type) { }
+        public CaCircularConnector() { Radius = 1; }
+        public CaCircularConnector(string connectorId, ConnectorType type) : base(connectorId, type) { Radius = 1; }
         public double Radius { get; set; }
         public override CaConnectorGraphicsType ConnectorGraphicsType { get { return CaConnectorGraphicsType.Circular; } }
     }

@@ -5,7 +5,7 @@ namespace Inventor
     public delegate void ApplicationEventsSink_OnDocumentEventHandler(_Document documentObject, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
     public delegate void ApplicationEventsSink_OnNamedDocumentEventHandler(_Document documentObject, string fullDocumentName, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
 
-    public class ApplicationEvents
+    public partial class ApplicationEvents
     {
         public event ApplicationEventsSink_OnDocumentEventHandler OnActivateDocument;
         public event ApplicationEventsSink_OnNamedDocumentEventHandler OnCloseDocument;
@@ -16,22 +16,22 @@ namespace Inventor
         static HandlingCodeEnum Raise(ApplicationEventsSink_OnDocumentEventHandler e, _Document d, EventTimingEnum t)
         {
             HandlingCodeEnum code = HandlingCodeEnum.kEventNotHandled;
-            e?.Invoke(d, t, new NameValueMap(), out code);
+            code = (HandlingCodeEnum)AddInCall.Each(e, d, t, new NameValueMap(), code)[3];
             return code;
         }
 
         static HandlingCodeEnum Raise(ApplicationEventsSink_OnNamedDocumentEventHandler e, _Document d, EventTimingEnum t)
         {
             HandlingCodeEnum code = HandlingCodeEnum.kEventNotHandled;
-            e?.Invoke(d, ((Document)d).FullFileName, t, new NameValueMap(), out code);
+            code = (HandlingCodeEnum)AddInCall.Each(e, d, ((Document)d).FullFileName, t, new NameValueMap(), code)[4];
             return code;
         }
 
-        public void RaiseActivateDocument(_Document d, EventTimingEnum t) { Raise(OnActivateDocument, d, t); }
-        public void RaiseCloseDocument(_Document d, EventTimingEnum t) { Raise(OnCloseDocument, d, t); }
-        public void RaiseNewDocument(_Document d, EventTimingEnum t) { Raise(OnNewDocument, d, t); }
-        public void RaiseOpenDocument(_Document d, EventTimingEnum t) { Raise(OnOpenDocument, d, t); }
-        public void RaiseSaveDocument(_Document d, EventTimingEnum t) { Raise(OnSaveDocument, d, t); }
+        public HandlingCodeEnum RaiseActivateDocument(_Document d, EventTimingEnum t) => Raise(OnActivateDocument, d, t);
+        public HandlingCodeEnum RaiseCloseDocument(_Document d, EventTimingEnum t) => Raise(OnCloseDocument, d, t);
+        public HandlingCodeEnum RaiseNewDocument(_Document d, EventTimingEnum t) => Raise(OnNewDocument, d, t);
+        public HandlingCodeEnum RaiseOpenDocument(_Document d, EventTimingEnum t) => Raise(OnOpenDocument, d, t);
+        public HandlingCodeEnum RaiseSaveDocument(_Document d, EventTimingEnum t) => Raise(OnSaveDocument, d, t);
     }
 
     public delegate void UserInterfaceEventsSink_OnEnvironmentChangeEventHandler(Environment environment, EnvironmentStateEnum environmentState, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
@@ -39,64 +39,65 @@ namespace Inventor
     public delegate void UserInterfaceEventsSink_OnResetEnvironmentsEventHandler(ObjectsEnumerator environments, NameValueMap context);
     public delegate void UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler(NameValueMap context);
 
-    public class UserInterfaceEvents
+    public partial class UserInterfaceEvents
     {
         public event UserInterfaceEventsSink_OnEnvironmentChangeEventHandler OnEnvironmentChange;
         public event UserInterfaceEventsSink_OnResetCommandBarsEventHandler OnResetCommandBars;
         public event UserInterfaceEventsSink_OnResetEnvironmentsEventHandler OnResetEnvironments;
         public event UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler OnResetRibbonInterface;
 
-        public void RaiseEnvironmentChange(Environment environment, EnvironmentStateEnum state, EventTimingEnum timing)
+        public HandlingCodeEnum RaiseEnvironmentChange(Environment environment, EnvironmentStateEnum state, EventTimingEnum timing)
         {
-            HandlingCodeEnum code;
-            OnEnvironmentChange?.Invoke(environment, state, timing, new NameValueMap(), out code);
+            HandlingCodeEnum code = HandlingCodeEnum.kEventNotHandled;
+            code = (HandlingCodeEnum)AddInCall.Each(OnEnvironmentChange, environment, state, timing, new NameValueMap(), code)[4];
+            return code;
         }
-        public void RaiseResetCommandBars(ObjectsEnumerator commandBars) { OnResetCommandBars?.Invoke(commandBars, new NameValueMap()); }
-        public void RaiseResetEnvironments(ObjectsEnumerator environments) { OnResetEnvironments?.Invoke(environments, new NameValueMap()); }
-        public void RaiseResetRibbonInterface() { OnResetRibbonInterface?.Invoke(new NameValueMap()); }
+        public void RaiseResetCommandBars(ObjectsEnumerator commandBars) { AddInCall.Each(OnResetCommandBars, commandBars, new NameValueMap()); }
+        public void RaiseResetEnvironments(ObjectsEnumerator environments) { AddInCall.Each(OnResetEnvironments, environments, new NameValueMap()); }
+        public void RaiseResetRibbonInterface() { AddInCall.Each(OnResetRibbonInterface, new NameValueMap()); }
     }
 
     public delegate void UserInputEventsSink_OnContextMenuEventHandler(SelectionDeviceEnum selectionDevice, NameValueMap additionalInfo, CommandBar commandBar);
 
-    public class UserInputEvents
+    public partial class UserInputEvents
     {
         public event UserInputEventsSink_OnContextMenuEventHandler OnContextMenu;
-        public void RaiseContextMenu(SelectionDeviceEnum device, NameValueMap info, CommandBar menu) { OnContextMenu?.Invoke(device, info, menu); }
+        public void RaiseContextMenu(SelectionDeviceEnum device, NameValueMap info, CommandBar menu) { AddInCall.Each(OnContextMenu, device, info, menu); }
     }
 
     public delegate void TransactionEventsSink_OnUndoRedoEventHandler(Transaction transactionObject, NameValueMap context, EventTimingEnum beforeOrAfter, out HandlingCodeEnum handlingCode);
 
-    public class TransactionEvents
+    public partial class TransactionEvents
     {
         public event TransactionEventsSink_OnUndoRedoEventHandler OnUndo;
         public event TransactionEventsSink_OnUndoRedoEventHandler OnRedo;
-        internal void RaiseUndo(Transaction t, EventTimingEnum timing) { HandlingCodeEnum c; OnUndo?.Invoke(t, new NameValueMap(), timing, out c); }
-        internal void RaiseRedo(Transaction t, EventTimingEnum timing) { HandlingCodeEnum c; OnRedo?.Invoke(t, new NameValueMap(), timing, out c); }
+        internal void RaiseUndo(Transaction t, EventTimingEnum timing) { AddInCall.Each(OnUndo, t, new NameValueMap(), timing, HandlingCodeEnum.kEventNotHandled); }
+        internal void RaiseRedo(Transaction t, EventTimingEnum timing) { AddInCall.Each(OnRedo, t, new NameValueMap(), timing, HandlingCodeEnum.kEventNotHandled); }
     }
 
     public delegate void ModelingEventsSink_OnSurfaceBodyChangedEventHandler(NameValueMap context, EventTimingEnum beforeOrAfter, out HandlingCodeEnum handlingCode);
 
-    public class PartEvents
+    public partial class PartEvents
     {
         public event ModelingEventsSink_OnSurfaceBodyChangedEventHandler OnSurfaceBodyChanged;
-        internal void Raise(EventTimingEnum timing) { HandlingCodeEnum c; OnSurfaceBodyChanged?.Invoke(new NameValueMap(), timing, out c); }
+        internal void Raise(EventTimingEnum timing) { AddInCall.Each(OnSurfaceBodyChanged, new NameValueMap(), timing, HandlingCodeEnum.kEventNotHandled); }
     }
 
-    public class AssemblyEvents
+    public partial class AssemblyEvents
     {
         public event ModelingEventsSink_OnSurfaceBodyChangedEventHandler OnSurfaceBodyChanged;
-        internal void Raise(EventTimingEnum timing) { HandlingCodeEnum c; OnSurfaceBodyChanged?.Invoke(new NameValueMap(), timing, out c); }
+        internal void Raise(EventTimingEnum timing) { AddInCall.Each(OnSurfaceBodyChanged, new NameValueMap(), timing, HandlingCodeEnum.kEventNotHandled); }
     }
 
     public delegate void DocumentEventsSink_OnChangeSelectSetEventHandler(EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
     public delegate void DocumentEventsSink_OnChangeEventHandler(CommandTypesEnum reasonsForChange, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
 
-    public class DocumentEvents
+    public partial class DocumentEvents
     {
         public event DocumentEventsSink_OnChangeSelectSetEventHandler OnChangeSelectSet;
         public event DocumentEventsSink_OnChangeEventHandler OnChange;
-        internal void RaiseChangeSelectSet(EventTimingEnum timing) { HandlingCodeEnum c; OnChangeSelectSet?.Invoke(timing, new NameValueMap(), out c); }
-        internal void RaiseChange(EventTimingEnum timing) { HandlingCodeEnum c; OnChange?.Invoke(CommandTypesEnum.kNonShapeEditCmdType, timing, new NameValueMap(), out c); }
+        internal void RaiseChangeSelectSet(EventTimingEnum timing) { AddInCall.Each(OnChangeSelectSet, timing, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
+        internal void RaiseChange(EventTimingEnum timing) { AddInCall.Each(OnChange, CommandTypesEnum.kNonShapeEditCmdType, timing, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
     }
 
     public delegate void BrowserPanesSink_OnBrowserNodeActivateEventHandler(object browserNodeDefinition, NameValueMap context, out HandlingCodeEnum handlingCode);
@@ -104,27 +105,50 @@ namespace Inventor
     public delegate void BrowserPanesSink_OnBrowserNodeLabelEditEventHandler(object browserNodeDefinition, string newLabel, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
     public delegate void BrowserPanesSink_OnHelpEventHandler(EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
 
-    public class BrowserPanesEvents
+    public partial class BrowserPanesEvents
     {
         public event BrowserPanesSink_OnBrowserNodeActivateEventHandler OnBrowserNodeActivate;
         public event BrowserPanesSink_OnBrowserNodeGetDisplayObjectsEventHandler OnBrowserNodeGetDisplayObjects;
         public event BrowserPanesSink_OnBrowserNodeLabelEditEventHandler OnBrowserNodeLabelEdit;
         public event BrowserPanesSink_OnHelpEventHandler OnHelp;
 
-        internal void RaiseActivate(object def) { HandlingCodeEnum c; OnBrowserNodeActivate?.Invoke(def, new NameValueMap(), out c); }
+        internal void RaiseActivate(object def) { AddInCall.Each(OnBrowserNodeActivate, def, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
         internal ObjectCollection RaiseGetDisplayObjects(object def)
         {
-            ObjectCollection objects = null; HandlingCodeEnum c;
-            OnBrowserNodeGetDisplayObjects?.Invoke(def, out objects, new NameValueMap(), out c);
-            return objects;
+            return (ObjectCollection)AddInCall.Each(OnBrowserNodeGetDisplayObjects, def, null, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[1];
         }
         /// <summary>Gives false when a handler cancels the edit.</summary>
         internal bool RaiseLabelEdit(object def, string label, EventTimingEnum timing)
         {
-            HandlingCodeEnum c = HandlingCodeEnum.kEventNotHandled;
-            OnBrowserNodeLabelEdit?.Invoke(def, label, timing, new NameValueMap(), out c);
-            return c != HandlingCodeEnum.kEventCanceled;
+            object c = AddInCall.Each(OnBrowserNodeLabelEdit, def, label, timing, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[4];
+            return (HandlingCodeEnum)c != HandlingCodeEnum.kEventCanceled;
         }
-        internal void RaiseHelp() { HandlingCodeEnum c; OnHelp?.Invoke(EventTimingEnum.kBefore, new NameValueMap(), out c); }
+        internal void RaiseHelp() { AddInCall.Each(OnHelp, EventTimingEnum.kBefore, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
+    }
+
+    /// <summary>
+    /// Calls an add-in's event handlers as the host does: each in turn, and a handler that throws is
+    /// reported on the error output while the host goes on. Gives back the arguments, with what the
+    /// handlers set in their out and ref parameters.
+    /// </summary>
+    internal static class AddInCall
+    {
+        public static object[] Each(System.Delegate handlers, params object[] args)
+        {
+            if (handlers == null)
+                return args;
+            foreach (System.Delegate handler in handlers.GetInvocationList())
+            {
+                try
+                {
+                    handler.DynamicInvoke(args);
+                }
+                catch (System.Reflection.TargetInvocationException e)
+                {
+                    System.Console.Error.WriteLine("[host] add-in handler {0}.{1} failed: {2}", handler.Method.DeclaringType.Name, handler.Method.Name, e.InnerException);
+                }
+            }
+            return args;
+        }
     }
 }

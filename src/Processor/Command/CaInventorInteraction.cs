@@ -36,14 +36,22 @@ namespace UtilitiesPartModeler.Processor.Command
             interactionEvents = this.interactionEvents;
         }
 
+        /// <summary>
+        /// Lets the user pick again; the interaction and its preview graphics stay as they are.
+        /// </summary>
         public void EnableInteraction()
         {
-            interactionEvents.Start();
+            if (selectEvents != null)
+                selectEvents.Enabled = true;
         }
 
+        /// <summary>
+        /// Stops taking picks until EnableInteraction; the preview graphics stay shown.
+        /// </summary>
         public void DisableInteraction()
         {
-            interactionEvents.Stop();
+            if (selectEvents != null)
+                selectEvents.Enabled = false;
         }
 
         public void SubscribeToEvent(CaInteractionTypeEnum interactionType, ref object eventInterface)
