@@ -70,7 +70,7 @@ namespace ExampleHost
             if (c is CheckBox box) text += box.Checked ? " checked" : " unchecked";
             if (c is RadioButton radio) text += radio.Checked ? " checked" : " unchecked";
             if (c is ComboBox combo)
-                text += " items=[" + string.Join("|", combo.Items.Cast<object>().Select(combo.GetItemText)) + "] selected=" + combo.SelectedIndex;
+                text += " items=[" + string.Join("|", combo.Items.Cast<object>().Select((o, i) => combo.GetItemText(o) + DrawnColour(combo, i))) + "] selected=" + combo.SelectedIndex;
             if (c is ListBox list)
                 text += " items=[" + string.Join("|", list.Items.Cast<object>().Select(list.GetItemText)) + "] selected=" + list.SelectedIndex;
             if (c is PictureBox picture && picture.Image != null)
@@ -79,6 +79,36 @@ namespace ExampleHost
             if (fore != SystemColors.ControlText.ToArgb() && fore != SystemColors.WindowText.ToArgb())
                 text += " color=" + c.ForeColor.Name;
             return text;
+        }
+
+        /// <summary>
+        /// For an owner-drawn combo box, the colour its own drawing gives an item's text, as " (Red)", when that is not
+        /// black; else empty. Drawn on white, the pixel farthest from white is the text's own colour (the others blend it
+        /// with the ground); it is named by the nearest named colour.
+        /// </summary>
+        private static string DrawnColour(ComboBox combo, int index)
+        {
+            if (combo.DrawMode == DrawMode.Normal)
+                return string.Empty;
+            Rectangle bounds = new Rectangle(0, 0, Math.Max(combo.Width, 16), Math.Max(combo.ItemHeight, 8));
+            Color ink = Color.White;
+            double Distance(Color a, Color b) => Math.Sqrt(Math.Pow(a.R - b.R, 2) + Math.Pow(a.G - b.G, 2) + Math.Pow(a.B - b.B, 2));
+            using (Bitmap bitmap = new Bitmap(bounds.Width, bounds.Height))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(Color.White);
+                    typeof(ComboBox).GetMethod("OnDrawItem", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(combo, new object[]
+                        { new DrawItemEventArgs(graphics, combo.Font, bounds, index, DrawItemState.None, Color.Black, Color.White) });
+                }
+                for (int x = 0; x < bitmap.Width; x++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                        if (Distance(bitmap.GetPixel(x, y), Color.White) > Distance(ink, Color.White))
+                            ink = bitmap.GetPixel(x, y);
+            }
+            KnownColor name = Enum.GetValues(typeof(KnownColor)).Cast<KnownColor>().Where(k => !Color.FromKnownColor(k).IsSystemColor && k != KnownColor.Transparent)
+                .OrderBy(k => Distance(Color.FromKnownColor(k), ink)).First();
+            return ink == Color.White || name == KnownColor.Black ? string.Empty : " (" + name + ")";
         }
 
         /// <summary>A control by its id, name or shown text (without the mnemonic &amp;), in the top form first.</summary>

@@ -177,6 +177,9 @@ namespace ExampleHost
 
         private void OnIdle(object sender, EventArgs e)
         {
+            // Mono raises Application.Idle to every handler whatever UI thread went idle: count only this session's.
+            if (Thread.CurrentThread != uiThread)
+                return;
             lock (gate)
             {
                 if (running > 0)
@@ -234,6 +237,7 @@ namespace ExampleHost
                 case "undo": application.TransactionManager.Undo(); Print("undone"); break;
                 case "redo": application.TransactionManager.Redo(); Print("redone"); break;
                 case "reset": Reset(arg); break;
+                case "view": TurnView(arg); break;
                 case "print": PrintState(arg); break;
                 case "dialogs": ListDialogs(); break;
                 case "type": TypeInto(line); break;
@@ -409,6 +413,28 @@ namespace ExampleHost
             Print("reset " + what);
         }
 
+        /// <summary>The user's turn of the view to a standard direction (as on a view cube); the model is fitted.</summary>
+        private void TurnView(string direction)
+        {
+            double[] eye, up = { 0, 0, 1 };
+            switch (direction)
+            {
+                case "top": eye = new double[] { 0, 0, 1 }; up = new double[] { 0, 1, 0 }; break;
+                case "front": eye = new double[] { 0, -1, 0 }; break;
+                case "right": eye = new double[] { 1, 0, 0 }; break;
+                case "iso": eye = new double[] { 1, -1, 1 }; break;
+                default: throw new ArgumentException("view top|front|right|iso");
+            }
+            TransientGeometry geometry = application.TransientGeometry;
+            Camera camera = application.ActiveView.Camera;
+            camera.Target = geometry.CreatePoint();
+            camera.Eye = geometry.CreatePoint(eye[0], eye[1], eye[2]);
+            camera.UpVector = geometry.CreateUnitVector(up[0], up[1], up[2]);
+            camera.Fit();
+            camera.Apply();
+            Print(application.ActiveView.Describe());
+        }
+
         private void PrintState(string what)
         {
             UserInterfaceManager ui = application.UserInterfaceManager;
@@ -425,7 +451,8 @@ namespace ExampleHost
                 case "model": Print(ActiveDocument.Describe()); break;
                 case "transactions": Print(application.TransactionManager.Describe()); break;
                 case "documents": PrintDocuments(); break;
-                default: throw new ArgumentException("print ribbon|commandbars|environments|panes|graphics|attributes|model|transactions|documents|view|command");
+                case "connectors": PrintConnectors(); break;
+                default: throw new ArgumentException("print ribbon|commandbars|environments|panes|graphics|attributes|model|transactions|documents|connectors|view|command");
             }
         }
 
@@ -451,6 +478,23 @@ namespace ExampleHost
             ClientGraphics preview = application.CommandManager.ActiveInteraction?.InteractionGraphics?.PreviewClientGraphics;
             if (preview != null)
                 Print("preview:\n" + preview.Describe());
+        }
+
+        /// <summary>The connectors the add-in keeps for the active document (its record in CaDocumentManager).</summary>
+        private void PrintConnectors()
+        {
+            if (addIn == null)
+            {
+                Print("the add-in is not loaded; it keeps no connectors");
+                return;
+            }
+            var connectors = UtilitiesPartModeler.Data.CaDocumentManager.Instance[ActiveDocument].ConnectorManager.Connectors.Values;
+            Print("connectors of " + ActiveDocument.DisplayName + ": " + connectors.Count);
+            foreach (AdiCtInventorCommon.Data.CaConnector c in connectors.OrderBy(c => c.Index))
+                Print(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "  {0} \"{1}\" {2} ({3}) at ({4:0.###} {5:0.###} {6:0.###}) along ({7:0.###} {8:0.###} {9:0.###}) {10}{11}",
+                    c.ConnectorId, c.ConnectorName, c.ConnectorType, c.GetType().Name, c.CenterPoint.X, c.CenterPoint.Y, c.CenterPoint.Z,
+                    c.Direction.X, c.Direction.Y, c.Direction.Z, c.DisplayState, c.IsSick ? " sick" : ""));
         }
 
         private void PrintDocuments()
@@ -498,6 +542,9 @@ namespace ExampleHost
                 foreach (Form form in OpenForms().ToArray())
                     form.Dispose();
                 System.Windows.Forms.Application.ExitThread();
+                // Mono posts ExitThread's quit to a window of the first UI thread the process had, so a later
+                // session's loop never sees it: post the quit (WM_QUIT) to this thread's own window too.
+                MonoPostMessage?.Invoke(null, new object[] { pump.Handle, Enum.ToObject(MonoMsg, 0x12), IntPtr.Zero, IntPtr.Zero });
             }));
             uiThread.Join(5000);
         }

@@ -56,7 +56,7 @@ namespace UtilitiesPartModeler
             // Return the handling code indicating the Inventor internal code should run. If return the kEventHandled the Inventor internal code will not execute.
             // If you post a form or a document browser it should be modeless. Also it should be Inventor main window as the owner and make sure not to explicitly TopMost them
             // in case we need to activate Inventor.
-            if (beforeOrAfter == EventTimingEnum.kBefore && application.ActiveDocument.Equals(documentObject))
+            if (beforeOrAfter == EventTimingEnum.kBefore && documentObject.Equals(application.ActiveDocument))
             {
                 // Runs only before activation and only when the incoming document is already the
                 // active one; the document type is read here but not used further.

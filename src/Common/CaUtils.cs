@@ -79,14 +79,20 @@ namespace UtilitiesPartModeler.Common
         }
 
         /// <summary>
-        /// Fits the active view to the model.
+        /// Sets the active view to the one the add-in works in: shaded with edges, seen isometrically from
+        /// the front-right-top with Z up, the model fitted.
         /// </summary>
         public static void AdjustCamera()
         {
             View view = CaAddInGlobals.Application.ActiveView;
             if (view == null)
                 return;
+            view.DisplayMode = DisplayModeEnum.kShadedWithEdgesDisplayMode;
+            TransientGeometry geometry = CaAddInGlobals.Application.TransientGeometry;
             Camera camera = view.Camera;
+            Inventor.Point target = camera.Target;
+            camera.Eye = geometry.CreatePoint(target.X + 1, target.Y - 1, target.Z + 1);
+            camera.UpVector = geometry.CreateUnitVector(0, 0, 1);
             camera.Fit();
             camera.Apply();
         }
@@ -141,7 +147,7 @@ namespace UtilitiesPartModeler.Common
 
         /// <summary>
         /// An image of the model seen through the camera: rendered at renderWidth x renderHeight into
-        /// tempFilePath, then scaled to width x height.
+        /// tempFilePath, then scaled to width x height. The image is a JPEG, so Save(path) writes a JPEG.
         /// </summary>
         public static Image CreateHelpImage(Camera camera, int width, int height, int renderWidth, int renderHeight, Color background, string tempFilePath)
         {
@@ -149,8 +155,13 @@ namespace UtilitiesPartModeler.Common
             {
                 camera.SaveAsBitmap(tempFilePath, renderWidth, renderHeight, background);
                 using (Image rendered = Image.FromFile(tempFilePath))
+                using (Bitmap scaled = new Bitmap(rendered, width, height))
                 {
-                    return new Bitmap(rendered, width, height);
+                    // The stream stays open for the image's life, as an image read from a stream needs.
+                    MemoryStream jpeg = new MemoryStream();
+                    scaled.Save(jpeg, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    jpeg.Position = 0;
+                    return Image.FromStream(jpeg);
                 }
             }
             catch (Exception)

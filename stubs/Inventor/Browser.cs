@@ -99,6 +99,21 @@ public partial class BrowserPanes : IEnumerable
 
     internal void Remove(BrowserPane pane) => panes.Remove(pane);
 
+    /// <summary>For a transaction: adds what puts the client node definitions and every pane's tree back as they are now.</summary>
+    internal void Snapshot(List<Action> restore)
+    {
+        ClientBrowserNodeDefinition[] definitions = clientDefinitions.ToArray();
+        restore.Add(() =>
+        {
+            clientDefinitions.Clear();
+            clientDefinitions.AddRange(definitions);
+        });
+        foreach (ClientBrowserNodeDefinition definition in definitions)
+            definition.Snapshot(restore);
+        foreach (BrowserPane pane in panes)
+            pane.Snapshot(restore);
+    }
+
     /// <summary>
     /// The native definition of a model object (or of a marker node without one, by its key); the same
     /// object always has the same definition.
@@ -185,6 +200,8 @@ public partial class BrowserPane
         Deleted = true;
         owner.Remove(this);
     }
+
+    internal void Snapshot(List<Action> restore) => topNode.Snapshot(restore);
 
     /// <summary>Brings the pane up to date with its document.</summary>
     public void Refresh()
@@ -286,6 +303,24 @@ public partial class BrowserNode
         return true;
     }
 
+    /// <summary>For a transaction: adds what puts this node's children and visibility (and theirs) back as they are now.</summary>
+    internal void Snapshot(List<Action> restore)
+    {
+        BrowserNode[] children = Children.ToArray();
+        bool visible = Visible, expanded = Expanded;
+        restore.Add(() =>
+        {
+            Children.Clear();
+            Children.AddRange(children);
+            foreach (BrowserNode child in children)
+                child.parent = this;
+            Visible = visible;
+            Expanded = expanded;
+        });
+        foreach (BrowserNode child in children)
+            child.Snapshot(restore);
+    }
+
     internal void DeleteNodesOf(BrowserNodeDefinition definition)
     {
         foreach (BrowserNode child in Children.ToArray())
@@ -385,6 +420,24 @@ public partial class ClientBrowserNodeDefinition : ClientBrowserNodeDefinitionOb
     public void SetLabel(string label)
     {
         Label = label;
+    }
+
+    /// <summary>For a transaction: adds what puts the label, state, tool tips and attributes back as they are now.</summary>
+    internal void Snapshot(List<Action> restore)
+    {
+        string label = Label, toolTip = ToolTipText, stateToolTip = StateIconToolTipText;
+        BrowserNodeDisplayStateEnum state = DisplayState;
+        ClientNodeResource expandedIcon = ExpandedIcon;
+        object attributes = AttributeSets.Snapshot();
+        restore.Add(() =>
+        {
+            Label = label;
+            ToolTipText = toolTip;
+            StateIconToolTipText = stateToolTip;
+            DisplayState = state;
+            ExpandedIcon = expandedIcon;
+            AttributeSets.Restore(attributes);
+        });
     }
 
     internal static string StateName(BrowserNodeDisplayStateEnum state)

@@ -34,6 +34,19 @@ public partial class ClientGraphicsCollection : IEnumerable
 
     internal void Remove(ClientGraphics graphics) => items.Remove(graphics);
 
+    /// <summary>For a transaction: adds what puts the client graphics, their nodes and primitives back as they are now.</summary>
+    internal void Snapshot(List<Action> restore)
+    {
+        ClientGraphics[] graphics = items.ToArray();
+        restore.Add(() =>
+        {
+            items.Clear();
+            items.AddRange(graphics);
+        });
+        foreach (ClientGraphics client in graphics)
+            client.Snapshot(restore);
+    }
+
     /// <summary>Each client's graphics with its nodes and their primitives.</summary>
     public string Describe()
     {
@@ -76,6 +89,18 @@ public partial class ClientGraphics : IEnumerable
     public void Delete()
     {
         owner?.Remove(this);
+    }
+
+    internal void Snapshot(List<Action> restore)
+    {
+        GraphicsNode[] nodes = Nodes.ToArray();
+        restore.Add(() =>
+        {
+            Nodes.Clear();
+            Nodes.AddRange(nodes);
+        });
+        foreach (GraphicsNode node in nodes)
+            node.Snapshot(restore);
     }
 
     /// <summary>This client's nodes (id, visible, selectable, name, highlighted) and their primitives.</summary>
@@ -154,6 +179,24 @@ public partial class GraphicsNode : IEnumerable
     {
         owner?.Nodes.Remove(this);
         owner = null;
+    }
+
+    internal void Snapshot(List<Action> restore)
+    {
+        ClientGraphics graphics = owner;
+        GraphicsPrimitive[] primitives = Primitives.ToArray();
+        string displayName = DisplayName;
+        bool selectable = Selectable, visible = Visible, visibleInEdit = VisibleInActiveEditObject;
+        restore.Add(() =>
+        {
+            owner = graphics;
+            Primitives.Clear();
+            Primitives.AddRange(primitives);
+            DisplayName = displayName;
+            Selectable = selectable;
+            Visible = visible;
+            VisibleInActiveEditObject = visibleInEdit;
+        });
     }
 
     public IEnumerator GetEnumerator() => Primitives.ToArray().GetEnumerator(); // GraphicsPrimitive

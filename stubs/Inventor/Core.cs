@@ -23,6 +23,7 @@ public partial class Application
         ChangeManager = new ChangeManager(this);
         Documents = new Documents(this);
         ApplicationAddIns = new ApplicationAddIns();
+        ApplicationAddIns.Add(new ApplicationAddIn(Autodesk.iLogic.Interfaces.RuleAutomation.ClassId, new Autodesk.iLogic.Interfaces.RuleAutomation()));
         SoftwareVersion = new SoftwareVersion();
     }
 

@@ -33,6 +33,13 @@ namespace Inventor
 ///   &lt;Property set name value/&gt;
 ///   &lt;RenderStyle name texture textureScale textureRotation bump bumpScale bumpRotation/&gt;
 ///   &lt;AttributeSet name&gt; &lt;Attribute name type="string|bytes"&gt;text, or base64 for bytes&lt;/Attribute&gt; &lt;/AttributeSet&gt;
+///   &lt;Rule name silent automatic&gt;the rule's text&lt;/Rule&gt;                            (the rule add-in's rules)
+///   An assembly, instead of bodies, sketches and work features (its origin axes are always there):
+///   &lt;Occurrence name file grounded transform="r00 r01 r02 tx r10 r11 r12 ty r20 r21 r22 tz"/&gt;  (file: a part file,
+///        relative to the assembly's folder when it lies in it); a pattern's element: &lt;Occurrence name file follows offset="x y z"/&gt;
+///   &lt;Pattern name column="Y Axis" natural offset count&gt; &lt;Element&gt; &lt;Member occurrence/&gt; &lt;/Element&gt; &lt;/Pattern&gt;
+///   &lt;Mate name offset&gt; &lt;Entity occurrence kind="WorkPoint|WorkAxis|WorkPlane" name inference/&gt; (two) &lt;/Mate&gt;
+///   &lt;Angle name angle solution reference&gt; &lt;Entity .../&gt; (two) &lt;/Angle&gt;     (an Entity without occurrence: the assembly's axis)
 /// &lt;/Document&gt;
 /// </code>
 /// </summary>
@@ -77,6 +84,8 @@ internal static class DocumentFile
         }
         if (document is PartDocument part)
             ReadModel(root, part.ComponentDefinition, false);
+        else
+            ReadAssembly(root, ((AssemblyDocument)document).ComponentDefinition, Path.GetDirectoryName(path));
         Parameters parameters = (document as PartDocument)?.ComponentDefinition.Parameters ?? ((AssemblyDocument)document).ComponentDefinition.Parameters;
         foreach (XElement e in root.Elements().Where(x => x.Name == "Parameter" || x.Name == "UserParameter"))
         {
@@ -85,6 +94,9 @@ internal static class DocumentFile
                 : new Parameter();
             parameters.Add(parameter, (string)e.Attribute("name"), Enum<UnitsTypeEnum>(e, "units", UnitsTypeEnum.kUnitlessUnits));
             parameter.Expression = (string)e.Attribute("expression");
+            // An expression that is no number nor a parameter's name is the value itself: a text, or a boolean.
+            if (parameter.Value == null && parameter.Expression != null)
+                parameter.Value = parameter.Units == UnitsTypeEnum.kBooleanUnits && bool.TryParse(parameter.Expression, out bool flag) ? (object)flag : parameter.Expression;
         }
         foreach (XElement e in root.Elements("Property"))
             document.PropertySets.GetOrAdd((string)e.Attribute("set") ?? PropertySets.Custom).Add((string)e.Attribute("value"), (string)e.Attribute("name"));
@@ -96,6 +108,12 @@ internal static class DocumentFile
                 bool bytes = (string)a.Attribute("type") == "bytes";
                 set.Add((string)a.Attribute("name"), bytes ? ValueTypeEnum.kByteArrayType : ValueTypeEnum.kStringType, bytes ? (object)Convert.FromBase64String(a.Value) : a.Value);
             }
+        }
+        foreach (XElement e in root.Elements("Rule"))
+        {
+            Autodesk.iLogic.Interfaces.iLogicRule rule = new Autodesk.iLogic.Interfaces.RuleAutomation().AddRule(document, (string)e.Attribute("name"), e.Value);
+            rule.SilentOperation = (bool?)e.Attribute("silent") ?? false;
+            rule.AutomaticOnParamChange = (bool?)e.Attribute("automatic") ?? false;
         }
         return document;
     }
@@ -300,7 +318,10 @@ internal static class DocumentFile
             parameters = part.ComponentDefinition.Parameters;
         }
         else
+        {
+            WriteAssembly(root, ((AssemblyDocument)document).ComponentDefinition, Path.GetDirectoryName(path));
             parameters = ((AssemblyDocument)document).ComponentDefinition.Parameters;
+        }
         foreach (Parameter parameter in parameters?.Items ?? new List<Parameter>())
         {
             XElement e = new XElement(parameter is UserParameter ? "UserParameter" : "Parameter", new XAttribute("name", parameter.Name),
@@ -323,6 +344,8 @@ internal static class DocumentFile
             }
             root.Add(e);
         }
+        foreach (Autodesk.iLogic.Interfaces.Rule rule in document.Rules)
+            root.Add(new XElement("Rule", new XAttribute("name", rule.Name), new XAttribute("silent", rule.SilentOperation), new XAttribute("automatic", rule.AutomaticOnParamChange), rule.Text));
         XDocument xml = new XDocument(new XDeclaration("1.0", "utf-8", null));
         if (document.Header != null)
             xml.Add(new XComment(document.Header));
@@ -397,6 +420,133 @@ internal static class DocumentFile
         foreach (SketchPoint3D point in definition.Points3D)
             root.Add(new XElement("SketchPoint3D", new XAttribute("name", point.Id), new XAttribute("point", F(point.Geometry))));
     }
+
+    /// <summary>Reads an assembly's occurrences (their parts from their files), patterns and constraints.</summary>
+    private static void ReadAssembly(XElement root, AssemblyComponentDefinition definition, string folder)
+    {
+        ComponentOccurrences occurrences = definition.Occurrences;
+        ComponentOccurrence Occurrence(string name) => occurrences.Items.Find(o => o.Name == name) ?? throw new InvalidDataException("no occurrence " + name);
+        foreach (XElement e in root.Elements("Occurrence"))
+        {
+            PartDocument part = occurrences.Reference(Path.Combine(folder, (string)e.Attribute("file") ?? throw new InvalidDataException("an occurrence without a file: " + e)));
+            double[,] cells = new Matrix().Cells;
+            if (e.Attribute("transform") != null)
+            {
+                double[] t = Nums(e, "transform");
+                for (int i = 0; i < 12; i++)
+                    cells[i / 4, i % 4] = t[i];
+            }
+            ComponentOccurrence occurrence = occurrences.Place(part, cells);
+            occurrence.Name = (string)e.Attribute("name");
+            occurrence.Grounded = (bool?)e.Attribute("grounded") ?? false;
+            if (e.Attribute("follows") != null)
+            {
+                occurrence.PatternParent = Occurrence((string)e.Attribute("follows"));
+                occurrence.PatternOffset = V3.Of(Pt(e, "offset"));
+            }
+        }
+        foreach (XElement e in root.Elements("Pattern"))
+        {
+            RectangularOccurrencePattern pattern = new RectangularOccurrencePattern
+            {
+                Name = (string)e.Attribute("name"),
+                ColumnEntity = definition.WorkAxes.Items.Find(a => a.Name == (string)e.Attribute("column")) ?? throw new InvalidDataException("no assembly axis " + (string)e.Attribute("column")),
+                NaturalDirection = (bool?)e.Attribute("natural") ?? true,
+                ColumnOffset = NumberOrText((string)e.Attribute("offset")),
+                ColumnCount = NumberOrText((string)e.Attribute("count")),
+            };
+            foreach (XElement element in e.Elements("Element"))
+                pattern.OccurrencePatternElements.Items.Add(new OccurrencePatternElement(element.Elements("Member").Select(m => Occurrence((string)m.Attribute("occurrence")))));
+            definition.OccurrencePatterns.Items.Add(pattern);
+        }
+        object Entity(XElement e)
+        {
+            string name = (string)e.Attribute("name");
+            string kind = (string)e.Attribute("kind");
+            if (e.Attribute("occurrence") == null)
+                return definition.WorkAxes.Items.Find(a => a.Name == name) ?? throw new InvalidDataException("no assembly axis " + name);
+            ComponentOccurrence occurrence = Occurrence((string)e.Attribute("occurrence"));
+            PartComponentDefinition part = occurrence.ReferencedDocument.ComponentDefinition;
+            ModelEntity feature = kind == "WorkPoint" ? part.WorkPoints.Items.Find(w => w.Name == name)
+                : kind == "WorkAxis" ? part.WorkAxes.Items.Find(w => w.Name == name)
+                : (ModelEntity)part.WorkPlanes.Items.Find(w => w.Name == name);
+            if (feature == null)
+                throw new InvalidDataException("no " + kind + " " + name + " in " + occurrence.Name);
+            occurrence.CreateGeometryProxy(feature, out object proxy);
+            return proxy;
+        }
+        foreach (XElement e in root.Elements().Where(x => x.Name == "Mate" || x.Name == "Angle"))
+        {
+            XElement[] entities = e.Elements("Entity").ToArray();
+            if (entities.Length != 2)
+                throw new InvalidDataException("a constraint needs two entities: " + e);
+            if (e.Name == "Mate")
+                definition.Constraints.Items.Add(new MateConstraint
+                {
+                    Name = (string)e.Attribute("name"), EntityOne = Entity(entities[0]), EntityTwo = Entity(entities[1]), Offset = Num(e, "offset", 0),
+                    EntityOneInference = Enum(entities[0], "inference", InferredTypeEnum.kNoInference), EntityTwoInference = Enum(entities[1], "inference", InferredTypeEnum.kNoInference),
+                });
+            else
+                definition.Constraints.Items.Add(new AngleConstraint
+                {
+                    Name = (string)e.Attribute("name"), EntityOne = Entity(entities[0]), EntityTwo = Entity(entities[1]), Angle = Num(e, "angle", 0),
+                    SolutionType = Enum(e, "solution", AngleConstraintSolutionTypeEnum.kReferenceVectorSolution),
+                    ReferenceVectorEntity = e.Attribute("reference") == null ? null : definition.WorkAxes.Items.Find(a => a.Name == (string)e.Attribute("reference")),
+                });
+        }
+    }
+
+    private static void WriteAssembly(XElement root, AssemblyComponentDefinition definition, string folder)
+    {
+        string prefix = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        foreach (ComponentOccurrence occurrence in definition.Occurrences.Items)
+        {
+            string file = occurrence.ReferencedDocument.FullFileName;
+            XElement e = new XElement("Occurrence", new XAttribute("name", occurrence.Name),
+                new XAttribute("file", file.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ? file.Substring(prefix.Length) : file));
+            if (occurrence.Grounded)
+                e.Add(new XAttribute("grounded", true));
+            if (occurrence.PatternParent != null)
+                e.Add(new XAttribute("follows", occurrence.PatternParent.Name), new XAttribute("offset", F(occurrence.PatternOffset)));
+            else
+            {
+                double[,] m = occurrence.Transform;
+                e.Add(new XAttribute("transform", string.Join(" ", Enumerable.Range(0, 12).Select(i => F(m[i / 4, i % 4])))));
+            }
+            root.Add(e);
+        }
+        foreach (RectangularOccurrencePattern pattern in definition.OccurrencePatterns.Items.OfType<RectangularOccurrencePattern>())
+            root.Add(new XElement("Pattern", new XAttribute("name", pattern.Name), new XAttribute("column", pattern.ColumnEntity.Name), new XAttribute("natural", pattern.NaturalDirection),
+                new XAttribute("offset", Convert.ToString(pattern.ColumnOffset, Inv)), new XAttribute("count", Convert.ToString(pattern.ColumnCount, Inv)),
+                pattern.OccurrencePatternElements.Items.Select(element => new XElement("Element", element.Occurrences.Items.Select(o => new XElement("Member", new XAttribute("occurrence", o.Name)))))));
+        XElement Entity(object entity, InferredTypeEnum? inference)
+        {
+            XElement e = new XElement("Entity");
+            switch (entity)
+            {
+                case WorkPointProxy p: e.Add(new XAttribute("occurrence", p.ContainingOccurrence.Name), new XAttribute("kind", "WorkPoint"), new XAttribute("name", p.Name)); break;
+                case WorkAxisProxy a: e.Add(new XAttribute("occurrence", a.ContainingOccurrence.Name), new XAttribute("kind", "WorkAxis"), new XAttribute("name", a.Name)); break;
+                case WorkPlaneProxy w: e.Add(new XAttribute("occurrence", w.ContainingOccurrence.Name), new XAttribute("kind", "WorkPlane"), new XAttribute("name", w.Name)); break;
+                case WorkAxis axis: e.Add(new XAttribute("kind", "WorkAxis"), new XAttribute("name", axis.Name)); break;
+            }
+            if (inference.HasValue)
+                e.Add(new XAttribute("inference", inference.Value));
+            return e;
+        }
+        foreach (object constraint in definition.Constraints.Items)
+        {
+            if (constraint is MateConstraint mate)
+                root.Add(new XElement("Mate", new XAttribute("name", mate.Name), new XAttribute("offset", F(mate.Offset)),
+                    Entity(mate.EntityOne, mate.EntityOneInference), Entity(mate.EntityTwo, mate.EntityTwoInference)));
+            else if (constraint is AngleConstraint angle)
+                root.Add(new XElement("Angle", new XAttribute("name", angle.Name), new XAttribute("angle", F(angle.Angle)), new XAttribute("solution", angle.SolutionType),
+                    Opt("reference", angle.ReferenceVectorEntity?.Name), Entity(angle.EntityOne, null), Entity(angle.EntityTwo, null)));
+        }
+    }
+
+    /// <summary>A pattern's offset or count as asked: a number, or the text of an expression.</summary>
+    private static object NumberOrText(string text) =>
+        double.TryParse(text, NumberStyles.Float, Inv, out double number) ? (object)number : text;
 
     private static XAttribute Opt(string name, string value) => value == null ? null : new XAttribute(name, value);
     private static string F(double d) => d.ToString("R", Inv);

@@ -142,6 +142,8 @@ public partial class Document
     public GraphicsDataSetsCollection GraphicsDataSetsCollection { get; }
     public PropertySets PropertySets { get; }
     public UnitsOfMeasure UnitsOfMeasure { get; }
+    /// <summary>The rules the rule add-in keeps in the document (stubs/Other/RuleAddIn.cs), saved with it.</summary>
+    internal readonly List<Autodesk.iLogic.Interfaces.Rule> Rules = new List<Autodesk.iLogic.Interfaces.Rule>();
 
     /// <summary>Builds what the kind of document holds (component definition, events) before the views are made.</summary>
     internal virtual void CreateContent() { }
@@ -307,25 +309,15 @@ public partial class AssemblyDocument : _Document
         AssemblyEvents = new AssemblyEvents();
         ComponentDefinition = new AssemblyComponentDefinition(this);
     }
+
+    internal override IEnumerable<double[][]> EdgePolylines() => ComponentDefinition.EdgePolylines();
+    /// <summary>Occurrences (grounded ones marked), constraints, patterns, rules and parameters (Assembly.cs).</summary>
+    internal override void DescribeModel(StringBuilder text) => ComponentDefinition.Describe(text);
 }
 
 public partial class ComponentDefinition
 {
     public ObjectTypeEnum Type { get; internal set; }
-}
-
-/// <summary>Until the assembly stand-in grows: an assembly's client graphics, parameters and origin axes.</summary>
-public partial class AssemblyComponentDefinition : ComponentDefinition
-{
-    public AssemblyComponentDefinition(AssemblyDocument document)
-    {
-        Type = ObjectTypeEnum.kAssemblyComponentDefinitionObject;
-        ClientGraphicsCollection = new ClientGraphicsCollection();
-        Parameters = new Parameters();
-        WorkAxes = new WorkAxes();
-        foreach (WorkAxis axis in PartComponentDefinition.OriginAxes(document))
-            WorkAxes.Items.Add(axis);
-    }
 }
 
 public partial class WeldmentComponentDefinition : AssemblyComponentDefinition
@@ -385,7 +377,7 @@ public partial class PartComponentDefinition : ComponentDefinition
             text.AppendLine("  body " + body.Id + ": " + body.Faces.Count + " faces, " + body.Edges.Count + " edges, " + body.Vertices.Count + " vertices");
             foreach (Face face in body.Faces.Items)
             {
-                string style = face.OverrideStyle != null ? "; style " + face.OverrideStyle.Name + " (override)" : string.Empty;
+                string style = face.OverrideStyle != null ? "; override style " + face.OverrideStyle : string.Empty; // name, textures, scales
                 string loops = string.Join(" | ", face.EdgeLoops.Items.Select(l => string.Join(" ", l.Edges.Items.Select(e => e.Id))));
                 text.AppendLine("    " + face.Id + " " + face.Geometry + (loops.Length > 0 ? "; loops " + loops : string.Empty) + style);
             }
@@ -762,31 +754,20 @@ public partial class WorkPlanes : HostCollection<WorkPlane> { }
 public partial class WorkPoint : ModelEntity
 {
     public string Name { get => Id; set => Id = value; }
-    public Point Point { get; internal set; }
+    /// <summary>Virtual: a proxy gives the point in the assembly's space.</summary>
+    public virtual Point Point { get; internal set; }
 }
 
 public partial class WorkAxis : ModelEntity
 {
     public string Name { get => Id; set => Id = value; }
-    public Line Line { get; internal set; }
+    public virtual Line Line { get; internal set; }
 }
 
 public partial class WorkPlane : ModelEntity
 {
     public string Name { get => Id; set => Id = value; }
-    public Plane Plane { get; internal set; }
-}
-
-public partial class WorkPointProxy : WorkPoint
-{
-}
-
-public partial class WorkAxisProxy : WorkAxis
-{
-}
-
-public partial class WorkPlaneProxy : WorkPlane
-{
+    public virtual Plane Plane { get; internal set; }
 }
 
 public partial class PlanarSketches : HostCollection<PlanarSketch> { }

@@ -1,6 +1,7 @@
 // Stand-in for the CAD host's API (namespace Inventor): transactions with undo and redo, and the change manager that runs requests.
 // A plain stand-in that keeps real state; members are the ones the add-in calls.
-// What a transaction records is the attribute sets of its documents, before and after; undo and redo put them back.
+// What a transaction records is the attribute sets of its documents, before and after, with the add-ins' browser nodes and
+// client graphics, which the host transacts too; undo and redo put them back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,7 +105,7 @@ public partial class ChangeManager : IEnumerable
 
 /// <summary>
 /// One run of a change definition. Execute raises OnExecute inside one transaction named after the
-/// definition's display name (a handler reporting failure aborts it), then OnTerminate.
+/// definition's display name (a handler reporting failure aborts it and Execute throws), then OnTerminate.
 /// </summary>
 public partial class ChangeProcessor
 {
@@ -166,6 +167,9 @@ public partial class ChangeProcessor
                     transaction.End();
                 }
             }
+            // The host's Execute fails (throws) when the handler reports failure.
+            if (!succeeded)
+                throw new InvalidOperationException("change '" + definition.InternalName + "' failed");
         }
         finally
         {
@@ -213,9 +217,9 @@ public partial class Transaction
 
     public string DisplayName { get; }
     internal State Status { get; set; }
-    /// <summary>Each document's attribute sets when the transaction started, in the order first touched.</summary>
+    /// <summary>Each document's state (DocumentState) when the transaction started, in the order first touched.</summary>
     internal List<KeyValuePair<Document, object>> Before { get; } = new List<KeyValuePair<Document, object>>();
-    /// <summary>Each document's attribute sets when the transaction was committed.</summary>
+    /// <summary>Each document's state (DocumentState) when the transaction was committed.</summary>
     internal List<KeyValuePair<Document, object>> After { get; } = new List<KeyValuePair<Document, object>>();
 
     /// <summary>
@@ -276,26 +280,26 @@ public partial class Transaction
     {
         if (document?.AttributeSets == null || Covers(document))
             return;
-        Before.Add(new KeyValuePair<Document, object>(document, document.AttributeSets.Snapshot()));
+        Before.Add(new KeyValuePair<Document, object>(document, DocumentState.Take(document)));
     }
 
     internal void TakeAfter()
     {
         After.Clear();
         foreach (KeyValuePair<Document, object> entry in Before)
-            After.Add(new KeyValuePair<Document, object>(entry.Key, entry.Key.AttributeSets.Snapshot()));
+            After.Add(new KeyValuePair<Document, object>(entry.Key, DocumentState.Take(entry.Key)));
     }
 
     internal void RestoreBefore()
     {
         for (int i = Before.Count - 1; i >= 0; i--)
-            Before[i].Key.AttributeSets.Restore(Before[i].Value);
+            DocumentState.Restore(Before[i].Value);
     }
 
     internal void RestoreAfter()
     {
         foreach (KeyValuePair<Document, object> entry in After)
-            entry.Key.AttributeSets.Restore(entry.Value);
+            DocumentState.Restore(entry.Value);
     }
 }
 
@@ -347,7 +351,7 @@ public partial class TransactionManager
         foreach (Document document in OpenDocuments(null))
         {
             if (document.AttributeSets != null)
-                snapshots.Add(new KeyValuePair<Document, object>(document, document.AttributeSets.Snapshot()));
+                snapshots.Add(new KeyValuePair<Document, object>(document, DocumentState.Take(document)));
         }
         CheckPoint checkPoint = new CheckPoint(committed.Count, open.Count, snapshots);
         checkPoints.Add(checkPoint);
@@ -376,7 +380,7 @@ public partial class TransactionManager
             undone.Clear();
         }
         foreach (KeyValuePair<Document, object> entry in checkPoint.Snapshots)
-            entry.Key.AttributeSets.Restore(entry.Value);
+            DocumentState.Restore(entry.Value);
         checkPoints.RemoveAll(c => c.CommittedCount > committed.Count);
     }
 
@@ -586,5 +590,30 @@ public partial class Transactions : IEnumerable
     }
 
     public IEnumerator GetEnumerator() => transactions.ToArray().GetEnumerator(); // Transaction
+}
+
+/// <summary>
+/// What a transaction records of a document: its attribute sets, and the add-ins' browser nodes and client
+/// graphics, which the host transacts as well (an undo takes back a node or graphics made in the step).
+/// </summary>
+internal static class DocumentState
+{
+    internal static object Take(Document document)
+    {
+        List<Action> restore = new List<Action>();
+        object attributes = document.AttributeSets.Snapshot();
+        restore.Add(() => document.AttributeSets.Restore(attributes));
+        document.BrowserPanes?.Snapshot(restore);
+        ClientGraphicsCollection graphics = (document as PartDocument)?.ComponentDefinition?.ClientGraphicsCollection
+            ?? (document as AssemblyDocument)?.ComponentDefinition?.ClientGraphicsCollection;
+        graphics?.Snapshot(restore);
+        return restore;
+    }
+
+    internal static void Restore(object state)
+    {
+        foreach (Action restore in (List<Action>)state)
+            restore();
+    }
 }
 }

@@ -22,9 +22,18 @@ namespace Autodesk.iLogic.Interfaces
 
 namespace Autodesk.ICPSharedContent.Constants
 {
+    /// <summary>The product's folders on this machine, set here and nowhere else.</summary>
     public static class ProductConstants
     {
-        public static string KameleonImagePath { get { throw new NotImplementedException(); } }
-        public static string InventorTextureSurfacePath { get { throw new NotImplementedException(); } }
+        /// <summary>
+        /// The cover and grate images ("Cover|Grate/Default/O|S|R/..."): the blank placeholders shipped with the add-in
+        /// (src/Resources/KameleonImages), copied into the folder "KameleonImages" beside the add-in and this assembly.
+        /// </summary>
+        public static string KameleonImagePath =>
+            Path.Combine(Path.GetDirectoryName(typeof(ProductConstants).Assembly.Location), "KameleonImages");
+
+        /// <summary>The host's folder of surface textures: "ContentBuilderTextures" in the temp folder, made when first asked for.</summary>
+        public static string InventorTextureSurfacePath =>
+            Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ContentBuilderTextures")).FullName;
     }
 }

@@ -23,10 +23,13 @@ namespace UtilitiesPartModeler.Tests
         public StandardAddInServer AddIn { get; }
         public HostSession Session { get; }
 
-        public HostFixture()
+        /// <param name="classic">the host runs in its classic interface (command bars, no ribbon) when the add-in builds its UI</param>
+        public HostFixture(bool classic = false)
         {
             ResetSingletons();
             Application = new Inventor.Application();
+            if (classic)
+                Application.UserInterfaceManager.InterfaceStyle = Inventor.InterfaceStyleEnum.kClassicInterface;
             AddIn = new StandardAddInServer();
 
             // What Activate does after the licence check, in its order; the sinks go into the add-in's fields so

@@ -77,6 +77,7 @@ namespace UtilitiesPartModeler.Processor.Command
                 }
                 catch (Exception ex)
                 {
+                    CaAddInGlobals.IsAssemblyGeneration = false;
                     MessageBox.Show("Error: Could not read file from disk. \n\nOriginal error: \n" + ex.Message);
                 }
             }
@@ -89,12 +90,13 @@ namespace UtilitiesPartModeler.Processor.Command
         /// </summary>
         private static Dictionary<string, object> ToDictionary(Newtonsoft.Json.Linq.JObject json)
         {
-            return System.Linq.Enumerable.ToDictionary(json.Properties(), p => p.Name, p => p.Value is Newtonsoft.Json.Linq.JObject o ? ToDictionary(o) : (p.Value as Newtonsoft.Json.Linq.JValue)?.Value ?? (object)p.Value);
+            return System.Linq.Enumerable.ToDictionary(json.Properties(), p => p.Name, p => p.Value is Newtonsoft.Json.Linq.JObject o ? ToDictionary(o) : p.Value is Newtonsoft.Json.Linq.JValue v ? v.Value : (object)p.Value);
         }
 
         private void InitAssemblyAutoGenerate(string defFileName, string outFile = null, bool copyOc = true)
         {
             this.m_defFileName = defFileName;
+            this.m_jsonData = null;
 
             try
             {

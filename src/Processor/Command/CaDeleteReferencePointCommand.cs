@@ -6,8 +6,8 @@ using UtilitiesPartModeler.Processor.Request;
 namespace UtilitiesPartModeler.Processor.Command
 {
     /// <summary>
-    /// Deletes the reference points selected in the browser through the reference point delete
-    /// request.
+    /// Deletes the reference points selected in the browser through the connector delete request,
+    /// which deletes any connector.
     /// </summary>
     public class CaDeleteReferencePointCommand : CaCommand
     {

@@ -15,8 +15,8 @@ namespace UtilitiesPartModeler.Processor.Command
         }
 
         /// <summary>
-        /// Same flow as the connector suppress command, but the selection goes to the reference
-        /// point suppress request.
+        /// Same flow as the connector suppress command: the selection goes to the connector suppress
+        /// request, which suppresses any connector.
         /// </summary>
         protected override void OnExecute(Inventor.NameValueMap context)
         {

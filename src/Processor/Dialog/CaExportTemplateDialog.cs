@@ -36,13 +36,11 @@ namespace UtilitiesPartModeler.Processor.Dialog
         };
 
         /// <summary>
-        /// What BackupStatus kept; backedUp tells Deinitialize whether there is anything to put back.
+        /// What BackupStatus kept: the view, its display mode and a copy of its camera (null when nothing was kept).
         /// </summary>
-        private bool backedUp;
+        private View backupView;
         private DisplayModeEnum backupDisplayMode;
-        private Inventor.Point backupEye;
-        private Inventor.Point backupTarget;
-        private UnitVector backupUpVector;
+        private Camera backupCamera;
 
         public CaExportTemplateDialog()
         {
@@ -56,7 +54,6 @@ namespace UtilitiesPartModeler.Processor.Dialog
         /// </summary>
         public void InitDialog()
         {
-            cbVisualStyle.Items.Clear();
             cbVisualStyle.Items.AddRange(new object[]
             {
                 Resources.IDS_Export_Visualstyle_ShadedRendering,
@@ -68,18 +65,6 @@ namespace UtilitiesPartModeler.Processor.Dialog
                 Resources.IDS_Export_Visualstyle_MonochromeRendering,
             });
             cbVisualStyle.SelectedIndex = 1;
-
-            Document document = CaAddInGlobals.Application.ActiveDocument;
-            if (document != null)
-            {
-                // The display name may carry the file's extension; the template name should not.
-                string name = document.DisplayName ?? string.Empty;
-                string extension = Path.GetExtension(document.FullFileName ?? string.Empty);
-                if (extension.Length > 0 && name.EndsWith(extension, StringComparison.OrdinalIgnoreCase))
-                    name = name.Substring(0, name.Length - extension.Length);
-                tbName.Text = name;
-            }
-
             BackupStatus();
         }
 
@@ -92,14 +77,9 @@ namespace UtilitiesPartModeler.Processor.Dialog
             if (view == null)
                 return;
 
-            // Copies, so later camera changes cannot alter what is kept.
-            TransientGeometry geometry = CaAddInGlobals.Application.TransientGeometry;
-            Camera camera = view.Camera;
+            backupView = view;
             backupDisplayMode = view.DisplayMode;
-            backupEye = geometry.CreatePoint(camera.Eye.X, camera.Eye.Y, camera.Eye.Z);
-            backupTarget = geometry.CreatePoint(camera.Target.X, camera.Target.Y, camera.Target.Z);
-            backupUpVector = geometry.CreateUnitVector(camera.UpVector.X, camera.UpVector.Y, camera.UpVector.Z);
-            backedUp = true;
+            backupCamera = view.Camera;
         }
 
         /// <summary>
@@ -120,17 +100,11 @@ namespace UtilitiesPartModeler.Processor.Dialog
         /// </summary>
         public void Deinitialize()
         {
-            View view = CaAddInGlobals.Application.ActiveView;
-            if (!backedUp || view == null)
+            if (backupCamera == null)
                 return;
 
-            view.DisplayMode = backupDisplayMode;
-            Camera camera = view.Camera;
-            camera.Eye = backupEye;
-            camera.Target = backupTarget;
-            camera.UpVector = backupUpVector;
-            camera.Apply();
-            backedUp = false;
+            backupView.DisplayMode = backupDisplayMode;
+            backupCamera.Apply();
         }
 
         /// <summary>
