@@ -186,9 +186,10 @@ namespace Inventor
                 case SelectionFilterEnum.kPartVertexFilter:
                     return entity is Vertex;
                 case SelectionFilterEnum.kLinearEdgeOnlyFilter:
-                case SelectionFilterEnum.kLinearEdgeFaceFilter:
                 case SelectionFilterEnum.kLinearEdgeMidPointFilter:
                     return IsLinear(edge);
+                case SelectionFilterEnum.kLinearEdgeFaceFilter:
+                    return IsLinear(edge) || IsPlanar(face);
                 case SelectionFilterEnum.kCurveSegmentFilter:
                     return edge != null || IsSketchCurve(entity);
                 case SelectionFilterEnum.kSketchCurveFilter:

@@ -215,7 +215,7 @@ namespace UtilitiesPartModeler.Tests
                 Assert.Contains("InteractionPreview (0 nodes)", Graphics(host));
 
                 host.Do("pick Face8", "press DirectionBtn");
-                Assert.Contains("pick refused: Face4", host.Do("pick Face4"));
+                Assert.Contains("pick refused: Vertex1", host.Do("pick Vertex1"));
                 Assert.Contains("<Direction><X>0</X><Y>0</Y><Z>1</Z></Direction>", host.Do("type PortName P1", "press OK", "print attributes"));
             }
         }
