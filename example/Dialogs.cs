@@ -168,8 +168,8 @@ namespace ExampleHost
             Control c = Usable(key);
             if (c is ListControl list)
             {
-                IList<object> items = (c is ComboBox combo ? combo.Items.Cast<object>() : ((ListBox)c).Items.Cast<object>()).ToList();
-                int index = items.ToList().FindIndex(o => string.Equals(list.GetItemText(o), item, StringComparison.OrdinalIgnoreCase));
+                List<object> items = (c is ComboBox combo ? combo.Items.Cast<object>() : ((ListBox)c).Items.Cast<object>()).ToList();
+                int index = items.FindIndex(o => string.Equals(list.GetItemText(o), item, StringComparison.OrdinalIgnoreCase));
                 if (index < 0 && !int.TryParse(item, out index))
                     throw new ArgumentException("no item " + item + " in " + key);
                 list.SelectedIndex = index;

@@ -71,7 +71,7 @@ namespace ExampleHost
         public bool Echo { get; set; }
 
         /// <summary>How long one action may keep the UI thread busy before the reader goes on.</summary>
-        public TimeSpan ActionTimeout { get; set; } = TimeSpan.FromSeconds(60);
+        private static readonly TimeSpan ActionTimeout = TimeSpan.FromSeconds(60);
 
         /// <summary>Reads actions until quit or the end of the input (which quits too), printing what each shows.</summary>
         public void Run(TextReader input, TextWriter output)
@@ -221,7 +221,7 @@ namespace ExampleHost
             switch (verb)
             {
                 case "new": NewDocument(arg); break;
-                case "open": Opened(application.Documents.Open(Path.GetFullPath(arg))); break;
+                case "open": Print("opened " + application.Documents.Open(Path.GetFullPath(arg)).DisplayName); break;
                 case "save": ActiveDocument.Save(); Print("saved " + ActiveDocument.FullFileName); break;
                 case "saveas": ActiveDocument.SaveAs(Path.GetFullPath(arg), false); Print("saved as " + Path.GetFullPath(arg)); break;
                 case "close": CloseDocument(); break;
@@ -259,11 +259,6 @@ namespace ExampleHost
                 : kind == "part" ? DocumentTypeEnum.kPartDocumentObject
                 : throw new ArgumentException("new part|assembly");
             Print("new " + application.Documents.Add(type).DisplayName);
-        }
-
-        private void Opened(Document document)
-        {
-            Print("opened " + document.DisplayName);
         }
 
         private void CloseDocument()

@@ -1,4 +1,4 @@
-// Namespaces the command and dialog files import; nothing in them is used yet.
+// Namespaces the command and dialog files import; no line uses anything in them.
 namespace UtilitiesPartModeler.Common.Log { }
 namespace UtilitiesPartModeler.Common.Error { }
-namespace UtilitiesPartModeler.Configuration { internal static class NamespaceMarker { } }
+namespace UtilitiesPartModeler.Configuration { }

@@ -1,5 +1,6 @@
 // Replacement for the maker's AdiCtInventorCommon library (namespace AdiCtInventorCommon.Data): the connectors
-// a document holds, their manager, and the per-document record stored as XML in the document's attributes.
+// a document holds, their manager, and the per-document record stored as XML in the document's attributes;
+// also the add-in's globals (.Globals), a number test (.Types) and the namespaces the add-in imports but uses nothing from.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +31,7 @@ namespace AdiCtInventorCommon.Data
 
     public enum CaConnectorGraphicsType { TypeNone, Circular, Point, Conical, UCS, TypeDiameter }
 
-    public enum eDisplayState { eDefaultState = Inventor.BrowserNodeDisplayStateEnum.kDefaultDisplayState, eDisableState = Inventor.BrowserNodeDisplayStateEnum.kDisabledState }
+    public enum eDisplayState { eDisableState = Inventor.BrowserNodeDisplayStateEnum.kDisabledState }
 
     public static class DisplayState
     {
@@ -135,7 +136,6 @@ namespace AdiCtInventorCommon.Data
     public class CaUCSConnector : CaConnector
     {
         public CaUCSConnector() { }
-        public CaUCSConnector(string connectorId, ConnectorType type) : base(connectorId, type) { }
         public double Radius { get; set; }
         [XmlIgnore] public CaMatrix Orientation { get; set; } = new CaMatrix();
         public override CaConnectorGraphicsType ConnectorGraphicsType { get { return CaConnectorGraphicsType.UCS; } }
@@ -214,6 +214,7 @@ namespace AdiCtInventorCommon.Types
     }
 }
 
+// Imported by the add-in, nothing used: a type only makes the namespace exist.
 namespace AdiCtInventorCommon.Geometry { internal static class NamespaceMarker { } }
 namespace AdiCtInventorCommon.GeomOper { internal static class NamespaceMarker { } }
 namespace AdiCtInventorCommon.Utilities { internal static class NamespaceMarker { } }

@@ -18,12 +18,11 @@ public partial class BrowserFolder
 /// an assembly), whose first level mirrors the document's model, and the panes add-ins add. Also the
 /// registry of client node definitions and icons.
 /// </summary>
-public partial class BrowserPanes : IEnumerable
+public partial class BrowserPanes : HostCollection<BrowserPane>
 {
     internal const string PartModelPane = "PmDefault";
     internal const string AssemblyModelPane = "AmBrowserArrangement";
 
-    private readonly List<BrowserPane> panes = new List<BrowserPane>();
     private readonly List<ClientBrowserNodeDefinition> clientDefinitions = new List<ClientBrowserNodeDefinition>();
     private readonly Dictionary<object, BrowserNodeDefinition> nativeDefinitions = new Dictionary<object, BrowserNodeDefinition>();
     private BrowserPane activePane;
@@ -35,36 +34,35 @@ public partial class BrowserPanes : IEnumerable
         ClientNodeResources = new ClientNodeResources();
         string model = document is AssemblyDocument ? AssemblyModelPane : PartModelPane;
         BrowserPane modelPane = new BrowserPane(this, "Model", model, new BrowserNodeDefinition(null, document.DisplayName), true);
-        panes.Add(modelPane);
+        Items.Add(modelPane);
         activePane = modelPane;
     }
 
     internal Document Document { get; }
     public BrowserPanesEvents BrowserPanesEvents { get; }
     public ClientNodeResources ClientNodeResources { get; }
-    public int Count => panes.Count;
 
     /// <summary>The pane last activated; when it is deleted, the first visible pane (or the model pane).</summary>
     public BrowserPane ActivePane
     {
         get
         {
-            if (!panes.Contains(activePane))
-                activePane = panes.FirstOrDefault(p => p.Visible) ?? panes[0];
+            if (!Items.Contains(activePane))
+                activePane = Items.FirstOrDefault(p => p.Visible) ?? Items[0];
             return activePane;
         }
         internal set { activePane = value; }
     }
 
     /// <summary>The pane with that internal name, or null.</summary>
-    public BrowserPane this[string internalName] => panes.FirstOrDefault(p => p.InternalName == internalName);
+    public BrowserPane this[string internalName] => Items.FirstOrDefault(p => p.InternalName == internalName);
 
     public BrowserPane AddTransientTreeBrowserPane(string name, string internalName, BrowserNodeDefinition topNodeDefinition)
     {
         if (this[internalName] != null)
             throw new ArgumentException("browser pane '" + internalName + "' already exists", nameof(internalName));
         BrowserPane pane = new BrowserPane(this, name, internalName, topNodeDefinition, false);
-        panes.Add(pane);
+        Items.Add(pane);
         return pane;
     }
 
@@ -92,12 +90,12 @@ public partial class BrowserPanes : IEnumerable
     internal void Forget(ClientBrowserNodeDefinitionObject definition)
     {
         clientDefinitions.Remove(definition as ClientBrowserNodeDefinition);
-        foreach (BrowserPane pane in panes.ToArray())
+        foreach (BrowserPane pane in Items.ToArray())
             pane.TopNode?.DeleteNodesOf(definition);
         Document.SelectSet?.Forget(definition);
     }
 
-    internal void Remove(BrowserPane pane) => panes.Remove(pane);
+    internal void Remove(BrowserPane pane) => Items.Remove(pane);
 
     /// <summary>For a transaction: adds what puts the client node definitions and every pane's tree back as they are now.</summary>
     internal void Snapshot(List<Action> restore)
@@ -110,7 +108,7 @@ public partial class BrowserPanes : IEnumerable
         });
         foreach (ClientBrowserNodeDefinition definition in definitions)
             definition.Snapshot(restore);
-        foreach (BrowserPane pane in panes)
+        foreach (BrowserPane pane in Items)
             pane.Snapshot(restore);
     }
 
@@ -135,12 +133,10 @@ public partial class BrowserPanes : IEnumerable
     {
         StringBuilder text = new StringBuilder();
         text.AppendLine("browser panes of " + Document.DisplayName + " (active " + ActivePane?.InternalName + ")");
-        foreach (BrowserPane pane in panes)
+        foreach (BrowserPane pane in Items)
             text.AppendLine("  " + pane.InternalName + " \"" + pane.Name + "\"" + (pane.Visible ? " visible" : " hidden") + (pane == ActivePane ? " active" : ""));
         return text.ToString();
     }
-
-    public IEnumerator GetEnumerator() => panes.ToArray().GetEnumerator(); // BrowserPane
 }
 
 /// <summary>A browser pane: a tree of nodes under one top node.</summary>
@@ -242,7 +238,6 @@ public partial class BrowserNode
     public object NativeObject => BrowserNodeDefinition.NativeObject;
     public bool Visible { get; set; }
     public bool Expanded { get; set; }
-    internal BrowserNode Parent => parent;
 
     /// <summary>Whether the node's definition (or native object) is in the document's select set.</summary>
     public bool Selected => pane.Owner.Document.SelectSet?.Contains(SelectionEntity) ?? false;
@@ -469,27 +464,14 @@ public partial class ClientNodeResource
 }
 
 /// <summary>The registered icons, 1-based.</summary>
-public partial class ClientNodeResources : IEnumerable
+public partial class ClientNodeResources : HostCollection<ClientNodeResource>
 {
-    private readonly List<ClientNodeResource> items = new List<ClientNodeResource>();
-
     internal ClientNodeResources()
     {
     }
 
-    public int Count => items.Count;
-    public ClientNodeResource this[int index] => items[index - 1];
-
-    public ClientNodeResource Add(string clientId, int resourceId, stdole.IPictureDisp picture)
-    {
-        if (items.Any(r => r.ClientId == clientId && r.Id == resourceId))
-            throw new ArgumentException("client node resource " + resourceId + " already exists", nameof(resourceId));
-        ClientNodeResource resource = new ClientNodeResource(clientId, resourceId, picture);
-        items.Add(resource);
-        return resource;
-    }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // ClientNodeResource
+    public ClientNodeResource Add(string clientId, int resourceId, stdole.IPictureDisp picture) => AddNew(new ClientNodeResource(clientId, resourceId, picture),
+        Items.Any(r => r.ClientId == clientId && r.Id == resourceId), "client node resource " + resourceId + " already exists", nameof(resourceId));
 }
 
 /// <summary>
@@ -521,11 +503,8 @@ internal static class ModelTree
             wanted.Add(panes.NativeDefinition("End of Part", null, "End of Part"));
         }
         AssemblyComponentDefinition assembly = (document as AssemblyDocument)?.ComponentDefinition;
-        if (assembly?.Occurrences is IEnumerable)
-        {
-            foreach (ComponentOccurrence occurrence in (IEnumerable)assembly.Occurrences)
-                wanted.Add(panes.NativeDefinition(occurrence, occurrence, occurrence.Name));
-        }
+        if (assembly != null)
+            wanted.AddRange(assembly.Occurrences.Items.Select(o => panes.NativeDefinition(o, o, o.Name)));
         Update(top, wanted);
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the CAD host's API (namespace Inventor): client graphics: graphics nodes, data sets and primitives.
 // A plain stand-in that keeps real state; members are the ones the add-in calls.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -10,40 +9,21 @@ using System.Text;
 namespace Inventor
 {
 /// <summary>A component definition's client graphics, one ClientGraphics per client id.</summary>
-public partial class ClientGraphicsCollection : IEnumerable
+public partial class ClientGraphicsCollection : HostCollection<ClientGraphics>
 {
-    private readonly List<ClientGraphics> items = new List<ClientGraphics>();
-
     public ClientGraphicsCollection()
     {
     }
 
-    public int Count => items.Count;
-
     /// <summary>The graphics of that client, or null.</summary>
-    public ClientGraphics this[string clientId] => items.FirstOrDefault(g => g.ClientId == clientId);
+    public ClientGraphics this[string clientId] => Items.FirstOrDefault(g => g.ClientId == clientId);
 
-    public ClientGraphics Add(string clientId)
-    {
-        if (this[clientId] != null)
-            throw new ArgumentException("client graphics '" + clientId + "' already exist", nameof(clientId));
-        ClientGraphics graphics = new ClientGraphics(clientId, this);
-        items.Add(graphics);
-        return graphics;
-    }
-
-    internal void Remove(ClientGraphics graphics) => items.Remove(graphics);
+    public ClientGraphics Add(string clientId) => AddNew(new ClientGraphics(clientId), this[clientId] != null, "client graphics '" + clientId + "' already exist", nameof(clientId));
 
     /// <summary>For a transaction: adds what puts the client graphics, their nodes and primitives back as they are now.</summary>
     internal void Snapshot(List<Action> restore)
     {
-        ClientGraphics[] graphics = items.ToArray();
-        restore.Add(() =>
-        {
-            items.Clear();
-            items.AddRange(graphics);
-        });
-        foreach (ClientGraphics client in graphics)
+        foreach (ClientGraphics client in SnapshotItems(restore))
             client.Snapshot(restore);
     }
 
@@ -51,55 +31,30 @@ public partial class ClientGraphicsCollection : IEnumerable
     public string Describe()
     {
         StringBuilder text = new StringBuilder();
-        foreach (ClientGraphics graphics in items)
+        foreach (ClientGraphics graphics in Items)
             text.Append(graphics.Describe());
         return text.ToString();
     }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // ClientGraphics
 }
 
 /// <summary>One client's graphics: graphics nodes by id.</summary>
-public partial class ClientGraphics : IEnumerable
+public partial class ClientGraphics : HostCollection<GraphicsNode>
 {
-    private readonly ClientGraphicsCollection owner;
-    internal readonly List<GraphicsNode> Nodes = new List<GraphicsNode>();
-
-    internal ClientGraphics(string clientId, ClientGraphicsCollection owner)
+    internal ClientGraphics(string clientId)
     {
         ClientId = clientId;
-        this.owner = owner;
         ItemById = new GraphicsNodesById(this);
     }
 
     public string ClientId { get; }
-    public int Count => Nodes.Count;
     public GraphicsNodesById ItemById { get; }
 
     /// <summary>A new node; its id must not be in use.</summary>
-    public GraphicsNode AddNode(int id)
-    {
-        if (ItemById[id] != null)
-            throw new ArgumentException("graphics node " + id + " already exists", nameof(id));
-        GraphicsNode node = new GraphicsNode(this, id);
-        Nodes.Add(node);
-        return node;
-    }
-
-    public void Delete()
-    {
-        owner?.Remove(this);
-    }
+    public GraphicsNode AddNode(int id) => AddNew(new GraphicsNode(this, id), ItemById[id] != null, "graphics node " + id + " already exists", nameof(id));
 
     internal void Snapshot(List<Action> restore)
     {
-        GraphicsNode[] nodes = Nodes.ToArray();
-        restore.Add(() =>
-        {
-            Nodes.Clear();
-            Nodes.AddRange(nodes);
-        });
-        foreach (GraphicsNode node in nodes)
+        foreach (GraphicsNode node in SnapshotItems(restore))
             node.Snapshot(restore);
     }
 
@@ -107,18 +62,16 @@ public partial class ClientGraphics : IEnumerable
     public string Describe()
     {
         StringBuilder text = new StringBuilder();
-        text.AppendLine("client graphics " + ClientId + " (" + Nodes.Count + " nodes)");
-        foreach (GraphicsNode node in Nodes)
+        text.AppendLine("client graphics " + ClientId + " (" + Items.Count + " nodes)");
+        foreach (GraphicsNode node in Items)
         {
             text.AppendLine("  node " + node.Id + (node.DisplayName != null ? " \"" + node.DisplayName + "\"" : "")
                 + (node.Visible ? " visible" : " hidden") + (node.Selectable ? " selectable" : "") + (node.Highlighted ? " highlighted" : ""));
-            foreach (GraphicsPrimitive primitive in node.Primitives)
+            foreach (GraphicsPrimitive primitive in node.Items)
                 text.AppendLine("    " + primitive.Describe());
         }
         return text.ToString();
     }
-
-    public IEnumerator GetEnumerator() => Nodes.ToArray().GetEnumerator(); // GraphicsNode
 }
 
 /// <summary>A client graphics' nodes by id.</summary>
@@ -132,14 +85,13 @@ public partial class GraphicsNodesById
     }
 
     /// <summary>The node with that id, or null.</summary>
-    public GraphicsNode this[int id] => owner.Nodes.FirstOrDefault(n => n.Id == id);
+    public GraphicsNode this[int id] => owner.Items.FirstOrDefault(n => n.Id == id);
 }
 
 /// <summary>A node of client graphics: a group of primitives shown, hidden, picked and highlighted together.</summary>
-public partial class GraphicsNode : IEnumerable
+public partial class GraphicsNode : HostCollection<GraphicsPrimitive>
 {
     private ClientGraphics owner;
-    internal readonly List<GraphicsPrimitive> Primitives = new List<GraphicsPrimitive>();
 
     internal GraphicsNode(ClientGraphics owner, int id)
     {
@@ -156,7 +108,6 @@ public partial class GraphicsNode : IEnumerable
     public bool VisibleInActiveEditObject { get; set; }
     /// <summary>Shown highlighted: the node, or a browser node standing for it, is selected.</summary>
     public bool Highlighted { get; internal set; }
-    public int Count => Primitives.Count;
 
     public LineGraphics AddLineGraphics() => Add(new LineGraphics());
     public LineStripGraphics AddLineStripGraphics() => Add(new LineStripGraphics());
@@ -170,36 +121,32 @@ public partial class GraphicsNode : IEnumerable
     {
         if (owner == null)
             throw new InvalidOperationException("the graphics node was deleted");
-        Primitives.Add(primitive);
+        Items.Add(primitive);
         return primitive;
     }
 
     /// <summary>Removes the node with its primitives.</summary>
     public void Delete()
     {
-        owner?.Nodes.Remove(this);
+        owner?.Items.Remove(this);
         owner = null;
     }
 
     internal void Snapshot(List<Action> restore)
     {
         ClientGraphics graphics = owner;
-        GraphicsPrimitive[] primitives = Primitives.ToArray();
+        SnapshotItems(restore);
         string displayName = DisplayName;
         bool selectable = Selectable, visible = Visible, visibleInEdit = VisibleInActiveEditObject;
         restore.Add(() =>
         {
             owner = graphics;
-            Primitives.Clear();
-            Primitives.AddRange(primitives);
             DisplayName = displayName;
             Selectable = selectable;
             Visible = visible;
             VisibleInActiveEditObject = visibleInEdit;
         });
     }
-
-    public IEnumerator GetEnumerator() => Primitives.ToArray().GetEnumerator(); // GraphicsPrimitive
 }
 
 /// <summary>Something drawn in a node. Keeps its data sets and transform behaviour.</summary>
@@ -231,30 +178,30 @@ public partial class GraphicsPrimitive
     }
 }
 
-public partial class LineGraphics : GraphicsPrimitive
+/// <summary>The stand-in's own base of the primitives drawn from a coordinate set and a colour set: lines, strips and fans.</summary>
+public abstract partial class DataSetGraphics : GraphicsPrimitive
+{
+    public bool BurnThrough { get; set; }
+    public GraphicsColorSet ColorSet { get => Colors; set => Colors = value; }
+    public GraphicsCoordinateSet CoordinateSet { get => Coordinates; set => Coordinates = value; }
+    public void SetTransformBehavior(Point anchor, DisplayTransformBehaviorEnum behavior, double pixelScale) => Transform(anchor, behavior, pixelScale);
+}
+
+public partial class LineGraphics : DataSetGraphics
 {
     internal LineGraphics()
     {
     }
 
-    public bool BurnThrough { get; set; }
-    public GraphicsColorSet ColorSet { get => Colors; set => Colors = value; }
-    public GraphicsCoordinateSet CoordinateSet { get => Coordinates; set => Coordinates = value; }
     public LineTypeEnum LineType { get; set; }
     public double LineWeight { get; set; }
-    public void SetTransformBehavior(Point anchor, DisplayTransformBehaviorEnum behavior, double pixelScale) => Transform(anchor, behavior, pixelScale);
 }
 
-public partial class LineStripGraphics : GraphicsPrimitive
+public partial class LineStripGraphics : DataSetGraphics
 {
     internal LineStripGraphics()
     {
     }
-
-    public bool BurnThrough { get; set; }
-    public GraphicsColorSet ColorSet { get => Colors; set => Colors = value; }
-    public GraphicsCoordinateSet CoordinateSet { get => Coordinates; set => Coordinates = value; }
-    public void SetTransformBehavior(Point anchor, DisplayTransformBehaviorEnum behavior, double pixelScale) => Transform(anchor, behavior, pixelScale);
 }
 
 public partial class TriangleGraphics : GraphicsPrimitive
@@ -264,30 +211,22 @@ public partial class TriangleGraphics : GraphicsPrimitive
     }
 }
 
-public partial class TriangleFanGraphics : GraphicsPrimitive
+public partial class TriangleFanGraphics : DataSetGraphics
 {
     internal TriangleFanGraphics()
     {
     }
 
-    public bool BurnThrough { get; set; }
-    public GraphicsColorSet ColorSet { get => Colors; set => Colors = value; }
-    public GraphicsCoordinateSet CoordinateSet { get => Coordinates; set => Coordinates = value; }
     public GraphicsNormalSet NormalSet { get => Normals; set => Normals = value; }
-    public void SetTransformBehavior(Point anchor, DisplayTransformBehaviorEnum behavior, double pixelScale) => Transform(anchor, behavior, pixelScale);
 }
 
-public partial class TriangleStripGraphics : GraphicsPrimitive
+public partial class TriangleStripGraphics : DataSetGraphics
 {
     internal TriangleStripGraphics()
     {
     }
 
-    public bool BurnThrough { get; set; }
-    public GraphicsColorSet ColorSet { get => Colors; set => Colors = value; }
-    public GraphicsCoordinateSet CoordinateSet { get => Coordinates; set => Coordinates = value; }
     public GraphicsNormalSet NormalSet { get => Normals; set => Normals = value; }
-    public void SetTransformBehavior(Point anchor, DisplayTransformBehaviorEnum behavior, double pixelScale) => Transform(anchor, behavior, pixelScale);
 }
 
 /// <summary>Graphics that show a surface (the object handed in).</summary>
@@ -338,93 +277,63 @@ public partial class TextGraphics : GraphicsPrimitive
 }
 
 /// <summary>The graphics data sets of a document, one GraphicsDataSets per client id, 1-based.</summary>
-public partial class GraphicsDataSetsCollection : IEnumerable
+public partial class GraphicsDataSetsCollection : HostCollection<GraphicsDataSets>
 {
-    private readonly List<GraphicsDataSets> items = new List<GraphicsDataSets>();
-
     public GraphicsDataSetsCollection()
     {
     }
 
-    public int Count => items.Count;
-    public GraphicsDataSets this[int index] => items[index - 1];
-
-    public GraphicsDataSets Add(string clientId)
-    {
-        if (items.Any(d => d.ClientId == clientId))
-            throw new ArgumentException("graphics data sets '" + clientId + "' already exist", nameof(clientId));
-        GraphicsDataSets dataSets = new GraphicsDataSets(clientId);
-        items.Add(dataSets);
-        return dataSets;
-    }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // GraphicsDataSets
+    public GraphicsDataSets Add(string clientId) => AddNew(new GraphicsDataSets(clientId), Items.Any(d => d.ClientId == clientId),
+        "graphics data sets '" + clientId + "' already exist", nameof(clientId));
 }
 
 /// <summary>
-/// One client's data sets (coordinates, colours, indices, normals) by id. Creating a set with an id in use
-/// replaces the old set (a new graphics context of the add-in counts its ids from 1 again).
+/// One client's data sets (coordinates, colours, indices, normals). An id may be used again (a new graphics context
+/// of the add-in counts its ids from 1 again): each call makes a new set.
 /// </summary>
 public partial class GraphicsDataSets
 {
-    private readonly Dictionary<int, object> sets = new Dictionary<int, object>();
-
     internal GraphicsDataSets(string clientId)
     {
         ClientId = clientId;
     }
 
     public string ClientId { get; }
-    public int Count => sets.Count;
 
-    public GraphicsColorSet CreateColorSet(int id) => Create(id, new GraphicsColorSet(id));
-    public GraphicsCoordinateSet CreateCoordinateSet(int id) => Create(id, new GraphicsCoordinateSet(id));
-    public GraphicsIndexSet CreateIndexSet(int id) => Create(id, new GraphicsIndexSet(id));
-    public GraphicsNormalSet CreateNormalSet(int id) => Create(id, new GraphicsNormalSet(id));
+    public GraphicsColorSet CreateColorSet(int id) => new GraphicsColorSet(id);
+    public GraphicsCoordinateSet CreateCoordinateSet(int id) => new GraphicsCoordinateSet(id);
+    public GraphicsIndexSet CreateIndexSet(int id) => new GraphicsIndexSet(id);
+    public GraphicsNormalSet CreateNormalSet(int id) => new GraphicsNormalSet(id);
+}
 
-    private T Create<T>(int id, T set)
+/// <summary>The stand-in's own base of the coordinate and normal sets: x, y, z triples.</summary>
+public abstract partial class GraphicsTripleSet
+{
+    internal double[] Values = new double[0];
+
+    internal GraphicsTripleSet(int id)
     {
-        sets[id] = set;
-        return set;
+        Id = id;
     }
+
+    public int Id { get; }
+    public int Count => Values.Length / 3;
 }
 
 /// <summary>Points as x, y, z triples.</summary>
-public partial class GraphicsCoordinateSet
+public partial class GraphicsCoordinateSet : GraphicsTripleSet
 {
-    internal double[] Values = new double[0];
+    internal GraphicsCoordinateSet(int id) : base(id) { }
 
-    internal GraphicsCoordinateSet(int id)
-    {
-        Id = id;
-    }
-
-    public int Id { get; }
-    public int Count => Values.Length / 3;
-
-    public void PutCoordinates(ref double[] coordinates)
-    {
-        Values = (double[])coordinates.Clone();
-    }
+    public void PutCoordinates(ref double[] coordinates) => Values = (double[])coordinates.Clone();
 }
 
 /// <summary>Normals as x, y, z triples.</summary>
-public partial class GraphicsNormalSet
+public partial class GraphicsNormalSet : GraphicsTripleSet
 {
-    internal double[] Values = new double[0];
+    internal GraphicsNormalSet(int id) : base(id) { }
 
-    internal GraphicsNormalSet(int id)
-    {
-        Id = id;
-    }
-
-    public int Id { get; }
-    public int Count => Values.Length / 3;
-
-    public void PutNormals(ref double[] normals)
-    {
-        Values = (double[])normals.Clone();
-    }
+    public void PutNormals(ref double[] normals) => Values = (double[])normals.Clone();
 }
 
 public partial class GraphicsIndexSet
@@ -540,7 +449,7 @@ public partial class InteractionGraphics
     /// <summary>Drops the preview and its data sets.</summary>
     public void Clear()
     {
-        PreviewClientGraphics = new ClientGraphics(PreviewClientId, null);
+        PreviewClientGraphics = new ClientGraphics(PreviewClientId);
         GraphicsDataSets = new GraphicsDataSets(PreviewClientId);
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Inventor
 {
@@ -23,7 +24,7 @@ public partial class Application
         ChangeManager = new ChangeManager(this);
         Documents = new Documents(this);
         ApplicationAddIns = new ApplicationAddIns();
-        ApplicationAddIns.Add(new ApplicationAddIn(Autodesk.iLogic.Interfaces.RuleAutomation.ClassId, new Autodesk.iLogic.Interfaces.RuleAutomation()));
+        ApplicationAddIns.Items.Add(new ApplicationAddIn(Autodesk.iLogic.Interfaces.RuleAutomation.ClassId, new Autodesk.iLogic.Interfaces.RuleAutomation()));
         SoftwareVersion = new SoftwareVersion();
     }
 
@@ -72,8 +73,6 @@ public interface ApplicationAddInServer
 {
     void Activate(ApplicationAddInSite addInSiteObject, bool firstTime);
     void Deactivate();
-    object Automation { get; }
-    void ExecuteCommand(int commandID);
 }
 
 /// <summary>
@@ -101,16 +100,8 @@ public partial class ApplicationAddInSite
     }
 }
 
-public partial class ApplicationAddIns : IEnumerable
+public partial class ApplicationAddIns : HostCollection<ApplicationAddIn>
 {
-    private readonly List<ApplicationAddIn> addIns = new List<ApplicationAddIn>();
-
-    internal void Add(ApplicationAddIn addIn)
-    {
-        addIns.Add(addIn);
-    }
-
-    public IEnumerator GetEnumerator() => addIns.ToArray().GetEnumerator(); // ApplicationAddIn
 }
 
 /// <summary>A named value in an attribute set: a string or a byte array.</summary>
@@ -154,10 +145,8 @@ public partial class Attribute
 }
 
 /// <summary>A named set of attributes on a document or a browser node definition.</summary>
-public partial class AttributeSet : IEnumerable
+public partial class AttributeSet : HostCollection<Attribute>
 {
-    private readonly List<Attribute> attributes = new List<Attribute>();
-
     internal AttributeSet(AttributeSets parent, string name)
     {
         Parent = parent;
@@ -165,7 +154,6 @@ public partial class AttributeSet : IEnumerable
     }
 
     public string Name { get; }
-    public int Count => attributes.Count;
     /// <summary>The sets holding this set; null once deleted.</summary>
     public AttributeSets Parent { get; private set; }
 
@@ -173,11 +161,8 @@ public partial class AttributeSet : IEnumerable
     {
         if (string.IsNullOrEmpty(attribName))
             throw new ArgumentException("an attribute needs a name", nameof(attribName));
-        if (get_NameIsUsed(attribName))
-            throw new ArgumentException("attribute '" + attribName + "' already exists in set '" + Name + "'", nameof(attribName));
-        Attribute attribute = new Attribute(this, attribName, kStringType, value);
-        attributes.Add(attribute);
-        return attribute;
+        return AddNew(new Attribute(this, attribName, kStringType, value), get_NameIsUsed(attribName),
+            "attribute '" + attribName + "' already exists in set '" + Name + "'", nameof(attribName));
     }
 
     public void Delete()
@@ -188,27 +173,18 @@ public partial class AttributeSet : IEnumerable
         Parent = null;
     }
 
-    public Attribute get_Item(string attribName)
-    {
-        Attribute attribute = Find(attribName);
-        if (attribute == null)
-            throw new ArgumentException("no attribute '" + attribName + "' in set '" + Name + "'", nameof(attribName));
-        return attribute;
-    }
+    public Attribute get_Item(string attribName) => Find(attribName) ?? throw new ArgumentException("no attribute '" + attribName + "' in set '" + Name + "'", nameof(attribName));
 
     public bool get_NameIsUsed(string attribName) => Find(attribName) != null;
 
-    /// <summary>Enumerates a copy, so attributes can be deleted while iterating.</summary>
-    public IEnumerator GetEnumerator() => attributes.ToArray().GetEnumerator(); // Attribute
-
     internal void Remove(Attribute attribute)
     {
-        attributes.Remove(attribute);
+        Items.Remove(attribute);
     }
 
     private Attribute Find(string attribName)
     {
-        return attributes.Find(a => string.Equals(a.Name, attribName, StringComparison.Ordinal));
+        return Items.Find(a => string.Equals(a.Name, attribName, StringComparison.Ordinal));
     }
 }
 
@@ -216,46 +192,29 @@ public partial class AttributeSet : IEnumerable
 /// The attribute sets of a document or a browser node definition. The transaction manager takes
 /// snapshots of a document's sets to undo and redo.
 /// </summary>
-public partial class AttributeSets : IEnumerable
+public partial class AttributeSets : HostCollection<AttributeSet>
 {
-    private readonly List<AttributeSet> sets = new List<AttributeSet>();
-
-    public int Count => sets.Count;
-
     public AttributeSet Add(string attribSetName)
     {
         if (string.IsNullOrEmpty(attribSetName))
             throw new ArgumentException("an attribute set needs a name", nameof(attribSetName));
-        if (get_NameIsUsed(attribSetName))
-            throw new ArgumentException("attribute set '" + attribSetName + "' already exists", nameof(attribSetName));
-        AttributeSet set = new AttributeSet(this, attribSetName);
-        sets.Add(set);
-        return set;
+        return AddNew(new AttributeSet(this, attribSetName), get_NameIsUsed(attribSetName), "attribute set '" + attribSetName + "' already exists", nameof(attribSetName));
     }
 
-    public AttributeSet get_Item(string attribSetName)
-    {
-        AttributeSet set = Find(attribSetName);
-        if (set == null)
-            throw new ArgumentException("no attribute set '" + attribSetName + "'", nameof(attribSetName));
-        return set;
-    }
+    public AttributeSet get_Item(string attribSetName) => Find(attribSetName) ?? throw new ArgumentException("no attribute set '" + attribSetName + "'", nameof(attribSetName));
 
     public bool get_NameIsUsed(string attribSetName) => Find(attribSetName) != null;
 
-    /// <summary>Enumerates a copy, so sets can be deleted while iterating.</summary>
-    public IEnumerator GetEnumerator() => sets.ToArray().GetEnumerator(); // AttributeSet
-
     internal void Remove(AttributeSet set)
     {
-        sets.Remove(set);
+        Items.Remove(set);
     }
 
     /// <summary>A deep copy of the sets (names, types, values; byte arrays copied).</summary>
     internal object Snapshot()
     {
-        List<SetState> state = new List<SetState>(sets.Count);
-        foreach (AttributeSet set in sets)
+        List<SetState> state = new List<SetState>(Items.Count);
+        foreach (AttributeSet set in Items)
         {
             SetState setState = new SetState { Name = set.Name };
             foreach (Attribute attribute in set)
@@ -268,7 +227,7 @@ public partial class AttributeSets : IEnumerable
     /// <summary>Puts the sets back as they were at a snapshot; the set objects handed out before are left deleted.</summary>
     internal void Restore(object snapshot)
     {
-        foreach (AttributeSet set in sets.ToArray())
+        foreach (AttributeSet set in Items.ToArray())
             set.Delete();
         foreach (SetState setState in (List<SetState>)snapshot)
         {
@@ -280,7 +239,7 @@ public partial class AttributeSets : IEnumerable
 
     private AttributeSet Find(string attribSetName)
     {
-        return sets.Find(s => string.Equals(s.Name, attribSetName, StringComparison.Ordinal));
+        return Items.Find(s => string.Equals(s.Name, attribSetName, StringComparison.Ordinal));
     }
 
     private sealed class SetState
@@ -354,13 +313,6 @@ public partial class NameValueMap
 
     public int Count => entries.Count;
 
-    public void Add(string name, object value)
-    {
-        if (IndexOf(name) >= 0)
-            throw new ArgumentException("name '" + name + "' is already in the map", nameof(name));
-        entries.Add(new KeyValuePair<string, object>(name, value));
-    }
-
     public string get_Name(int inx)
     {
         if (inx < 1 || inx > entries.Count)
@@ -383,66 +335,32 @@ public partial class NameValueMap
 }
 
 /// <summary>A 1-based list of any objects.</summary>
-public partial class ObjectCollection : IEnumerable
+public partial class ObjectCollection : HostCollection<object>
 {
-    private readonly List<object> items = new List<object>();
-
-    public int Count => items.Count;
-
-    public object this[int index]
-    {
-        get
-        {
-            if (index < 1 || index > items.Count)
-                throw new ArgumentOutOfRangeException(nameof(index));
-            return items[index - 1];
-        }
-    }
-
     public void Add(object obj)
     {
-        items.Add(obj);
+        Items.Add(obj);
     }
 
     public void RemoveByObject(object selectedEntity)
     {
-        int index = items.FindIndex(o => ReferenceEquals(o, selectedEntity));
+        int index = Items.FindIndex(o => ReferenceEquals(o, selectedEntity));
         if (index < 0)
             throw new ArgumentException("the object is not in the collection", nameof(selectedEntity));
-        items.RemoveAt(index);
+        Items.RemoveAt(index);
     }
-
-    /// <summary>Enumerates a copy, so the collection can change while iterating.</summary>
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // object
 }
 
-/// <summary>A read-only 1-based list handed out by the host (selections, resets).</summary>
-public partial class ObjectsEnumerator : IEnumerable
+/// <summary>A read-only 1-based list handed out by the host (selections, resets); its elements come late-bound.</summary>
+public partial class ObjectsEnumerator : HostCollection<object>
 {
-    private readonly List<object> items = new List<object>();
-
     internal ObjectsEnumerator(IEnumerable items)
     {
         if (items != null)
-        {
-            foreach (object item in items)
-                this.items.Add(item);
-        }
+            Items.AddRange(items.Cast<object>());
     }
 
-    public int Count => items.Count;
-
-    public dynamic this[int p0]
-    {
-        get
-        {
-            if (p0 < 1 || p0 > items.Count)
-                throw new ArgumentOutOfRangeException(nameof(p0));
-            return items[p0 - 1];
-        }
-    }
-
-    public IEnumerator GetEnumerator() => items.GetEnumerator(); // the elements
+    public new dynamic this[int p0] => base[p0];
 }
 
 public partial class SoftwareVersion

@@ -2,6 +2,7 @@
 // A plain stand-in that keeps real state; members are the ones the add-in calls.
 // Host actions for the example host: Documents.Add/Open, Document.Save/SaveAs/Close/Activate, PartDocument.ReplaceGeometry,
 // Document.Describe/DescribeAttributes/FindEntity. Documents are read from and written to the stand-in's own file (DocumentFile.cs).
+// Also HostCollection<T>, the 1-based list the stand-in's collections share.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +22,30 @@ public class HostCollection<T> : IEnumerable where T : class
     public int Count => Items.Count;
     public T this[int index] => index >= 1 && index <= Items.Count ? Items[index - 1] : throw new ArgumentOutOfRangeException(nameof(index));
     public IEnumerator GetEnumerator() => Items.ToArray().GetEnumerator();
+
+    /// <summary>Adds a new item, or throws with that message when <paramref name="taken"/> (its name or id is in use).</summary>
+    internal T AddNew(T item, bool taken, string message, string parameter)
+    {
+        if (taken)
+            throw new ArgumentException(message, parameter);
+        Items.Add(item);
+        return item;
+    }
+
+    /// <summary>The first item that matches, or throws with that message when none does.</summary>
+    internal T FindOrThrow(Predicate<T> match, string message, string parameter) => Items.Find(match) ?? throw new ArgumentException(message, parameter);
+
+    /// <summary>For a transaction: adds what puts the items back as they are now, and gives them (to snapshot in turn).</summary>
+    internal T[] SnapshotItems(List<Action> restore)
+    {
+        T[] items = Items.ToArray();
+        restore.Add(() =>
+        {
+            Items.Clear();
+            Items.AddRange(items);
+        });
+        return items;
+    }
 }
 
 /// <summary>
@@ -38,17 +63,12 @@ public abstract class ModelEntity
 }
 
 /// <summary>The open documents (host action: Add, Open).</summary>
-public partial class Documents : IEnumerable
+public partial class Documents : HostCollection<Document>
 {
     private readonly Application application;
-    private readonly List<Document> open = new List<Document>();
     private int newParts, newAssemblies;
 
     public Documents(Application application) { this.application = application; }
-
-    public int Count => open.Count;
-    public Document this[int index] => open[index - 1];
-    public IEnumerator GetEnumerator() => open.ToArray().GetEnumerator(); // Document
 
     /// <summary>Host action: a new part or assembly (raises OnNewDocument before and after), made active.</summary>
     public Document Add(DocumentTypeEnum type, string fullFileName = null)
@@ -61,7 +81,7 @@ public partial class Documents : IEnumerable
         if (!string.IsNullOrEmpty(fullFileName))
             document.SetFileName(fullFileName);
         application.ApplicationEvents.RaiseNewDocument(document, EventTimingEnum.kBefore);
-        open.Add(document);
+        Items.Add(document);
         application.ApplicationEvents.RaiseNewDocument(document, EventTimingEnum.kAfter);
         document.Activate();
         return document;
@@ -72,12 +92,12 @@ public partial class Documents : IEnumerable
     public Document Open(string fullFileName)
     {
         string path = Path.GetFullPath(fullFileName);
-        Document document = open.Find(d => string.Equals(d.FullFileName, path, StringComparison.OrdinalIgnoreCase));
+        Document document = Items.Find(d => string.Equals(d.FullFileName, path, StringComparison.OrdinalIgnoreCase));
         if (document == null)
         {
             _Document read = DocumentFile.Read(application, path);
             application.ApplicationEvents.RaiseOpenDocument(read, EventTimingEnum.kBefore);
-            open.Add(read);
+            Items.Add(read);
             application.ApplicationEvents.RaiseOpenDocument(read, EventTimingEnum.kAfter);
             document = read;
         }
@@ -85,8 +105,8 @@ public partial class Documents : IEnumerable
         return document;
     }
 
-    internal void Remove(Document document) => open.Remove(document);
-    internal Document Last => open.Count > 0 ? open[open.Count - 1] : null;
+    internal void Remove(Document document) => Items.Remove(document);
+    internal Document Last => Items.Count > 0 ? Items[Items.Count - 1] : null;
 }
 
 public partial class DocumentsEnumerator : HostCollection<Document>
@@ -223,6 +243,10 @@ public partial class Document
 
     /// <summary>The model's edges as polylines of (x, y, z) points, for drawing.</summary>
     internal virtual IEnumerable<double[][]> EdgePolylines() => Enumerable.Empty<double[][]>();
+
+    /// <summary>The component definition's client graphics, for drawing and for transactions.</summary>
+    internal ClientGraphicsCollection Graphics => (this as PartDocument)?.ComponentDefinition?.ClientGraphicsCollection
+        ?? (this as AssemblyDocument)?.ComponentDefinition?.ClientGraphicsCollection;
 
     /// <summary>Host action: the document's model as text.</summary>
     public string Describe()
@@ -414,7 +438,6 @@ public partial class SurfaceBodies : HostCollection<SurfaceBody> { }
 
 public partial class SurfaceBody : ModelEntity
 {
-    public string Name => Id;
     public Faces Faces { get; } = new Faces();
     public Edges Edges { get; } = new Edges();
     public Vertices Vertices { get; } = new Vertices();
@@ -889,26 +912,13 @@ public partial class RenderStyle
 }
 
 /// <summary>A document's render styles.</summary>
-public partial class RenderStyles : IEnumerable
+public partial class RenderStyles : HostCollection<RenderStyle>
 {
-    private readonly List<RenderStyle> styles = new List<RenderStyle>();
-
     public RenderStyles(Document document) { }
 
-    public int Count => styles.Count;
-    public RenderStyle this[string name] => styles.Find(s => s.Name == name) ?? throw new ArgumentException("no render style '" + name + "'", nameof(name));
-
     /// <summary>A new style; throws when one of that name exists.</summary>
-    public RenderStyle Add(string name)
-    {
-        if (string.IsNullOrEmpty(name) || styles.Exists(s => s.Name == name))
-            throw new ArgumentException("render style '" + name + "' already exists or has no name", nameof(name));
-        RenderStyle style = new RenderStyle(name);
-        styles.Add(style);
-        return style;
-    }
-
-    public IEnumerator GetEnumerator() => styles.ToArray().GetEnumerator(); // RenderStyle
+    public RenderStyle Add(string name) => AddNew(new RenderStyle(name), string.IsNullOrEmpty(name) || Items.Exists(s => s.Name == name),
+        "render style '" + name + "' already exists or has no name", nameof(name));
 }
 
 public partial class Parameter
@@ -939,13 +949,10 @@ public partial class UserParameter : Parameter
 }
 
 /// <summary>A component definition's parameters, model and user ones: by 1-based index or by name.</summary>
-public partial class Parameters : IEnumerable
+public partial class Parameters : HostCollection<Parameter>
 {
-    internal readonly List<Parameter> Items = new List<Parameter>();
-
     internal Parameters() { UserParameters = new UserParameters(this); }
 
-    public int Count => Items.Count;
     public UserParameters UserParameters { get; }
 
     public Parameter this[object nameOrIndex]
@@ -958,8 +965,6 @@ public partial class Parameters : IEnumerable
             return Items.Find(p => p.Name == name) ?? throw new ArgumentException("no parameter '" + name + "'", nameof(nameOrIndex));
         }
     }
-
-    public IEnumerator GetEnumerator() => Items.ToArray().GetEnumerator(); // Parameter
 
     internal T Add<T>(T parameter, string name, UnitsTypeEnum units) where T : Parameter
     {
@@ -995,7 +1000,6 @@ public partial class UserParameters : IEnumerable
     internal UserParameters(Parameters owner) { this.owner = owner; }
 
     private IEnumerable<UserParameter> All => owner.Items.OfType<UserParameter>();
-    public int Count => All.Count();
     public UserParameter this[string name] => All.FirstOrDefault(p => p.Name == name) ?? throw new ArgumentException("no user parameter '" + name + "'", nameof(name));
     public IEnumerator GetEnumerator() => All.ToArray().GetEnumerator(); // UserParameter
 
@@ -1026,41 +1030,31 @@ public partial class Property
 }
 
 /// <summary>A property set: its properties by name (a missing name throws, as the add-in expects).</summary>
-public partial class PropertySet : IEnumerable
+public partial class PropertySet : HostCollection<Property>
 {
-    private readonly List<Property> properties = new List<Property>();
     internal PropertySet(string name) { Name = name; }
 
     public string Name { get; }
-    public int Count => properties.Count;
-    public Property this[string propertyName] => properties.Find(p => p.Name == propertyName) ?? throw new ArgumentException("no property '" + propertyName + "' in " + Name, nameof(propertyName));
+    public Property this[string propertyName] => Items.Find(p => p.Name == propertyName) ?? throw new ArgumentException("no property '" + propertyName + "' in " + Name, nameof(propertyName));
 
-    public Property Add(object propertyValue, string propertyName)
-    {
-        if (string.IsNullOrEmpty(propertyName) || properties.Exists(p => p.Name == propertyName))
-            throw new ArgumentException("property '" + propertyName + "' already exists or has no name", nameof(propertyName));
-        Property property = new Property(propertyName, propertyValue);
-        properties.Add(property);
-        return property;
-    }
-
-    public IEnumerator GetEnumerator() => properties.ToArray().GetEnumerator(); // Property
+    public Property Add(object propertyValue, string propertyName) => AddNew(new Property(propertyName, propertyValue),
+        string.IsNullOrEmpty(propertyName) || Items.Exists(p => p.Name == propertyName), "property '" + propertyName + "' already exists or has no name", nameof(propertyName));
 }
 
 /// <summary>A document's property sets; every document has the custom set "Inventor User Defined Properties".</summary>
-public partial class PropertySets : IEnumerable
+public partial class PropertySets : HostCollection<PropertySet>
 {
     internal const string Custom = "Inventor User Defined Properties";
-    private readonly List<PropertySet> sets = new List<PropertySet> { new PropertySet(Custom) };
 
-    public PropertySet this[string name] => sets.Find(s => s.Name == name) ?? throw new ArgumentException("no property set '" + name + "'", nameof(name));
-    public IEnumerator GetEnumerator() => sets.ToArray().GetEnumerator(); // PropertySet
+    internal PropertySets() { Items.Add(new PropertySet(Custom)); }
+
+    public PropertySet this[string name] => Items.Find(s => s.Name == name) ?? throw new ArgumentException("no property set '" + name + "'", nameof(name));
 
     internal PropertySet GetOrAdd(string name)
     {
-        PropertySet set = sets.Find(s => s.Name == name);
+        PropertySet set = Items.Find(s => s.Name == name);
         if (set == null)
-            sets.Add(set = new PropertySet(name));
+            Items.Add(set = new PropertySet(name));
         return set;
     }
 }

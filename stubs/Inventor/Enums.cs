@@ -1,5 +1,5 @@
-// Stand-in for the CAD host's API (namespace Inventor): the enumerations the add-in uses.
-// A plain stand-in that keeps real state; members are the ones the add-in calls.
+// Stand-in for the CAD host's API (namespace Inventor): the enumerations the add-in uses, with the values the add-in
+// and the stand-in name.
 namespace Inventor
 {
 public enum AngleConstraintSolutionTypeEnum { kReferenceVectorSolution }

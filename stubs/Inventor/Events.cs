@@ -13,19 +13,11 @@ namespace Inventor
         public event ApplicationEventsSink_OnNamedDocumentEventHandler OnOpenDocument;
         public event ApplicationEventsSink_OnDocumentEventHandler OnSaveDocument;
 
-        static HandlingCodeEnum Raise(ApplicationEventsSink_OnDocumentEventHandler e, _Document d, EventTimingEnum t)
-        {
-            HandlingCodeEnum code = HandlingCodeEnum.kEventNotHandled;
-            code = (HandlingCodeEnum)AddInCall.Each(e, d, t, new NameValueMap(), code)[3];
-            return code;
-        }
+        static HandlingCodeEnum Raise(ApplicationEventsSink_OnDocumentEventHandler e, _Document d, EventTimingEnum t) =>
+            (HandlingCodeEnum)AddInCall.Each(e, d, t, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[3];
 
-        static HandlingCodeEnum Raise(ApplicationEventsSink_OnNamedDocumentEventHandler e, _Document d, EventTimingEnum t)
-        {
-            HandlingCodeEnum code = HandlingCodeEnum.kEventNotHandled;
-            code = (HandlingCodeEnum)AddInCall.Each(e, d, ((Document)d).FullFileName, t, new NameValueMap(), code)[4];
-            return code;
-        }
+        static HandlingCodeEnum Raise(ApplicationEventsSink_OnNamedDocumentEventHandler e, _Document d, EventTimingEnum t) =>
+            (HandlingCodeEnum)AddInCall.Each(e, d, ((Document)d).FullFileName, t, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[4];
 
         public HandlingCodeEnum RaiseActivateDocument(_Document d, EventTimingEnum t) => Raise(OnActivateDocument, d, t);
         public HandlingCodeEnum RaiseCloseDocument(_Document d, EventTimingEnum t) => Raise(OnCloseDocument, d, t);
@@ -46,12 +38,8 @@ namespace Inventor
         public event UserInterfaceEventsSink_OnResetEnvironmentsEventHandler OnResetEnvironments;
         public event UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler OnResetRibbonInterface;
 
-        public HandlingCodeEnum RaiseEnvironmentChange(Environment environment, EnvironmentStateEnum state, EventTimingEnum timing)
-        {
-            HandlingCodeEnum code = HandlingCodeEnum.kEventNotHandled;
-            code = (HandlingCodeEnum)AddInCall.Each(OnEnvironmentChange, environment, state, timing, new NameValueMap(), code)[4];
-            return code;
-        }
+        public HandlingCodeEnum RaiseEnvironmentChange(Environment environment, EnvironmentStateEnum state, EventTimingEnum timing) =>
+            (HandlingCodeEnum)AddInCall.Each(OnEnvironmentChange, environment, state, timing, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[4];
         public void RaiseResetCommandBars(ObjectsEnumerator commandBars) { AddInCall.Each(OnResetCommandBars, commandBars, new NameValueMap()); }
         public void RaiseResetEnvironments(ObjectsEnumerator environments) { AddInCall.Each(OnResetEnvironments, environments, new NameValueMap()); }
         public void RaiseResetRibbonInterface() { AddInCall.Each(OnResetRibbonInterface, new NameValueMap()); }
@@ -83,11 +71,12 @@ namespace Inventor
         internal void Raise(EventTimingEnum timing) { AddInCall.Each(OnSurfaceBodyChanged, new NameValueMap(), timing, HandlingCodeEnum.kEventNotHandled); }
     }
 
+#pragma warning disable CS0067 // the stand-in has no host action that changes an assembly's bodies; never raised
     public partial class AssemblyEvents
     {
         public event ModelingEventsSink_OnSurfaceBodyChangedEventHandler OnSurfaceBodyChanged;
-        internal void Raise(EventTimingEnum timing) { AddInCall.Each(OnSurfaceBodyChanged, new NameValueMap(), timing, HandlingCodeEnum.kEventNotHandled); }
     }
+#pragma warning restore CS0067
 
     public delegate void DocumentEventsSink_OnChangeSelectSetEventHandler(EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
     public delegate void DocumentEventsSink_OnChangeEventHandler(CommandTypesEnum reasonsForChange, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode);
@@ -95,9 +84,10 @@ namespace Inventor
     public partial class DocumentEvents
     {
         public event DocumentEventsSink_OnChangeSelectSetEventHandler OnChangeSelectSet;
+#pragma warning disable CS0067 // the stand-in has no host action that raises it; never raised
         public event DocumentEventsSink_OnChangeEventHandler OnChange;
+#pragma warning restore CS0067
         internal void RaiseChangeSelectSet(EventTimingEnum timing) { AddInCall.Each(OnChangeSelectSet, timing, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
-        internal void RaiseChange(EventTimingEnum timing) { AddInCall.Each(OnChange, CommandTypesEnum.kNonShapeEditCmdType, timing, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
     }
 
     public delegate void BrowserPanesSink_OnBrowserNodeActivateEventHandler(object browserNodeDefinition, NameValueMap context, out HandlingCodeEnum handlingCode);
@@ -107,12 +97,13 @@ namespace Inventor
 
     public partial class BrowserPanesEvents
     {
+#pragma warning disable CS0067 // the stand-in has no host action for a node's activation (double click) or help; never raised
         public event BrowserPanesSink_OnBrowserNodeActivateEventHandler OnBrowserNodeActivate;
+        public event BrowserPanesSink_OnHelpEventHandler OnHelp;
+#pragma warning restore CS0067
         public event BrowserPanesSink_OnBrowserNodeGetDisplayObjectsEventHandler OnBrowserNodeGetDisplayObjects;
         public event BrowserPanesSink_OnBrowserNodeLabelEditEventHandler OnBrowserNodeLabelEdit;
-        public event BrowserPanesSink_OnHelpEventHandler OnHelp;
 
-        internal void RaiseActivate(object def) { AddInCall.Each(OnBrowserNodeActivate, def, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
         internal ObjectCollection RaiseGetDisplayObjects(object def)
         {
             return (ObjectCollection)AddInCall.Each(OnBrowserNodeGetDisplayObjects, def, null, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[1];
@@ -123,7 +114,6 @@ namespace Inventor
             object c = AddInCall.Each(OnBrowserNodeLabelEdit, def, label, timing, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[4];
             return (HandlingCodeEnum)c != HandlingCodeEnum.kEventCanceled;
         }
-        internal void RaiseHelp() { AddInCall.Each(OnHelp, EventTimingEnum.kBefore, new NameValueMap(), HandlingCodeEnum.kEventNotHandled); }
     }
 
     /// <summary>

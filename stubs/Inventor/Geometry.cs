@@ -11,7 +11,6 @@ internal struct V3
     public readonly double X, Y, Z;
     public V3(double x, double y, double z) { X = x; Y = y; Z = z; }
     public static V3 Of(Point p) => new V3(p.X, p.Y, p.Z);
-    public static V3 Of(Vector v) => new V3(v.X, v.Y, v.Z);
     public static V3 Of(UnitVector v) => new V3(v.X, v.Y, v.Z);
     public static V3 operator +(V3 a, V3 b) => new V3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
     public static V3 operator -(V3 a, V3 b) => new V3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);

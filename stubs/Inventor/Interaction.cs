@@ -92,8 +92,6 @@ namespace Inventor
         public bool Enabled { get; set; } = true;
         /// <summary>Kept as set; the stand-in's picks are not restricted by it.</summary>
         public ComponentOccurrence RestrictSelectionToOccurrence { get; set; }
-        /// <summary>The entities the command has marked selected.</summary>
-        public ObjectsEnumerator SelectedEntities => new ObjectsEnumerator(selected);
         public event SelectEventsSink_OnPreSelectEventHandler OnPreSelect;
 #pragma warning disable CS0067 // the stand-in has no mouse hover; these are never raised
         public event SelectEventsSink_OnPreSelectMouseMoveEventHandler OnPreSelectMouseMove;

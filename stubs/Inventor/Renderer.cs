@@ -75,23 +75,16 @@ internal static class Renderer
                         g.DrawLines(pen, edge.Select(project).ToArray());
                 }
             }
-            foreach (ClientGraphics graphics in ClientGraphicsOf(document))
+            foreach (ClientGraphics graphics in document?.Graphics?.Items ?? Enumerable.Empty<ClientGraphics>())
             {
-                foreach (GraphicsNode node in graphics.Nodes.Where(n => n.Visible))
+                foreach (GraphicsNode node in graphics.Items.Where(n => n.Visible))
                 {
-                    foreach (GraphicsPrimitive primitive in node.Primitives)
+                    foreach (GraphicsPrimitive primitive in node.Items)
                         Draw(g, primitive, node.Highlighted, project, scale);
                 }
             }
             bitmap.Save(fileName, FormatOf(fileName));
         }
-    }
-
-    private static IEnumerable<ClientGraphics> ClientGraphicsOf(Document document)
-    {
-        ClientGraphicsCollection collection = (document as PartDocument)?.ComponentDefinition?.ClientGraphicsCollection
-            ?? (document as AssemblyDocument)?.ComponentDefinition?.ClientGraphicsCollection;
-        return collection?.Cast<ClientGraphics>() ?? Enumerable.Empty<ClientGraphics>();
     }
 
     /// <summary>

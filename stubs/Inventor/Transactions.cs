@@ -3,8 +3,8 @@
 // What a transaction records is the attribute sets of its documents, before and after, with the add-ins' browser nodes and
 // client graphics, which the host transacts too; undo and redo put them back.
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace Inventor
@@ -47,10 +47,8 @@ public partial class ChangeDefinition
 }
 
 /// <summary>The change definitions of one client (add-in).</summary>
-public partial class ChangeDefinitions : IEnumerable
+public partial class ChangeDefinitions : HostCollection<ChangeDefinition>
 {
-    private readonly List<ChangeDefinition> definitions = new List<ChangeDefinition>();
-
     internal ChangeDefinitions(ChangeManager changeManager, string clientId)
     {
         ChangeManager = changeManager;
@@ -58,30 +56,21 @@ public partial class ChangeDefinitions : IEnumerable
     }
 
     public string ClientId { get; }
-    public int Count => definitions.Count;
     internal ChangeManager ChangeManager { get; }
 
-    public ChangeDefinition Add(string caInternalName, string p1)
-    {
-        if (definitions.Exists(d => string.Equals(d.InternalName, caInternalName, StringComparison.Ordinal)))
-            throw new ArgumentException("change definition '" + caInternalName + "' already exists for client '" + ClientId + "'", nameof(caInternalName));
-        ChangeDefinition definition = new ChangeDefinition(this, caInternalName, p1);
-        definitions.Add(definition);
-        return definition;
-    }
-
-    public IEnumerator GetEnumerator() => definitions.ToArray().GetEnumerator(); // ChangeDefinition
+    public ChangeDefinition Add(string caInternalName, string p1) => AddNew(new ChangeDefinition(this, caInternalName, p1),
+        Items.Exists(d => string.Equals(d.InternalName, caInternalName, StringComparison.Ordinal)),
+        "change definition '" + caInternalName + "' already exists for client '" + ClientId + "'", nameof(caInternalName));
 
     internal void Remove(ChangeDefinition definition)
     {
-        definitions.Remove(definition);
+        Items.Remove(definition);
     }
 }
 
 /// <summary>The change definitions of every client, keyed by client id.</summary>
-public partial class ChangeManager : IEnumerable
+public partial class ChangeManager : HostCollection<ChangeDefinitions>
 {
-    private readonly List<ChangeDefinitions> clients = new List<ChangeDefinitions>();
     private readonly Application application;
 
     public ChangeManager(Application application)
@@ -91,16 +80,8 @@ public partial class ChangeManager : IEnumerable
 
     internal TransactionManager TransactionManager => application.TransactionManager;
 
-    public ChangeDefinitions Add(string clientID)
-    {
-        if (clients.Exists(c => string.Equals(c.ClientId, clientID, StringComparison.Ordinal)))
-            throw new ArgumentException("client '" + clientID + "' already has change definitions", nameof(clientID));
-        ChangeDefinitions definitions = new ChangeDefinitions(this, clientID);
-        clients.Add(definitions);
-        return definitions;
-    }
-
-    public IEnumerator GetEnumerator() => clients.ToArray().GetEnumerator(); // ChangeDefinitions
+    public ChangeDefinitions Add(string clientID) => AddNew(new ChangeDefinitions(this, clientID),
+        Items.Exists(c => string.Equals(c.ClientId, clientID, StringComparison.Ordinal)), "client '" + clientID + "' already has change definitions", nameof(clientID));
 }
 
 /// <summary>
@@ -311,7 +292,7 @@ public partial class TransactionManager
 {
     private readonly Application application;
     private readonly List<Transaction> open = new List<Transaction>();
-    private readonly List<Transaction> committed = new List<Transaction>();
+    private readonly List<Transaction> committed;
     private readonly List<Transaction> undone = new List<Transaction>();
     private readonly List<CheckPoint> checkPoints = new List<CheckPoint>();
 
@@ -319,7 +300,8 @@ public partial class TransactionManager
     {
         this.application = application;
         TransactionEvents = new TransactionEvents();
-        CommittedTransactions = new Transactions(committed);
+        CommittedTransactions = new Transactions();
+        committed = CommittedTransactions.Items;
     }
 
     public TransactionEvents TransactionEvents { get; }
@@ -458,14 +440,7 @@ public partial class TransactionManager
         List<Document> documents = new List<Document>();
         if (first != null)
             documents.Add(first);
-        if (application.Documents is IEnumerable all)
-        {
-            foreach (object document in all)
-            {
-                if (document is Document d && !documents.Contains(d))
-                    documents.Add(d);
-            }
-        }
+        documents.AddRange(application.Documents.Items.Where(d => d != first));
         return documents;
     }
 
@@ -568,28 +543,9 @@ public partial class TransactionManager
 }
 
 /// <summary>The committed transactions (the undo list), 1-based, oldest first.</summary>
-public partial class Transactions : IEnumerable
+public partial class Transactions : HostCollection<Transaction>
 {
-    private readonly List<Transaction> transactions;
-
-    internal Transactions(List<Transaction> transactions)
-    {
-        this.transactions = transactions;
-    }
-
-    public int Count => transactions.Count;
-
-    public Transaction this[int index]
-    {
-        get
-        {
-            if (index < 1 || index > transactions.Count)
-                throw new ArgumentOutOfRangeException(nameof(index));
-            return transactions[index - 1];
-        }
-    }
-
-    public IEnumerator GetEnumerator() => transactions.ToArray().GetEnumerator(); // Transaction
+    internal Transactions() { }
 }
 
 /// <summary>
@@ -604,9 +560,7 @@ internal static class DocumentState
         object attributes = document.AttributeSets.Snapshot();
         restore.Add(() => document.AttributeSets.Restore(attributes));
         document.BrowserPanes?.Snapshot(restore);
-        ClientGraphicsCollection graphics = (document as PartDocument)?.ComponentDefinition?.ClientGraphicsCollection
-            ?? (document as AssemblyDocument)?.ComponentDefinition?.ClientGraphicsCollection;
-        graphics?.Snapshot(restore);
+        document.Graphics?.Snapshot(restore);
         return restore;
     }
 

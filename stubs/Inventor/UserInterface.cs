@@ -1,7 +1,6 @@
 // Stand-in for the CAD host's API (namespace Inventor): the user interface: environments, ribbons, command bars, command definitions, the select set and views.
 // A plain stand-in that keeps real state; members are the ones the add-in calls.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -99,7 +98,7 @@ public partial class UserInterfaceManager
     public void ResetCommandBars()
     {
         foreach (CommandBar bar in CommandBars)
-            bar.Controls.Clear();
+            bar.Controls.Items.Clear();
         UserInterfaceEvents.RaiseResetCommandBars(new ObjectsEnumerator(CommandBars));
     }
 
@@ -202,68 +201,45 @@ public partial class Environment
     public PanelBarObject PanelBar { get; internal set; }
 }
 
-public partial class Environments : IEnumerable
+public partial class Environments : HostCollection<Environment>
 {
-    private readonly List<Environment> items = new List<Environment>();
-
     internal Environments()
     {
         foreach (string name in UserInterfaceManager.BuiltInEnvironments)
-            items.Add(new Environment(name, name, null));
+            Items.Add(new Environment(name, name, null));
     }
 
     /// <summary>The environment with that internal name, or null.</summary>
-    public Environment this[string environmentName] => items.FirstOrDefault(e => e.InternalName == environmentName);
-
-    public int Count => items.Count;
+    public Environment this[string environmentName] => Items.FirstOrDefault(e => e.InternalName == environmentName);
 
     public Environment Add(string displayName, string internalName, string clientId, stdole.IPictureDisp standardIcon, stdole.IPictureDisp largeIcon)
-    {
-        if (this[internalName] != null)
-            throw new ArgumentException("environment '" + internalName + "' already exists", nameof(internalName));
-        Environment env = new Environment(displayName, internalName, clientId);
-        items.Add(env);
-        return env;
-    }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // Environment
+        => AddNew(new Environment(displayName, internalName, clientId), this[internalName] != null, "environment '" + internalName + "' already exists", nameof(internalName));
 }
 
 /// <summary>A list of environments, 1-based (the parallel environments).</summary>
-public partial class EnvironmentList : IEnumerable
+public partial class EnvironmentList : HostCollection<Environment>
 {
-    internal readonly List<Environment> Items = new List<Environment>();
-
     internal EnvironmentList()
     {
     }
 
-    public int Count => Items.Count;
-    public Environment this[int i] => Items[i - 1];
     public void Add(Environment environment) => Items.Add(environment);
     public void Remove(int index) => Items.RemoveAt(index - 1);
     internal bool Contains(Environment environment) => Items.Contains(environment);
-    public IEnumerator GetEnumerator() => Items.ToArray().GetEnumerator(); // Environment
 }
 
 /// <summary>The commands an environment disables while it is active.</summary>
-public partial class DisabledCommandList : IEnumerable
+public partial class DisabledCommandList : HostCollection<ControlDefinition>
 {
-    internal readonly List<ControlDefinition> Items = new List<ControlDefinition>();
-
     internal DisabledCommandList()
     {
     }
-
-    public int Count => Items.Count;
 
     public void Add(ControlDefinition cmdDef)
     {
         if (!Items.Contains(cmdDef))
             Items.Add(cmdDef);
     }
-
-    public IEnumerator GetEnumerator() => Items.ToArray().GetEnumerator(); // ControlDefinition
 }
 
 /// <summary>An environment's panel bar (classic interface): its command bars and the default one.</summary>
@@ -279,56 +255,30 @@ public partial class PanelBarObject
 }
 
 /// <summary>A list of command bars, 1-based (panel bar lists and context menu lists).</summary>
-public partial class CommandBarList : IEnumerable
+public partial class CommandBarList : HostCollection<CommandBar>
 {
-    private readonly List<CommandBar> items = new List<CommandBar>();
-
     internal CommandBarList()
     {
     }
 
-    public int Count => items.Count;
-    public CommandBar this[int i] => items[i - 1];
-    public void Add(CommandBar commandBar) => items.Add(commandBar);
-    internal string Names() => string.Join(", ", items.Select(b => b.InternalName));
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // CommandBar
+    public void Add(CommandBar commandBar) => Items.Add(commandBar);
+    internal string Names() => string.Join(", ", Items.Select(b => b.InternalName));
 }
 
 /// <summary>The host's command bars (toolbars and menus) and those add-ins add.</summary>
-public partial class CommandBars : IEnumerable
+public partial class CommandBars : HostCollection<CommandBar>
 {
-    private readonly List<CommandBar> items = new List<CommandBar>();
-
     internal CommandBars()
     {
-        items.Add(new CommandBar("Part Standard", "PMxPartStandardCmdBar", null));
-        items.Add(new CommandBar("Assembly Standard", "AMxAssemblyStandardCmdBar", null));
+        Items.Add(new CommandBar("Part Standard", "PMxPartStandardCmdBar", null));
+        Items.Add(new CommandBar("Assembly Standard", "AMxAssemblyStandardCmdBar", null));
     }
 
     /// <summary>The bar with that internal name; throws for an unknown name, as the host does.</summary>
-    public CommandBar this[string internalName]
-    {
-        get
-        {
-            CommandBar bar = items.FirstOrDefault(b => b.InternalName == internalName);
-            if (bar == null)
-                throw new ArgumentException("no command bar named '" + internalName + "'", nameof(internalName));
-            return bar;
-        }
-    }
+    public CommandBar this[string internalName] => FindOrThrow(b => b.InternalName == internalName, "no command bar named '" + internalName + "'", nameof(internalName));
 
-    public int Count => items.Count;
-
-    public CommandBar Add(string displayName, string internalName, CommandBarTypeEnum barType, string clientId)
-    {
-        if (items.Any(b => b.InternalName == internalName))
-            throw new ArgumentException("command bar '" + internalName + "' already exists", nameof(internalName));
-        CommandBar bar = new CommandBar(displayName, internalName, clientId);
-        items.Add(bar);
-        return bar;
-    }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // CommandBar
+    public CommandBar Add(string displayName, string internalName, CommandBarTypeEnum barType, string clientId) => AddNew(new CommandBar(displayName, internalName, clientId),
+        Items.Any(b => b.InternalName == internalName), "command bar '" + internalName + "' already exists", nameof(internalName));
 }
 
 /// <summary>A toolbar or menu: an ordered list of buttons.</summary>
@@ -365,65 +315,44 @@ public partial class CommandBar
 }
 
 /// <summary>The buttons on a command bar, 1-based.</summary>
-public partial class CommandBarControls : IEnumerable
+public partial class CommandBarControls : HostCollection<ButtonDefinition>
 {
-    private readonly List<ButtonDefinition> items = new List<ButtonDefinition>();
-
     internal CommandBarControls()
     {
     }
-
-    public int Count => items.Count;
-    public ButtonDefinition this[int i] => items[i - 1];
 
     /// <summary>Puts the button before the control at that 1-based position (at the end when past it).</summary>
     public void AddButton(ButtonDefinition buttonDefinition, int before)
     {
         if (buttonDefinition == null)
             throw new ArgumentNullException(nameof(buttonDefinition));
-        items.Insert(Math.Max(0, Math.Min(before - 1, items.Count)), buttonDefinition);
+        Items.Insert(Math.Max(0, Math.Min(before - 1, Items.Count)), buttonDefinition);
     }
 
     public void AddButton(ButtonDefinition buttonDefinition)
     {
-        AddButton(buttonDefinition, items.Count + 1);
+        AddButton(buttonDefinition, Items.Count + 1);
     }
-
-    internal void Clear() => items.Clear();
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // ButtonDefinition
 }
 
 /// <summary>The host's ribbons by name: "ZeroDoc", "Part", "Assembly".</summary>
-public partial class Ribbons : IEnumerable
+public partial class Ribbons : HostCollection<Ribbon>
 {
-    private readonly List<Ribbon> items = new List<Ribbon>();
-
     internal Ribbons()
     {
-        items.Add(new Ribbon("ZeroDoc", "GetStarted"));
-        items.Add(new Ribbon("Part", "Model", "Sketch", "View"));
-        items.Add(new Ribbon("Assembly", "Assemble", "Model", "View"));
+        Items.Add(new Ribbon("ZeroDoc", "GetStarted"));
+        Items.Add(new Ribbon("Part", "Model", "Sketch", "View"));
+        Items.Add(new Ribbon("Assembly", "Assemble", "Model", "View"));
     }
 
     /// <summary>The ribbon with that name; throws for an unknown one.</summary>
-    public Ribbon this[string internalName]
-    {
-        get
-        {
-            Ribbon ribbon = items.FirstOrDefault(r => r.InternalName == internalName);
-            if (ribbon == null)
-                throw new ArgumentException("no ribbon named '" + internalName + "'", nameof(internalName));
-            return ribbon;
-        }
-    }
+    public Ribbon this[string internalName] => FindOrThrow(r => r.InternalName == internalName, "no ribbon named '" + internalName + "'", nameof(internalName));
 
     internal void Reset()
     {
-        foreach (Ribbon ribbon in items)
+        foreach (Ribbon ribbon in Items)
             ribbon.RibbonTabs.Reset();
     }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // Ribbon
 }
 
 public partial class Ribbon
@@ -441,16 +370,13 @@ public partial class Ribbon
 }
 
 /// <summary>A ribbon's tabs in order.</summary>
-public partial class RibbonTabs : IEnumerable
+public partial class RibbonTabs : HostCollection<RibbonTab>
 {
-    private readonly List<RibbonTab> items = new List<RibbonTab>();
-
     internal RibbonTabs()
     {
     }
 
-    public int Count => items.Count;
-    public RibbonTab this[string internalName] => items.FirstOrDefault(t => t.InternalName == internalName);
+    public RibbonTab this[string internalName] => Items.FirstOrDefault(t => t.InternalName == internalName);
 
     /// <summary>Adds a tab at the end, or beside the target tab when one is named.</summary>
     public RibbonTab Add(string displayName, string internalName, string clientId, string targetTabInternalName, bool insertBeforeTargetTab, bool contextual)
@@ -458,7 +384,7 @@ public partial class RibbonTabs : IEnumerable
         if (this[internalName] != null)
             throw new ArgumentException("ribbon tab '" + internalName + "' already exists", nameof(internalName));
         RibbonTab tab = new RibbonTab(displayName, internalName, clientId, contextual);
-        items.Insert(Position(items.FindIndex(t => t.InternalName == targetTabInternalName), insertBeforeTargetTab, items.Count), tab);
+        Items.Insert(Position(Items.FindIndex(t => t.InternalName == targetTabInternalName), insertBeforeTargetTab, Items.Count), tab);
         return tab;
     }
 
@@ -469,12 +395,10 @@ public partial class RibbonTabs : IEnumerable
 
     internal void Reset()
     {
-        items.RemoveAll(t => t.ClientId != null);
-        foreach (RibbonTab tab in items)
+        Items.RemoveAll(t => t.ClientId != null);
+        foreach (RibbonTab tab in Items)
             tab.RibbonPanels.Reset();
     }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // RibbonTab
 }
 
 public partial class RibbonTab
@@ -497,28 +421,24 @@ public partial class RibbonTab
 }
 
 /// <summary>A tab's panels in order.</summary>
-public partial class RibbonPanels : IEnumerable
+public partial class RibbonPanels : HostCollection<RibbonPanel>
 {
-    private readonly List<RibbonPanel> items = new List<RibbonPanel>();
-
     internal RibbonPanels()
     {
     }
 
-    public int Count => items.Count;
-    public RibbonPanel this[string internalName] => items.FirstOrDefault(p => p.InternalName == internalName);
+    public RibbonPanel this[string internalName] => Items.FirstOrDefault(p => p.InternalName == internalName);
 
     public RibbonPanel Add(string displayName, string internalName, string clientId, string targetPanelInternalName, bool insertBeforeTargetPanel)
     {
         if (this[internalName] != null)
             throw new ArgumentException("ribbon panel '" + internalName + "' already exists", nameof(internalName));
         RibbonPanel panel = new RibbonPanel(displayName, internalName, clientId);
-        items.Insert(RibbonTabs.Position(items.FindIndex(p => p.InternalName == targetPanelInternalName), insertBeforeTargetPanel, items.Count), panel);
+        Items.Insert(RibbonTabs.Position(Items.FindIndex(p => p.InternalName == targetPanelInternalName), insertBeforeTargetPanel, Items.Count), panel);
         return panel;
     }
 
-    internal void Reset() => items.RemoveAll(p => p.ClientId != null);
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // RibbonPanel
+    internal void Reset() => Items.RemoveAll(p => p.ClientId != null);
 }
 
 public partial class RibbonPanel
@@ -546,8 +466,6 @@ public partial class CommandControls
     internal CommandControls()
     {
     }
-
-    public int Count => items.Count;
 
     /// <summary>Adds a button at the end, or beside the control of the target command when one is named.</summary>
     public void AddButton(ButtonDefinition buttonDefinition, bool useLargeIcon, bool showText, string targetControlInternalName, bool insertBeforeTargetControl)
@@ -626,10 +544,8 @@ public partial class ButtonDefinition : ControlDefinition
 }
 
 /// <summary>Every command the host knows: a few of its own, then those add-ins register.</summary>
-public partial class ControlDefinitions : IEnumerable
+public partial class ControlDefinitions : HostCollection<ControlDefinition>
 {
-    private readonly List<ControlDefinition> items = new List<ControlDefinition>();
-
     public ControlDefinitions(Application application)
     {
         string[,] hostCommands =
@@ -639,33 +555,15 @@ public partial class ControlDefinitions : IEnumerable
             { "AssemblyPlaceComponentCmd", "Place Component" }
         };
         for (int i = 0; i < hostCommands.GetLength(0); i++)
-            items.Add(new ButtonDefinition(hostCommands[i, 1], hostCommands[i, 0], null, string.Empty, hostCommands[i, 1]));
+            Items.Add(new ButtonDefinition(hostCommands[i, 1], hostCommands[i, 0], null, string.Empty, hostCommands[i, 1]));
     }
-
-    public int Count => items.Count;
 
     /// <summary>The command with that internal name; throws for an unknown name, as the host does.</summary>
-    public ControlDefinition this[string internalName]
-    {
-        get
-        {
-            ControlDefinition definition = items.FirstOrDefault(d => d.InternalName == internalName);
-            if (definition == null)
-                throw new ArgumentException("no control definition named '" + internalName + "'", nameof(internalName));
-            return definition;
-        }
-    }
+    public ControlDefinition this[string internalName] => FindOrThrow(d => d.InternalName == internalName, "no control definition named '" + internalName + "'", nameof(internalName));
 
     public ButtonDefinition AddButtonDefinition(string displayName, string internalName, CommandTypesEnum classification, string clientId, string description, string toolTipText, object standardIcon, object largeIcon, ButtonDisplayEnum buttonDisplay)
-    {
-        if (items.Any(d => d.InternalName == internalName))
-            throw new ArgumentException("control definition '" + internalName + "' already exists", nameof(internalName));
-        ButtonDefinition button = new ButtonDefinition(displayName, internalName, clientId, description, toolTipText);
-        items.Add(button);
-        return button;
-    }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // ControlDefinition
+        => (ButtonDefinition)AddNew(new ButtonDefinition(displayName, internalName, clientId, description, toolTipText), Items.Any(d => d.InternalName == internalName),
+            "control definition '" + internalName + "' already exists", nameof(internalName));
 }
 
 /// <summary>
@@ -673,10 +571,9 @@ public partial class ControlDefinitions : IEnumerable
 /// and re-highlights: selected graphics nodes, and the display objects the browser events give for
 /// selected client browser nodes.
 /// </summary>
-public partial class SelectSet : IEnumerable
+public partial class SelectSet : HostCollection<object>
 {
     private readonly Document document;
-    private readonly List<object> items = new List<object>();
     private readonly List<GraphicsNode> highlighted = new List<GraphicsNode>();
 
     public SelectSet(Document document)
@@ -684,12 +581,9 @@ public partial class SelectSet : IEnumerable
         this.document = document;
     }
 
-    public int Count => items.Count;
-    public object this[int index] => items[index - 1];
-
     public void Remove(int index)
     {
-        items.RemoveAt(index - 1);
+        Items.RemoveAt(index - 1);
         Changed();
     }
 
@@ -697,24 +591,18 @@ public partial class SelectSet : IEnumerable
     public void Select(object entity, bool addToSelection = false)
     {
         if (!addToSelection)
-            items.Clear();
-        if (!items.Contains(entity))
-            items.Add(entity);
+            Items.Clear();
+        if (!Items.Contains(entity))
+            Items.Add(entity);
         Changed();
     }
 
-    public void Clear()
-    {
-        items.Clear();
-        Changed();
-    }
-
-    internal bool Contains(object entity) => entity != null && items.Contains(entity);
+    internal bool Contains(object entity) => entity != null && Items.Contains(entity);
 
     /// <summary>Drops an entity that no longer exists (a deleted node), without an event.</summary>
     internal void Forget(object entity)
     {
-        if (items.Remove(entity))
+        if (Items.Remove(entity))
             Highlight();
     }
 
@@ -729,7 +617,7 @@ public partial class SelectSet : IEnumerable
         foreach (GraphicsNode node in highlighted)
             node.Highlighted = false;
         highlighted.Clear();
-        foreach (object item in items.ToArray())
+        foreach (object item in Items.ToArray())
         {
             if (item is GraphicsNode)
                 highlighted.Add((GraphicsNode)item);
@@ -743,23 +631,15 @@ public partial class SelectSet : IEnumerable
         foreach (GraphicsNode node in highlighted)
             node.Highlighted = true;
     }
-
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // object
 }
 
 /// <summary>A document's views; the stand-in gives each document one.</summary>
-public partial class Views : IEnumerable
+public partial class Views : HostCollection<View>
 {
-    private readonly List<View> items = new List<View>();
-
     public Views(Document document)
     {
-        items.Add(new View(document));
+        Items.Add(new View(document));
     }
-
-    public int Count => items.Count;
-    public View this[int index] => items[index - 1];
-    public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator(); // View
 }
 
 /// <summary>

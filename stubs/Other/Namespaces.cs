@@ -1,10 +1,9 @@
-// Replacements for the maker's other libraries the add-in imports: AdiCtStorageHelpers,
-// Autodesk.Infrastructure.ContentTools.Storage, Autodesk.iLogic.Interfaces and Autodesk.ICPSharedContent.Constants.
+// Replacements for the maker's other libraries the add-in imports: AdiCtStorageHelpers (imported, nothing used),
+// Autodesk.iLogic.Interfaces (the rule add-in's interfaces) and Autodesk.ICPSharedContent.Constants.
 using System;
 using System.IO;
 
 namespace AdiCtStorageHelpers { internal static class NamespaceMarker { } }
-namespace Autodesk.Infrastructure.ContentTools.Storage { internal static class NamespaceMarker { } }
 
 namespace Autodesk.iLogic.Interfaces
 {

@@ -42,7 +42,7 @@ namespace UtilitiesPartModeler.Tests
                     "user parameter Rack_Painted = True (True) kBooleanUnits \"",
                     "user parameter Rack_Finish = RAL 7035 (RAL 7035) kTextUnits \"",
                     "property [Inventor User Defined Properties] Tube = example/samples/iamdef/tube.ipt",
-                }, line => Assert.Contains(line, run.Shown.Replace("\r", "")));
+                }, line => Assert.Contains(line, run.Shown));
 
                 using (Image dim = Image.FromFile(Path.Combine(run.Out, id + "_dim.jpg")))
                 using (Image small = Image.FromFile(Path.Combine(run.Out, id + "_200.jpg")))
@@ -64,7 +64,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (ToolRun run = new ToolRun(File.ReadAllText(HostFixture.Sample("iamdef/broken.IamDef"))))
             {
-                Assert.Contains("message \"Error: Could not read file from disk. \n\nOriginal error: \n", run.Shown.Replace("\r", ""));
+                Assert.Contains("message \"Error: Could not read file from disk. \n\nOriginal error: \n", run.Shown);
                 Assert.DoesNotContain("occurrence", run.Shown);
                 Assert.True(File.Exists(run.Def));
                 Assert.False(Directory.Exists(run.Out));
@@ -88,7 +88,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (ToolRun run = new ToolRun(Edit(def => def["LengthUnit"] = "cm")))
             {
-                Assert.Contains("message \"Error: Could not retrieve unit. \n\nOriginal error: \ncm\"", run.Shown.Replace("\r", ""));
+                Assert.Contains("message \"Error: Could not retrieve unit. \n\nOriginal error: \ncm\"", run.Shown);
                 Assert.DoesNotContain("occurrence", run.Shown);
                 Assert.True(File.Exists(run.Def));
             }

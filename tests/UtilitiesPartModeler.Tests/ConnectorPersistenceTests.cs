@@ -34,7 +34,8 @@ namespace UtilitiesPartModeler.Tests
         /// <summary>Opens the sample part under a file of its own (the samples stay as they are).</summary>
         private void OpenCopy()
         {
-            host.Do("open " + HostFixture.Sample(StartTests.SamplePart), "saveas " + file);
+            host.Open();
+            host.Do("saveas " + file);
         }
 
         /// <summary>
@@ -95,7 +96,7 @@ namespace UtilitiesPartModeler.Tests
         [Fact]
         public void GeometryReplaced_ConnectorsFollowTheirFacesTurnSickWhenTheFaceIsGoneAndTheUiIsRefreshed()
         {
-            host.Do("open " + HostFixture.Sample(StartTests.SamplePart), "env ContentBuilderEnv");
+            host.OpenInEnvironment();
             AddPipeAndReferencePoint();
 
             host.Do("replace-geometry " + HostFixture.Sample("sample-part-moved.xml"));
@@ -134,7 +135,7 @@ namespace UtilitiesPartModeler.Tests
         [Fact]
         public void DuringAssemblyGeneration_AGeometryChangeLeavesTheConnectorsAlone()
         {
-            host.Do("open " + HostFixture.Sample(StartTests.SamplePart), "env ContentBuilderEnv");
+            host.OpenInEnvironment();
             AddPipeAndReferencePoint();
             string[] placed = Connectors();
 

@@ -23,8 +23,8 @@ namespace UtilitiesPartModeler.Tests
 
             using (HostFixture host = new HostFixture())
             {
-                host.Do("open " + HostFixture.Sample(StartTests.SamplePart), "env ContentBuilderEnv", "exec ContentBuilderCoverGrateToolCommand",
-                    "pick Face3", "check rbGrate on", "choose cbRotation 90.00", "press Apply",
+                host.OpenInEnvironment();
+                host.Do("exec ContentBuilderCoverGrateToolCommand", "pick Face3", "check rbGrate on", "choose cbRotation 90.00", "press Apply",
                     "pick Face8", "check rbCover on", "press Apply");
 
                 // The placeholder images are 10 cm wide: the scale is the face's length over 10 cm.
@@ -43,7 +43,7 @@ namespace UtilitiesPartModeler.Tests
 
                 host.Do("check rbRemove on", "press OK");
                 model = host.Do("print model");
-                Assert.Contains("Face3 plane point (0, 0, 0) normal (0, 0, -1); loops Edge1 Edge12 Edge6 Edge11\n", model.Replace("\r", ""));
+                Assert.Contains("Face3 plane point (0, 0, 0) normal (0, 0, -1); loops Edge1 Edge12 Edge6 Edge11\n", model);
                 Assert.Contains("override style Cover.Default.Face8", model);
                 Assert.Equal("no dialogs", host.Do("dialogs").Trim());
 
@@ -63,7 +63,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                host.Do("open " + HostFixture.Sample(StartTests.SamplePart));
+                host.Open();
                 CaMaterial material = new CaMaterial { FaceObject = (Face)host.Application.ActiveDocument.FindEntity(face) };
                 Assert.Equal(form, material.Form);
                 Assert.Equal(length, material.Length, 6);
@@ -82,7 +82,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                host.Do("open " + HostFixture.Sample(StartTests.SamplePart));
+                host.Open();
                 Face face = (Face)host.Application.ActiveDocument.FindEntity("Face8");
                 if (styleName != null)
                 {

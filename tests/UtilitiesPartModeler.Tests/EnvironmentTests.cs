@@ -11,23 +11,15 @@ namespace UtilitiesPartModeler.Tests
     {
         private const string Part = "sample-part-connectors";
 
-        private static string Open(HostFixture host) => host.Do("open \"" + HostFixture.Sample(Part + ".xml") + "\"");
-
-        private static string[] Lines(string text) => text.Replace("\r", "").Split('\n');
-
-        /// <summary>The lines of one printed section: from the line starting with first up to the next section's.</summary>
-        private static string[] Section(string text, string first, string next) =>
-            Lines(text).SkipWhile(l => !l.StartsWith(first)).Skip(1).TakeWhile(l => !l.StartsWith(next)).ToArray();
-
         private static string Parallel(HostFixture host) =>
-            Lines(host.Do("print environments")).Single(l => l.StartsWith("parallel environments:"));
+            host.Do("print environments").Split('\n').Single(l => l.StartsWith("parallel environments:"));
 
         [Fact]
         public void Offer_PartAndAssemblyEnvironmentsOfferItOnce()
         {
             using (HostFixture host = new HostFixture())
             {
-                Open(host);
+                host.Open(Part + ".xml");
                 Assert.Equal("parallel environments: ContentBuilderEnv", Parallel(host));
                 host.Do("new assembly", "activate " + Part);
                 Assert.Equal("parallel environments: ContentBuilderEnv", Parallel(host));
@@ -39,7 +31,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                Open(host);
+                host.Open(Part + ".xml");
                 host.Do("env PMxPartSketchEnvironment");
                 Assert.Equal("parallel environments:", Parallel(host).TrimEnd());
             }
@@ -50,7 +42,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                Open(host);
+                host.Open(Part + ".xml");
                 string before = host.Do("view top");
                 host.Do("env ContentBuilderEnv");
 
@@ -58,10 +50,10 @@ namespace UtilitiesPartModeler.Tests
                 Assert.Contains("  PmDefault \"Model\" hidden", panes);
                 Assert.Contains("  ContentBuilderPane \"Infrastructure Part Shape Modeler\" visible active", panes);
                 Assert.Equal(new[] { "  " + Part, "    Groups", "      Pipes", "      Assemblies", "        Port1", "    Reference Points", "      P1" },
-                    Section(panes, "pane ContentBuilderPane", "pane ").Take(7));
+                    HostFixture.Section(panes, "pane ContentBuilderPane", "pane ").Take(7));
 
                 Assert.Equal(new[] { "  node 1 \"Port1\" visible selectable", "  node 2 \"P1\" visible selectable" },
-                    Lines(host.Do("print graphics")).Where(l => l.StartsWith("  node ")));
+                    host.Do("print graphics").Split('\n').Where(l => l.StartsWith("  node ")));
 
                 Assert.Contains("kShadedDisplayMode", before);
                 Assert.Contains("up (0, 1, 0)", before);
@@ -76,10 +68,10 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                Open(host);
+                host.Open(Part + ".xml");
                 host.Do("env ContentBuilderEnv");
                 string first = host.Do("print transactions");
-                Assert.Contains("Undo list (1):\n  \"ContentBuilderTransaction\" [" + Part + "]\n", first.Replace("\r", ""));
+                Assert.Contains("Undo list (1):\n  \"ContentBuilderTransaction\" [" + Part + "]\n", first);
                 // A later update would merge into that step and name the new part too.
                 host.Do("env PMxPartEnvironment", "new part", "env ContentBuilderEnv");
                 Assert.Equal(first, host.Do("print transactions"));
@@ -91,7 +83,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                Open(host);
+                host.Open(Part + ".xml");
                 host.Do("view top");
                 string view = host.Do("print view");
                 host.Do("env ContentBuilderEnv", "env PMxPartEnvironment");
@@ -110,9 +102,9 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                Open(host);
+                host.Open(Part + ".xml");
                 host.Do("env ContentBuilderEnv");
-                string[] Menu(string node) => Lines(host.Do("select-node \"" + node + "\"", "rightclick"))
+                string[] Menu(string node) => host.Do("select-node \"" + node + "\"", "rightclick").Split('\n')
                     .Where(l => l.StartsWith("  button ")).Select(l => l.Split(' ')[3]).ToArray();
 
                 Assert.Equal(new[] { "ContentBuilderExportTemplateCommand", "ContentBuilderCoverGrateToolCommand", "ContentBuilderAssemblyToolCommand" }, Menu(Part));
@@ -128,13 +120,13 @@ namespace UtilitiesPartModeler.Tests
         {
             using (HostFixture host = new HostFixture())
             {
-                Open(host);
+                host.Open(Part + ".xml");
                 host.Do("env ContentBuilderEnv", "pick-graphics 2");
-                Assert.Equal("      P1 [selected]", Section(host.Do("print panes"), "pane ContentBuilderPane", "pane ")[6]);
+                Assert.Equal("      P1 [selected]", HostFixture.Section(host.Do("print panes"), "pane ContentBuilderPane", "pane ")[6]);
 
                 host.Do("select-node Assemblies/Port1");
                 Assert.Equal(new[] { "  node 1 \"Port1\" visible selectable highlighted", "  node 2 \"P1\" visible selectable" },
-                    Lines(host.Do("print graphics")).Where(l => l.StartsWith("  node ")));
+                    host.Do("print graphics").Split('\n').Where(l => l.StartsWith("  node ")));
             }
         }
 
@@ -146,16 +138,16 @@ namespace UtilitiesPartModeler.Tests
                 host.Do("reset commandbars");
                 Assert.Equal(new[] { "ContentBuilderAssemblyToolCommand", "ContentBuilderCoverGrateToolCommand", "ContentBuilderConnectorPipeCommand",
                         "ContentBuilderConnectorAssemblyCommand", "ContentBuilderReferencePointCommand", "ContentBuilderExportTemplateCommand" },
-                    Section(host.Do("print commandbars"), "command bar ContentBuilderCmdBar", "command bar ").Where(l => l.Length > 0).Select(l => l.Trim().Split(' ')[1]));
+                    HostFixture.Section(host.Do("print commandbars"), "command bar ContentBuilderCmdBar", "command bar ").Where(l => l.Length > 0).Select(l => l.Trim().Split(' ')[1]));
 
                 host.Do("reset environments");
-                string[] env = Section(host.Do("print environments"), "environment ContentBuilderEnv", "environment ");
+                string[] env = HostFixture.Section(host.Do("print environments"), "environment ContentBuilderEnv", "environment ");
                 Assert.Contains("  panel bar: ContentBuilderCmdBar (default ContentBuilderCmdBar)", env);
                 Assert.Contains("  context menus: ContentBuilderCmdBar", env);
 
                 host.Do("reset ribbon");
-                Assert.Equal(2, Lines(host.Do("print ribbon")).Count(l => l.StartsWith("  tab ContentBuilderTab ")));
-                Assert.Contains("  ribbon tabs: ContentBuilderTab (default ContentBuilderTab)", Section(host.Do("print environments"), "environment ContentBuilderEnv", "environment "));
+                Assert.Equal(2, host.Do("print ribbon").Split('\n').Count(l => l.StartsWith("  tab ContentBuilderTab ")));
+                Assert.Contains("  ribbon tabs: ContentBuilderTab (default ContentBuilderTab)", HostFixture.Section(host.Do("print environments"), "environment ContentBuilderEnv", "environment "));
             }
         }
     }

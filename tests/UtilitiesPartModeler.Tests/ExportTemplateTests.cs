@@ -21,8 +21,8 @@ namespace UtilitiesPartModeler.Tests
                 using (HostFixture host = new HostFixture())
                 {
                     // The model changes after the view was set, so the fitted views of the export differ from it.
-                    host.Do("open " + HostFixture.Sample(StartTests.SamplePart), "env ContentBuilderEnv",
-                        "replace-geometry " + HostFixture.Sample("sample-part-removed.xml"));
+                    host.OpenInEnvironment();
+                    host.Do("replace-geometry " + HostFixture.Sample("sample-part-removed.xml"));
                     string view = host.Do("print view");
 
                     Assert.Contains("execute " + Command, host.Do("exec " + Command));
@@ -65,8 +65,8 @@ namespace UtilitiesPartModeler.Tests
             {
                 using (HostFixture host = new HostFixture())
                 {
-                    host.Do("open " + HostFixture.Sample(StartTests.SamplePart), "env ContentBuilderEnv", "exec " + Command,
-                        "type tbName \"" + name + "\"", "type tbFolder \"" + path + "\"", "press Export");
+                    host.OpenInEnvironment();
+                    host.Do("exec " + Command, "type tbName \"" + name + "\"", "type tbFolder \"" + path + "\"", "press Export");
                     Assert.Contains("message \"" + string.Format(Resources.ResourceManager.GetString(message), path) + "\"", host.Do("dialogs"));
                     Assert.Equal(new[] { Path.Combine(root, "file") }, Directory.GetFileSystemEntries(root));
                     host.Do("press OK", "press Close");

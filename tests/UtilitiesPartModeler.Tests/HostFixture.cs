@@ -19,6 +19,9 @@ namespace UtilitiesPartModeler.Tests
     /// </summary>
     public sealed class HostFixture : IDisposable
     {
+        /// <summary>The sample part under example/samples.</summary>
+        public const string SamplePart = "sample-part.xml";
+
         public Inventor.Application Application { get; }
         public StandardAddInServer AddIn { get; }
         public HostSession Session { get; }
@@ -49,8 +52,18 @@ namespace UtilitiesPartModeler.Tests
             Session = new HostSession(Application, AddIn);
         }
 
-        /// <summary>Runs typed actions in the example host and returns what it printed.</summary>
-        public string Do(params string[] actions) => string.Concat(actions.Select(Session.Execute));
+        /// <summary>Runs typed actions in the example host and returns what it printed, lines ending in "\n".</summary>
+        public string Do(params string[] actions) => string.Concat(actions.Select(Session.Execute)).Replace("\r\n", "\n");
+
+        /// <summary>Opens a file under example/samples (the sample part by default) and returns what the host printed.</summary>
+        public string Open(string sample = SamplePart) => Do("open \"" + Sample(sample) + "\"");
+
+        /// <summary>Opens the sample part and enters the add-in's environment.</summary>
+        public string OpenInEnvironment() => Open() + Do("env ContentBuilderEnv");
+
+        /// <summary>The lines of a printed text after the one starting with first, up to the next one starting with next.</summary>
+        public static string[] Section(string text, string first, string next) =>
+            text.Split('\n').SkipWhile(l => !l.StartsWith(first)).Skip(1).TakeWhile(l => !l.StartsWith(next)).ToArray();
 
         /// <summary>The full path of a file under example/samples.</summary>
         public static string Sample(string name) => Path.Combine(RepoRoot, "example", "samples", name);

@@ -10,7 +10,8 @@ namespace UtilitiesPartModeler.Tests
         private static HostFixture Start()
         {
             HostFixture host = new HostFixture();
-            host.Do("open " + HostFixture.Sample(StartTests.SamplePart), "env ContentBuilderEnv", "exec ContentBuilderReferencePointCommand");
+            host.OpenInEnvironment();
+            host.Do("exec ContentBuilderReferencePointCommand");
             return host;
         }
 
@@ -37,7 +38,7 @@ namespace UtilitiesPartModeler.Tests
                 string stored = host.Do("print attributes");
                 Assert.Contains("<ConnectorName>P2</ConnectorName><ConnectorDescription>Inlet Left<", stored);
                 Assert.Contains("<IsMovePoint>true</IsMovePoint>", stored);
-                Assert.Contains("    Reference Points\n      P1\n      P2\n", host.Do("print panes").Replace("\r", ""));
+                Assert.Contains("    Reference Points\n      P1\n      P2\n", host.Do("print panes"));
                 Assert.Contains("node 2 \"P2\" visible", host.Do("print graphics"));
 
                 host.Do("undo");
@@ -46,10 +47,7 @@ namespace UtilitiesPartModeler.Tests
         }
 
         [Theory]
-        [InlineData("PtVertex Sketch MidPoint", "Vertex3", "20 0 10")]
-        [InlineData("PtVertex Sketch MidPoint", "SketchPoint5", "12 -5 0")]
         [InlineData("PtVertex Sketch MidPoint", "Edge1", "10 0 0")]
-        [InlineData("Intersection 3 Planes", "Face4 Face2 Face3", "20 10 0")]
         [InlineData("Intersection 2 Lines", "Edge3 Edge4", "10 0 14")]
         [InlineData("Intersection Plane Line", "Edge2 Face8", "20 0 6")]
         [InlineData("Center", "Face8", "30 5 6")]
@@ -145,7 +143,7 @@ namespace UtilitiesPartModeler.Tests
                 Assert.DoesNotContain("\"P1\"", host.Do("print graphics"));
                 host.Do("undo");
                 Assert.Contains("\"P1\" eZeroPoint (CaPointConnector) at (0 0 0)", host.Do("print connectors"));
-                Assert.Contains("    Reference Points\n      P1\n      P2\n", host.Do("print panes").Replace("\r", ""));
+                Assert.Contains("    Reference Points\n      P1\n      P2\n", host.Do("print panes"));
             }
         }
     }

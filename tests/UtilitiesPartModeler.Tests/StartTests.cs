@@ -11,8 +11,6 @@ namespace UtilitiesPartModeler.Tests
     /// <summary>Issue 2: the start, and the add-in's user interface behind the licence check.</summary>
     public class StartTests
     {
-        internal const string SamplePart = "sample-part.xml";
-
         private static readonly string[] Buttons =
         {
             "ContentBuilderConnectorPipeCommand", "ContentBuilderConnectorAssemblyCommand", "ContentBuilderReferencePointCommand",
@@ -32,7 +30,7 @@ namespace UtilitiesPartModeler.Tests
                 Assert.Equal(Buttons, ours.Select(d => d.InternalName));
                 Assert.All(ours, d => Assert.IsType<ButtonDefinition>(d));
 
-                string[] environment = Section(host.Do("print environments"), "environment ContentBuilderEnv ", "environment ");
+                string[] environment = HostFixture.Section(host.Do("print environments"), "environment ContentBuilderEnv ", "environment ");
                 string disabled = environment.Single(l => l.Contains("disabled commands"));
                 Assert.Contains("PartExtrudeCmd", disabled);
                 Assert.DoesNotContain("AppDeleteCmd", disabled);
@@ -49,7 +47,7 @@ namespace UtilitiesPartModeler.Tests
         [Fact]
         public void ReadmeStart_OpensTheSamplePartAndReportsTheRefusedLicence()
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ExampleHost.exe") + "\" \"" + HostFixture.Sample(SamplePart) + "\"")
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ExampleHost.exe") + "\" \"" + HostFixture.Sample(HostFixture.SamplePart) + "\"")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
@@ -61,25 +59,17 @@ namespace UtilitiesPartModeler.Tests
                 process.StandardInput.WriteLine("quit");
                 string output = process.StandardOutput.ReadToEnd();
                 Assert.True(process.WaitForExit(60000));
-                Assert.Contains("opened " + Path.GetFileNameWithoutExtension(SamplePart), output);
+                Assert.Contains("opened " + Path.GetFileNameWithoutExtension(HostFixture.SamplePart), output);
                 Assert.Contains("licence refused", output);
                 Assert.DoesNotContain("ContentBuilder", output);
                 Assert.Contains("the add-in is not loaded; nothing to deactivate", output);
             }
         }
 
-        /// <summary>The lines from the one starting with first up to the next starting with next.</summary>
-        private static string[] Section(string text, string first, string next)
-        {
-            string[] lines = text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
-            return lines.SkipWhile(l => !l.StartsWith(first)).Take(1)
-                .Concat(lines.SkipWhile(l => !l.StartsWith(first)).Skip(1).TakeWhile(l => !l.StartsWith(next))).ToArray();
-        }
-
         /// <summary>The controls of the add-in's panel on one ribbon, as command names and "separator".</summary>
         private static IEnumerable<string> PanelControls(string ribbons, string ribbon)
         {
-            string[] tab = Section(ribbons, "ribbon " + ribbon, "ribbon ");
+            string[] tab = HostFixture.Section(ribbons, "ribbon " + ribbon, "ribbon ");
             return tab.SkipWhile(l => !l.Trim().StartsWith("panel ContentBuilderPanel ")).Skip(1)
                 .TakeWhile(l => l.StartsWith("      ")).Select(l => l.Trim().Split(' ')).Select(w => w[0] == "button" ? w[1] : w[0]).ToList();
         }

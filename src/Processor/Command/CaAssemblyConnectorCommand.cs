@@ -25,11 +25,6 @@ namespace UtilitiesPartModeler.Processor.Command
         {
         }
 
-        protected CaAssemblyConnectorCommand(Inventor.Application application, string internalName) :
-            base(application, internalName)
-        {
-        }
-
         #endregion
 
         #region ***** Methods *****
