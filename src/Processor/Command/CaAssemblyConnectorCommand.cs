@@ -25,6 +25,11 @@ namespace UtilitiesPartModeler.Processor.Command
         {
         }
 
+        protected CaAssemblyConnectorCommand(Inventor.Application application, string internalName) :
+            base(application, internalName)
+        {
+        }
+
         #endregion
 
         #region ***** Methods *****
