@@ -204,19 +204,21 @@ public partial class Document
     /// <summary>The stand-in keeps its model up to date as it changes, so there is nothing to recompute.</summary>
     public void Update() { }
 
-    /// <summary>Host action: closes without saving (raises OnCloseDocument before and after); another open document becomes active.</summary>
+    /// <summary>
+    /// Host action: closes without saving (raises OnCloseDocument before and after). The active document's
+    /// environment ends while it is still active with its view, before it goes; another open document becomes active.
+    /// </summary>
     public void Close()
     {
         Application.ApplicationEvents.RaiseCloseDocument((_Document)this, EventTimingEnum.kBefore);
+        if (Application.ActiveDocument == this)
+            Application.UserInterfaceManager.ActivateEnvironment("ZeroDocEnvironment");
         Application.Documents.Remove(this);
         Application.ApplicationEvents.RaiseCloseDocument((_Document)this, EventTimingEnum.kAfter);
         if (Application.ActiveDocument == this)
         {
             Application.ActiveDocument = null;
-            if (Application.Documents.Last != null)
-                Application.Documents.Last.Activate();
-            else
-                Application.UserInterfaceManager.ActivateEnvironment("ZeroDocEnvironment");
+            Application.Documents.Last?.Activate();
         }
     }
 

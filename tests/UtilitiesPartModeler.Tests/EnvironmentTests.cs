@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -95,6 +96,30 @@ namespace UtilitiesPartModeler.Tests
                 Assert.Contains("client graphics ContentBuilderSystem (0 nodes)", host.Do("print graphics"));
                 Assert.Contains("button disabled: ContentBuilderConnectorPipeCommand", host.Do("exec ContentBuilderConnectorPipeCommand"));
             }
+        }
+
+        [Fact]
+        public void Close_InTheEnvironment_LeavesIt_SoTheReopenedPartEntersAndLeavesAfresh()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "close-in-environment.xml");
+            using (HostFixture host = new HostFixture())
+            {
+                host.Do("new assembly", "env ContentBuilderEnv");
+                Assert.Contains("active: none", host.Do("close"));
+
+                host.OpenInEnvironment();
+                host.Do("exec ContentBuilderConnectorAssemblyCommand", "pick Face8", "type PortName Inlet", "press OK", "saveas \"" + file + "\"");
+                Assert.Contains("active: none", host.Do("close"));
+
+                host.Do("open \"" + file + "\"");
+                string view = host.Do("print view");
+                host.Do("env ContentBuilderEnv");
+                Assert.Single(host.Do("print connectors").Split('\n'), l => l.Contains("\"Inlet\""));
+                Assert.Single(host.Do("print graphics").Split('\n'), l => l.StartsWith("  node "));
+                host.Do("env PMxPartEnvironment");
+                Assert.Equal(view, host.Do("print view"));
+            }
+            File.Delete(file);
         }
 
         [Fact]

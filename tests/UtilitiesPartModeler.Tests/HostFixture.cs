@@ -26,10 +26,15 @@ namespace UtilitiesPartModeler.Tests
         public StandardAddInServer AddIn { get; }
         public HostSession Session { get; }
 
+        // The host reports an add-in handler that throws on its error output; each action checks it printed none.
+        private readonly StringWriter hostErrors = new StringWriter();
+        private readonly TextWriter standardError = Console.Error;
+
         /// <param name="classic">the host runs in its classic interface (command bars, no ribbon) when the add-in builds its UI</param>
         public HostFixture(bool classic = false)
         {
             ResetSingletons();
+            Console.SetError(hostErrors);
             Application = new Inventor.Application();
             if (classic)
                 Application.UserInterfaceManager.InterfaceStyle = Inventor.InterfaceStyleEnum.kClassicInterface;
@@ -52,8 +57,13 @@ namespace UtilitiesPartModeler.Tests
             Session = new HostSession(Application, AddIn);
         }
 
-        /// <summary>Runs typed actions in the example host and returns what it printed, lines ending in "\n".</summary>
-        public string Do(params string[] actions) => string.Concat(actions.Select(Session.Execute)).Replace("\r\n", "\n");
+        /// <summary>Runs typed actions in the example host and returns what it printed, lines ending in "\n"; fails on a handler failure.</summary>
+        public string Do(params string[] actions)
+        {
+            string printed = string.Concat(actions.Select(Session.Execute)).Replace("\r\n", "\n");
+            Assert.False(hostErrors.ToString().Contains("[host] add-in handler"), hostErrors.ToString());
+            return printed;
+        }
 
         /// <summary>Opens a file under example/samples (the sample part by default) and returns what the host printed.</summary>
         public string Open(string sample = SamplePart) => Do("open \"" + Sample(sample) + "\"");
@@ -103,6 +113,7 @@ namespace UtilitiesPartModeler.Tests
         {
             Session.Execute("quit");
             Session.Dispose();
+            Console.SetError(standardError);
         }
     }
 }
