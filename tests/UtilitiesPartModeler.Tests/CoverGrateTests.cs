@@ -54,6 +54,19 @@ namespace UtilitiesPartModeler.Tests
             }
         }
 
+        [Fact]
+        public void RotationThatIsNoNumber_CommitsNothingAndKeepsTheDialog()
+        {
+            using (HostFixture host = new HostFixture())
+            {
+                host.OpenInEnvironment();
+                string printed = host.Do("exec ContentBuilderCoverGrateToolCommand", "pick Face3", "type cbRotation abc", "press OK", "press Apply");
+                Assert.DoesNotContain("error:", printed);
+                Assert.Contains("btOk Button \"OK\"\n", host.Do("dialogs"));
+                Assert.DoesNotContain("override style", host.Do("print model"));
+            }
+        }
+
         /// <summary>CaMaterial's rule for a face's form: one circular edge round, four edges square up to a side ratio of 1.1, else rectangular.</summary>
         [Theory]
         [InlineData("Face8", CoverGrateForm.Round, 6, 6)]

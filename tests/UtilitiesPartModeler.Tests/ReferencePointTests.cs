@@ -82,6 +82,16 @@ namespace UtilitiesPartModeler.Tests
         }
 
         [Fact]
+        public void NoneDescription_FollowsTheNumberThePlusButtonSets()
+        {
+            using (HostFixture host = Start())
+            {
+                host.Do("check radioButtonNone on", "press +", "pick Vertex1", "press Done");
+                Assert.Contains("<ConnectorName>P2</ConnectorName><ConnectorDescription>P2<", host.Do("print attributes"));
+            }
+        }
+
+        [Fact]
         public void UsedDescription_ShowsRedAndBlocksDoneAndAdd()
         {
             using (HostFixture host = Start())

@@ -121,7 +121,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                         // The typed prefix takes the auto-complete entry's spelling, and the first
                         // matching entry wins. For example, "pipeorculvertport2" becomes
                         // "PipeOrCulvertPort2".
-                        newName = autoCompleteMatch.Replace(newName, autoCompleteItem);
+                        newName = autoCompleteMatch.Replace(newName, autoCompleteItem.Replace("$", "$$"));
                         PortName.Text = newName;
                         break;
                     }
@@ -156,8 +156,9 @@ namespace UtilitiesPartModeler.Processor.Dialog
         {
             foreach (CaConnector connector in m_connMgr.GetConnectors(ConnectorType.AssemblyConnector))
             {
-                // Uniqueness ignores case, so "Port" and "PORT" collide.
-                if (connName.Equals(connector.ConnectorName, StringComparison.OrdinalIgnoreCase))
+                // Uniqueness ignores case, so "Port" and "PORT" collide; the connector in the dialog
+                // does not collide with itself.
+                if (connector != this.connector && connName.Equals(connector.ConnectorName, StringComparison.OrdinalIgnoreCase))
                     return false;
             }
             return true;
@@ -209,9 +210,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                 SetConnectorName(this.connector, isEditingConnector);
             }
             else if ( // Don't alert if we've got an empty string.
-                !String.IsNullOrEmpty(PortName.Text) 
-                // Prevents us from overwriting tooltip with our own when existing tooltip hasn't changed.
-                && String.IsNullOrEmpty(this.m_oldToolTip)) 
+                !String.IsNullOrEmpty(PortName.Text)) 
             {
                 shouldAlertName = true; // Name is duplicate, show warning.
             }
@@ -223,8 +222,10 @@ namespace UtilitiesPartModeler.Processor.Dialog
             if (enable)
             {
                 // The original tooltip is saved here, and AlertPortName(false) restores it. A
-                // non-empty m_oldToolTip is what marks an alert as active.
-                m_oldToolTip = toolTip1.GetToolTip(PortName);
+                // non-empty m_oldToolTip is what marks an alert as active, and keeps an active
+                // alert from overwriting it with its own.
+                if (String.IsNullOrEmpty(m_oldToolTip))
+                    m_oldToolTip = toolTip1.GetToolTip(PortName);
                 toolTip1.SetToolTip(PortName, String.Format(Properties.Resources.IDS_Assembly_Connector_Duplicate_Message, Properties.Resources.Type_AssemblyConnector));
                 PortName.ForeColor = System.Drawing.Color.Red;
             }
@@ -317,6 +318,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
         protected override void OnClosed(EventArgs e)
         {
             handler.OnCancel();
+            base.OnClosed(e);
         }
 
         private void PortName_TextChanged(object sender, EventArgs e)

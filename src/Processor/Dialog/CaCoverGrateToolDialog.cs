@@ -16,7 +16,6 @@ namespace UtilitiesPartModeler.Processor.Dialog
         public CaCoverGrateToolDialog()
             : this(null)
         {
-            InitializeComponent();
         }
 
         public CaCoverGrateToolDialog(IConnectorDialogEventsHandler handler)
@@ -109,7 +108,8 @@ namespace UtilitiesPartModeler.Processor.Dialog
                     break;
             }
 
-            handler.OnBeginSelection(filter, selectedFaceShapeType, false);
+            if (handler != null)
+                handler.OnBeginSelection(filter, selectedFaceShapeType, false);
         }
 
         public override void SetEditContext(CaMaterial material, bool isEditing)
@@ -144,23 +144,28 @@ namespace UtilitiesPartModeler.Processor.Dialog
             BeginSelection();
         }
 
-        private void getDataFromDialog()
+        private bool getDataFromDialog()
         {
-            // Rotation is parsed first, so text that is not a number in the current culture throws
-            // FormatException before the type changes.
-            material.Rotation = Convert.ToDouble(cbRotation.Text);
+            // Rotation is parsed first, so text that is not a number in the current culture
+            // changes nothing and is reported as false.
+            double rotation;
+            if (!double.TryParse(cbRotation.Text, out rotation))
+                return false;
+            material.Rotation = rotation;
             if (rbCover.Checked)
                 material.Type = CoverGrateType.Cover;
             else if (rbRemove.Checked)
                 material.Type = CoverGrateType.None;
             else
                 material.Type = CoverGrateType.Grate;
+            return true;
         }
 
         private void btOk_Click(object sender, EventArgs e)
         {
-            // Get Data from Dialog
-            getDataFromDialog();
+            // Get Data from Dialog; a rotation that is no number commits nothing.
+            if (!getDataFromDialog())
+                return;
             // Feedback
             if (handler != null)
             {
@@ -181,8 +186,9 @@ namespace UtilitiesPartModeler.Processor.Dialog
 
         private void btApply_Click(object sender, EventArgs e)
         {
-            // Get Data from Dialog
-            getDataFromDialog();
+            // Get Data from Dialog; a rotation that is no number commits nothing.
+            if (!getDataFromDialog())
+                return;
 
             // Feedback
             if (handler != null)
@@ -205,6 +211,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                 handler.OnIrregularFaceSelected -= this.OnIrregularFaceSelected;
                 handler.OnCancel();
             }
+            base.OnClosed(e);
         }
     }
 }

@@ -411,9 +411,9 @@ namespace UtilitiesPartModeler.Processor.Dialog
                     string text = this.m_description;
                     if (!string.IsNullOrEmpty(text))
                     {
-                        // A description equal to the key, as None mode sets it, is used as it is,
+                        // None mode, or a description equal to the key, takes the key as it is,
                         // without a suffix.
-                        if (this.isReferencePointNameEqualDescription(text))
+                        if (m_NoneDescriptionMode == DescriptionMode.None || this.isReferencePointNameEqualDescription(text))
                         {
                             text = connector.ConnectorName;
                         }
@@ -709,6 +709,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
         protected override void OnClosed(System.EventArgs e)
         {
             this.handler.OnCancel();
+            base.OnClosed(e);
         }
 
         /// <summary>
@@ -1012,7 +1013,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
             this.panelMain.SetColumnSpan(this.tableLayoutPick, 3);
             this.tableLayoutPick.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPick.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
-            this.panelButtons.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPick.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPick.Controls.Add(this.PickBtn, 0, 0);
             this.tableLayoutPick.Controls.Add(this.ShapeCmboBox, 2, 0);
             this.tableLayoutPick.Location = new System.Drawing.Point(10, 66);
