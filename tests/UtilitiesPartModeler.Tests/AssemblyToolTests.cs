@@ -35,8 +35,8 @@ namespace UtilitiesPartModeler.Tests
                     "pattern Tube_Multiple: 3 elements along Y Axis every Tube_Pitch: [Tube], [Tube:2], [Tube:3]",
                     "rule Tube (silent) (runs on parameter change):\n    Parameter(\"Tube\", \"Height\") = Tube_calcHeight\n    Parameter(\"Tube\", \"Diameter\") = Tube_Diameter",
                     "rule -Tube:OnRack (silent) (runs on parameter change):\n    Parameter(\"-Tube:OnRack\", \"Length\") = Tube_Diameter",
-                    // the unit strings CaUtils maps, one per property type
-                    "user parameter Tube_calcHeight = 10 (Tube_Height) kMillimeterLengthUnits \"Height a tube is made with\"",
+                    // the unit strings CaUtils maps, one per property type; values in the host's internal cm and rad
+                    "user parameter Tube_calcHeight = 1 (Tube_Height) kMillimeterLengthUnits \"Height a tube is made with\"",
                     "user parameter Tube_Count = 3 (3) kUnitlessUnits key",
                     "user parameter Tube_Tilt = 1.5707963267949 (1.5707963267949) kDegreeAngleUnits \"",
                     "user parameter Rack_Painted = True (True) kBooleanUnits \"",
@@ -77,7 +77,7 @@ namespace UtilitiesPartModeler.Tests
         {
             using (ToolRun run = new ToolRun(Edit(def => def["LengthUnit"] = "in")))
             {
-                Assert.Contains("user parameter Rack_Length = 60 (60) kInchLengthUnits key", run.Shown);
+                Assert.Contains("user parameter Rack_Length = 152.4 (152.4) kInchLengthUnits key", run.Shown);
                 Assert.Contains("<LengthUnit>in</LengthUnit>", File.ReadAllText(Path.Combine(run.Out, run.Id + ".xml")));
             }
         }
@@ -91,6 +91,33 @@ namespace UtilitiesPartModeler.Tests
                 Assert.Contains("message \"Error: Could not retrieve unit. \n\nOriginal error: \ncm\"", run.Shown);
                 Assert.DoesNotContain("occurrence", run.Shown);
                 Assert.True(File.Exists(run.Def));
+            }
+        }
+
+        /// <summary>
+        /// A grounded part that cannot be added shows the code's message; it, or a failing constraint before one that
+        /// holds, stops the build: nothing is saved and the .IamDef is not marked done.
+        /// </summary>
+        [Fact]
+        public void MissingGroundedPartOrFailingEarlierConstraint_StopsTheBuild()
+        {
+            using (ToolRun run = new ToolRun(Edit(def => def["Shapes"]["Rack"]["ShapeFile"] = "example/samples/iamdef/missing.ipt")))
+            {
+                Assert.Contains("message \"Error: Could not add component. \n\nOriginal error: \n", run.Shown);
+                Assert.True(File.Exists(run.Def));
+            }
+            using (ToolRun run = new ToolRun(Edit(def =>
+            {
+                JToken onRack = def["Shapes"]["Tube"]["Constrain"]["OnRack"];
+                JObject loose = (JObject)onRack.DeepClone();
+                loose["WorkAxisName"] = "No Axis";
+                loose.Remove("CutOut");
+                onRack.Parent.AddBeforeSelf(new JProperty("Loose", loose));
+            })))
+            {
+                Assert.Contains("constraint Mate:1: mate Tube/Base to Rack/Mount", run.Shown);
+                Assert.True(File.Exists(run.Def));
+                Assert.False(File.Exists(Path.Combine(run.Out, run.Id + ".xml")));
             }
         }
 

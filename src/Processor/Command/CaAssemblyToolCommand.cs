@@ -206,8 +206,9 @@ namespace UtilitiesPartModeler.Processor.Command
                     m_fileName = System.IO.Path.Combine(m_fileNamePath, string.Format("{0}.{1}", m_templateGuid.ToString(), "iam"));
                     oDoc.SaveAs(m_fileName, false);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show("Error: Could not generate assembly file. \n\nOriginal error: \n" + ex.Message);
                     return false;
                 }
                 m_fileNameNoExt = System.IO.Path.GetFileNameWithoutExtension(m_fileName);
@@ -339,8 +340,10 @@ namespace UtilitiesPartModeler.Processor.Command
                     addedOk = AddiPartOccurrence(firstShape, allShapes[firstShape] as Dictionary<string, object>, doc, fileNameNoExt, uparameters, out oOcc, true);
                     addedOC[firstShape] = oOcc;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show("Error: Could not add component. \n\nOriginal error: \n" + ex.Message);
+                    addedOk = false;
                 }
 
                 if (addedOk)
@@ -363,7 +366,7 @@ namespace UtilitiesPartModeler.Processor.Command
                                     continue;
                             }
 
-                            addedOk = AddiPartOccurrence(key, item.Value as Dictionary<string, object>, doc, fileNameNoExt, uparameters, out oOcc, grounded);
+                            addedOk &= AddiPartOccurrence(key, item.Value as Dictionary<string, object>, doc, fileNameNoExt, uparameters, out oOcc, grounded);
                             addedOC[key] = oOcc;
                             grounded = false;
                         }
@@ -418,7 +421,7 @@ namespace UtilitiesPartModeler.Processor.Command
 
                                 Dictionary<string, object> linkInfo = constrain.Value as Dictionary<string, object>;
                                 bool mirrorIt = false;
-                                addedOk = AddConstraint(aOC, linkInfo, addedOC, oAsmCompDef, mirrorIt, getCutOutMustMirror(linkInfo));
+                                addedOk &= AddConstraint(aOC, linkInfo, addedOC, oAsmCompDef, mirrorIt, getCutOutMustMirror(linkInfo));
                             }
                         }
                     }
@@ -568,7 +571,7 @@ namespace UtilitiesPartModeler.Processor.Command
                                     Dictionary<string, object> inShape = allShapes[linkInfo["Inside"].ToString()] as Dictionary<string, object>;
                                     Dictionary<string, object> newShape = new Dictionary<string, object>();
                                     newShape["ShapeFile"] = inShape["ShapeFile"];
-                                    Dictionary<string, object> props = inShape["Properties"] as Dictionary<string, object>;
+                                    Dictionary<string, object> props = inShape.ContainsKey("Properties") ? inShape["Properties"] as Dictionary<string, object> : new Dictionary<string, object>();
                                     Dictionary<string, object> newprops = new Dictionary<string, object>();
                                     newShape["Properties"] = newprops;
 
@@ -733,7 +736,7 @@ namespace UtilitiesPartModeler.Processor.Command
             }
 
 
-            Dictionary<string, object> wpProps = null;
+            Dictionary<string, object> wpProps = new Dictionary<string, object>();
             if (sDefinition.ContainsKey("Properties"))
             {
                 wpProps = sDefinition["Properties"] as Dictionary<string, object>;
@@ -924,7 +927,8 @@ namespace UtilitiesPartModeler.Processor.Command
                                 unitTypeName = defaultUnit;
                                 try
                                 {
-                                    Value = double.Parse(DefaultValue, CultureInfo.InvariantCulture);
+                                    // AddByValue takes lengths in the host's internal unit, centimetres
+                                    Value = double.Parse(DefaultValue, CultureInfo.InvariantCulture) * (defaultUnit == "in" ? 2.54 : 0.1);
                                     if (this.m_oMove <= 0)
                                         this.m_oMove = (double)Value * 1.5;
                                 }

@@ -78,13 +78,13 @@ namespace UtilitiesPartModeler.Processor.Command
         /// </summary>
         public virtual void StopCommand()
         {
+            commandIsRunning = false;
             try
             {
                 if (buttonDefinition != null)
                 {
                     buttonDefinition.Pressed = false;
                 }
-                commandIsRunning = false;
             }
             catch (System.Exception)
             {

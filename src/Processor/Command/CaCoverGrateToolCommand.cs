@@ -271,8 +271,8 @@ namespace UtilitiesPartModeler.Processor.Command
         private static bool FileCompare(string file1, string file2)
         {
             if (file1 == file2) return true;
-            System.IO.FileStream fs1 = new System.IO.FileStream(file1, FileMode.Open);
-            System.IO.FileStream fs2 = new System.IO.FileStream(file2, FileMode.Open);
+            System.IO.FileStream fs1 = new System.IO.FileStream(file1, FileMode.Open, FileAccess.Read);
+            System.IO.FileStream fs2 = new System.IO.FileStream(file2, FileMode.Open, FileAccess.Read);
 
             // Check the file sizes. If they are not the same, the files
             // are not the same.

@@ -82,9 +82,7 @@ namespace UtilitiesPartModeler.Processor.Command
             try
             {
                 // Unsubscribing must come before StopInteraction, because UnsubscribeFromEvents
-                // goes through interaction and StopInteraction sets it to null. In the reverse
-                // order the call would throw, the exception would be swallowed below, and
-                // base.StopCommand would be skipped.
+                // goes through interaction and StopInteraction sets it to null.
                 UnsubscribeFromEvents();
                 StopInteraction();
                 // The base stop runs last and only if both earlier steps succeed. An exception in
@@ -150,7 +148,7 @@ namespace UtilitiesPartModeler.Processor.Command
         protected void StopInteraction()
         {
             // Permet l'arrêt de l'interception des actions de l'utilisateur.
-            interaction.StopInteraction();
+            interaction?.StopInteraction();
             // Clearing both references lets a later start build fresh objects rather than reuse
             // ones tied to the stopped interaction.
             interaction = null;
@@ -196,9 +194,9 @@ namespace UtilitiesPartModeler.Processor.Command
         /// </summary>
         protected void UnsubscribeFromEvents()
         {
-            // Requires interaction to be set. The three fields are then cleared whether or not
-            // they were ever subscribed.
-            interaction.UnsubscribeFromEvents();
+            // Does nothing with interaction when it is not set. The three fields are then cleared
+            // whether or not they were ever subscribed.
+            interaction?.UnsubscribeFromEvents();
             selectEvents = null;
             mouseEvents = null;
             triadEvents = null;
@@ -232,7 +230,7 @@ namespace UtilitiesPartModeler.Processor.Command
         /// <param name="view">Vue en cours.</param>
         public virtual void OnPreSelect(Object preSelectEntity, out bool doHighlight, ObjectCollection morePreSelectEntities, SelectionDeviceEnum selectionDevice, Point modelPosition, Point2d viewPosition, View view)
         {
-            doHighlight = false; // Permet à Inventor de gérer la mis en exergue des candidats à la sélection.
+            doHighlight = true; // Permet à Inventor de gérer la mis en exergue des candidats à la sélection.
         }
 
 
