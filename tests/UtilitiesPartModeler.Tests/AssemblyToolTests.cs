@@ -71,13 +71,18 @@ namespace UtilitiesPartModeler.Tests
             }
         }
 
-        /// <summary>"in" gives inch parameters and an inch assembly; "mm" is the sample's.</summary>
+        /// <summary>"in" gives inch parameters and an inch assembly; "mm" is the sample's. Lengths go to the host in cm.</summary>
         [Fact]
         public void InchLengthUnit_GivesInchParametersAndParameterFile()
         {
-            using (ToolRun run = new ToolRun(Edit(def => def["LengthUnit"] = "in")))
+            using (ToolRun run = new ToolRun(Edit(def =>
+            {
+                def["LengthUnit"] = "in";
+                def["Shapes"]["Tube"]["Multiple"]["DistX"] = "10";
+            })))
             {
                 Assert.Contains("user parameter Rack_Length = 152.4 (152.4) kInchLengthUnits key", run.Shown);
+                Assert.Contains("pattern Tube_Multiple: 3 elements along Y Axis every 25.4:", run.Shown);
                 Assert.Contains("<LengthUnit>in</LengthUnit>", File.ReadAllText(Path.Combine(run.Out, run.Id + ".xml")));
             }
         }

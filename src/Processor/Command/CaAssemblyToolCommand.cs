@@ -850,7 +850,7 @@ namespace UtilitiesPartModeler.Processor.Command
                 }
                 try
                 {
-                    DistX = double.Parse(multData["DistX"].ToString(), CultureInfo.InvariantCulture);
+                    DistX = double.Parse(multData["DistX"].ToString(), CultureInfo.InvariantCulture) * (m_UnitDefString == "in" ? 2.54 : 0.1);
                 }
                 catch (Exception)
                 {
