@@ -102,9 +102,9 @@ namespace UtilitiesPartModeler
             // New documents other than parts never enter the register.
             if (documentObject is PartDocument)
             {
-                // Adding only in the before timing keeps a new part from being registered twice,
-                // since the handler sees both timings.
-                if (beforeOrAfter == EventTimingEnum.kBefore)
+                // Adding only in the after timing keeps a new part from being registered twice,
+                // since the handler sees both timings; the before timing carries no document.
+                if (beforeOrAfter == EventTimingEnum.kAfter)
                 {
                     // New and opened parts both go through the same add call, so the register
                     // treats them alike.
@@ -127,9 +127,9 @@ namespace UtilitiesPartModeler
             // Opened documents other than parts are not registered.
             if (documentObject is PartDocument)
             {
-                if (beforeOrAfter == EventTimingEnum.kBefore)
+                if (beforeOrAfter == EventTimingEnum.kAfter)
                 {
-                    // Registered only in the before timing, so each open adds the part once.
+                    // Registered only in the after timing, so each open adds the part once.
                     CaDocumentManager.Instance.AddDocument(documentObject);
                 }
             }

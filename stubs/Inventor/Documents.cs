@@ -70,7 +70,7 @@ public partial class Documents : HostCollection<Document>
 
     public Documents(Application application) { this.application = application; }
 
-    /// <summary>Host action: a new part or assembly (raises OnNewDocument before and after), made active.</summary>
+    /// <summary>Host action: a new part or assembly (raises OnNewDocument before, with no document object as the host, and after), made active.</summary>
     public Document Add(DocumentTypeEnum type, string fullFileName = null)
     {
         _Document document = type == DocumentTypeEnum.kAssemblyDocumentObject
@@ -80,14 +80,14 @@ public partial class Documents : HostCollection<Document>
             part.ComponentDefinition.AddOriginFeatures();
         if (!string.IsNullOrEmpty(fullFileName))
             document.SetFileName(fullFileName);
-        application.ApplicationEvents.RaiseNewDocument(document, EventTimingEnum.kBefore);
+        application.ApplicationEvents.RaiseNewDocument(null, EventTimingEnum.kBefore);
         Items.Add(document);
         application.ApplicationEvents.RaiseNewDocument(document, EventTimingEnum.kAfter);
         document.Activate();
         return document;
     }
 
-    /// <summary>Host action: reads a stand-in document file (raises OnOpenDocument before and after) and makes it active.
+    /// <summary>Host action: reads a stand-in document file (raises OnOpenDocument before, with no document object as the host, and after) and makes it active.
     /// A document already open is only activated.</summary>
     public Document Open(string fullFileName)
     {
@@ -96,7 +96,7 @@ public partial class Documents : HostCollection<Document>
         if (document == null)
         {
             _Document read = DocumentFile.Read(application, path);
-            application.ApplicationEvents.RaiseOpenDocument(read, EventTimingEnum.kBefore);
+            application.ApplicationEvents.RaiseOpenDocument(null, EventTimingEnum.kBefore, path);
             Items.Add(read);
             application.ApplicationEvents.RaiseOpenDocument(read, EventTimingEnum.kAfter);
             document = read;

@@ -16,13 +16,14 @@ namespace Inventor
         static HandlingCodeEnum Raise(ApplicationEventsSink_OnDocumentEventHandler e, _Document d, EventTimingEnum t) =>
             (HandlingCodeEnum)AddInCall.Each(e, d, t, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[3];
 
-        static HandlingCodeEnum Raise(ApplicationEventsSink_OnNamedDocumentEventHandler e, _Document d, EventTimingEnum t) =>
-            (HandlingCodeEnum)AddInCall.Each(e, d, ((Document)d).FullFileName, t, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[4];
+        static HandlingCodeEnum Raise(ApplicationEventsSink_OnNamedDocumentEventHandler e, _Document d, EventTimingEnum t, string name = null) =>
+            (HandlingCodeEnum)AddInCall.Each(e, d, name ?? ((Document)d).FullFileName, t, new NameValueMap(), HandlingCodeEnum.kEventNotHandled)[4];
 
         public HandlingCodeEnum RaiseActivateDocument(_Document d, EventTimingEnum t) => Raise(OnActivateDocument, d, t);
         public HandlingCodeEnum RaiseCloseDocument(_Document d, EventTimingEnum t) => Raise(OnCloseDocument, d, t);
         public HandlingCodeEnum RaiseNewDocument(_Document d, EventTimingEnum t) => Raise(OnNewDocument, d, t);
-        public HandlingCodeEnum RaiseOpenDocument(_Document d, EventTimingEnum t) => Raise(OnOpenDocument, d, t);
+        /// <summary>As the host: in the before timing of a new or opened document there is no document object yet (null).</summary>
+        public HandlingCodeEnum RaiseOpenDocument(_Document d, EventTimingEnum t, string fullFileName = null) => Raise(OnOpenDocument, d, t, fullFileName);
         public HandlingCodeEnum RaiseSaveDocument(_Document d, EventTimingEnum t) => Raise(OnSaveDocument, d, t);
     }
 

@@ -147,6 +147,13 @@ namespace UtilitiesPartModeler.Tests
         }
 
         [Fact]
+        public void NewPartSaved_WritesItsRecordAsAnOpenedOneDoes()
+        {
+            host.Do("new part", "saveas " + file);
+            Assert.Contains("ContentBuilderAttributeSets", host.Do("print attributes"));
+        }
+
+        [Fact]
         public void UnreadableStoredRecord_GivesAFreshEmptyRecordThatKeepsNewConnectors()
         {
             OpenCopy();
