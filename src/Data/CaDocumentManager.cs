@@ -241,14 +241,17 @@ namespace UtilitiesPartModeler.Data
             AttributeSets attrSets = doc.AttributeSets;
 
             // Every set whose name contains the connection point prefix is removed before the
-            // dependencies are rewritten, so stale connectors do not survive a save.
+            // dependencies are rewritten, so stale connectors do not survive a save. They are
+            // deleted after the walk, which a deletion on the way would shift.
+            List<AttributeSet> staleSets = new List<AttributeSet>();
             foreach (AttributeSet attrSet in attrSets)
             {
                 if (attrSet.Name.Contains(CaConstants.CONNECTIONPOINT_ID_PREFIX))
                 {
-                    attrSet.Delete();
+                    staleSets.Add(attrSet);
                 }
             }
+            staleSets.ForEach(attrSet => attrSet.Delete());
 
             // With no connectors, only the clearing above takes effect.
             if (cpDocument.ConnectorManager.Connectors.Count == 0)

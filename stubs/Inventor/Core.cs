@@ -194,6 +194,13 @@ public partial class AttributeSet : HostCollection<Attribute>
 /// </summary>
 public partial class AttributeSets : HostCollection<AttributeSet>
 {
+    /// <summary>As the host's: walks the live sets by position, so a set deleted on the way moves the next one into its place.</summary>
+    public new IEnumerator GetEnumerator()
+    {
+        for (int i = 0; i < Items.Count; i++)
+            yield return Items[i];
+    }
+
     public AttributeSet Add(string attribSetName)
     {
         if (string.IsNullOrEmpty(attribSetName))
