@@ -281,8 +281,17 @@ namespace UtilitiesPartModeler.Data
                     {
                         AttributeSet cpAttrSet = attrSets.get_Item(attrSetName);
 
-                        cpPosCollection = LoadDependency(doc.Document, cpAttrSet);
-                        cpDirCollection = LoadDependency(doc.Document, cpAttrSet, true);
+                        // A set that cannot be read leaves this connector unresolved, not the
+                        // ones after it.
+                        try
+                        {
+                            cpPosCollection = LoadDependency(doc.Document, cpAttrSet);
+                            cpDirCollection = LoadDependency(doc.Document, cpAttrSet, true);
+                        }
+                        catch
+                        {
+                            cpPosCollection = null;
+                        }
                     }
 
                     // Only the position decides resolution; a missing direction still refreshes
@@ -293,8 +302,8 @@ namespace UtilitiesPartModeler.Data
                     }
                     else
                     {
-                        // A connector with no stored set or no bindable position is shown greyed
-                        // red rather than dropped.
+                        // A connector with no stored set, an unreadable one or no bindable
+                        // position is shown greyed red rather than dropped.
                         cpDef.DisplayState = BrowserNodeDisplayStateEnum.kGreyRedDisplayState;
                     }
                 }
@@ -335,7 +344,7 @@ namespace UtilitiesPartModeler.Data
             int iterator = 2;
             ArrayList keyList = new ArrayList();
             // Keys are stored as "Key", "Key_2", "Key_3", ... with no gap; counting stops at the
-            // first missing name, so a gap left by a skipped empty key hides every later key.
+            // first missing name.
             while ( cpAttributeSet.get_NameIsUsed( refKeyName + suffix ) )
             {
                 keyList.Add( suffix );
@@ -375,7 +384,7 @@ namespace UtilitiesPartModeler.Data
         private void SaveDependency(Document doc, CaConnector cpDef)
         {
             //Quick safety
-            if (cpDef == null || cpDef.DependentPositionEntity == null || cpDef.DependentDirectionEntity == null)
+            if (cpDef == null || cpDef.DependentPositionEntity == null)
                 return;
 
             try
@@ -387,7 +396,9 @@ namespace UtilitiesPartModeler.Data
                 ReferenceKeyManager refKeyManager = doc.ReferenceKeyManager;
 
                 SaveDependencyObj(cpDef.DependentPositionEntity, connectionPointAttributeSet, m_RefEntityKey, m_RefEntityContextData, refKeyManager);
-                SaveDependencyObj(cpDef.DependentDirectionEntity, connectionPointAttributeSet, m_DirEntityKey, m_DirEntityContextData, refKeyManager);
+                // A connector without a direction entity keeps its position binding alone.
+                if (cpDef.DependentDirectionEntity != null)
+                    SaveDependencyObj(cpDef.DependentDirectionEntity, connectionPointAttributeSet, m_DirEntityKey, m_DirEntityContextData, refKeyManager);
 
             }
             catch(Exception ex)
@@ -412,12 +423,12 @@ namespace UtilitiesPartModeler.Data
                     if (refKey.Length != 0)
                     {
                         // The first item uses the bare tag and later items get "_i", matching the
-                        // names LoadDependency probes. Because i still advances when a key is
-                        // empty, an empty key leaves a gap in the sequence.
+                        // names LoadDependency probes. i advances only for a stored key, so an
+                        // empty key leaves no gap in the sequence.
                         string suffix = i > 1 ? (string.Format("{0}_{1}", entityTag, i)) : entityTag;
                         attrSet.Add(suffix, ValueTypeEnum.kByteArrayType, refKey);
+                        ++i;
                     }
-                    ++i;
                 }
             }
             else

@@ -154,6 +154,20 @@ namespace UtilitiesPartModeler.Tests
         }
 
         [Fact]
+        public void UnreadableConnectorSet_MarksThatConnectorAndStillBindsTheNextOne()
+        {
+            XDocument saved = XDocument.Load(HostFixture.Sample("sample-part-connectors.xml"));
+            saved.Root.Elements("AttributeSet").Single(e => (string)e.Attribute("name") == "ConnectionPoint_1").Elements("Attribute")
+                .Single(e => (string)e.Attribute("name") == "RefEntityContextData").Attribute("type").Value = "string";
+            saved.Save(file);
+
+            host.Do("open " + file, "env ContentBuilderEnv", "replace-geometry " + HostFixture.Sample("sample-part-moved.xml"));
+            string[] connectors = Connectors();
+            Assert.Contains(" kGreyRedDisplayState", connectors[0]);
+            Assert.EndsWith("\"P1\" " + ConnectorType.eZeroPoint + " (CaPointConnector) at (10 0 14) along (0 0 1) kActiveState", connectors[1]);
+        }
+
+        [Fact]
         public void UnreadableStoredRecord_GivesAFreshEmptyRecordThatKeepsNewConnectors()
         {
             OpenCopy();
