@@ -131,7 +131,7 @@ namespace UtilitiesPartModeler
         /// </summary>
         public void DeInitializeEnv()
         {
-            commands.Clear();
+            commands?.Clear();
         }     
 
         public bool IsInEnvironment

@@ -217,7 +217,7 @@ namespace UtilitiesPartModeler
                 CommandTypesEnum.kNonShapeEditCmdType,
                 CaAddInGlobals.ClientID,
                 string.Empty,
-                Resources.IDS_CONTEXTUAL_Supress_Connector,
+                Resources.IDS_CONTEXTUAL_Supress_Connector_TOOLTIP,
                 Type.Missing,
                 Type.Missing,
                 ButtonDisplayEnum.kNoTextWithIcon);

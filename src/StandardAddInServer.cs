@@ -88,23 +88,23 @@ namespace UtilitiesPartModeler
         /// </summary>
         public void Deactivate()
         {
-            // Terminate events.
-            userInterfaceEvts.Dispose();
-            userInputEvts.Dispose();
-            applicationEvts.Dispose();          
-            transactionEvts.Dispose();
+            // Terminate events; a sink is missing when Activate failed before creating it.
+            userInterfaceEvts?.Dispose();
+            userInputEvts?.Dispose();
+            applicationEvts?.Dispose();          
+            transactionEvts?.Dispose();
             CaAddInModelerGlobals.CaEnvironment.DeInitializeEnv();
             CaAddInModelerGlobals.CaTransactionManager.Dispose();
 
             // Release objects.
-            if (System.Runtime.InteropServices.Marshal.IsComObject(application))
+            if (application != null && System.Runtime.InteropServices.Marshal.IsComObject(application))
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(application);
             application = null;
 
-            // Finalizers run first so that COM wrappers they release are gone before the final
-            // collection.
-            GC.WaitForPendingFinalizers();
+            // The collection queues the finalizers of the released wrappers, which are then awaited
+            // so that the COM objects they hold are released before unload.
             GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
        
         public object Automation

@@ -167,10 +167,14 @@ namespace UtilitiesPartModeler.Common
                 // branch handles only that item.
                 if (msg.WParam.ToInt32() == 1)
                 {
-                    // Only the flag and check mark change here; the mouse-track timer does the
-                    // actual rolling on its next tick.
+                    // The flag and check mark change here; the mouse-track timer does the rolling
+                    // while auto-hide is on, so turning it off rolls the window down here.
                     this.autoHide = !this.autoHide;
                     CheckMenuItem(this.menu, this.autoHideMenu, (this.autoHide == true) ? fChecked : fUnchecked);
+                    if (this.autoHide == false)
+                    {
+                        this.RollDown();
+                    }
                     // Returning without calling base keeps Windows from treating ID 1 as a system
                     // command.
                     return;

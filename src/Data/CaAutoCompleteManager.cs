@@ -122,8 +122,8 @@ namespace UtilitiesPartModeler.Data
 
 			int file1byte;
 			int file2byte;
-			FileStream fs1 = new FileStream(file1, FileMode.Open);
-			FileStream fs2 = new FileStream(file2, FileMode.Open);
+			using FileStream fs1 = new FileStream(file1, FileMode.Open);
+			using FileStream fs2 = new FileStream(file2, FileMode.Open);
 
 			// Files of different length are unequal, which skips the byte-by-byte loop.
 			if (fs1.Length != fs2.Length)

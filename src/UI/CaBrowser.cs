@@ -483,10 +483,6 @@ namespace UtilitiesPartModeler.UI
                 return;
             }
 
-            // The graphics node is removed from the selection before the matching browser node is
-            // selected, so the selection ends up holding the tree node in its place.
-            selectSet.Remove(selectSetCount);
-
             CaEnvironment env = CaAddInModelerGlobals.CaEnvironment;
             string connectorID = env.GetGraphicsNodeId(this.document, graphicsNode);
 
@@ -501,6 +497,10 @@ namespace UtilitiesPartModeler.UI
             {
                 return;
             }
+
+            // The graphics node is removed from the selection before the matching browser node is
+            // selected, so the selection ends up holding the tree node in its place.
+            selectSet.Remove(selectSetCount);
 
             node.EnsureVisible();
             node.DoSelect();
