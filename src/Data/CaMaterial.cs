@@ -309,8 +309,8 @@ namespace UtilitiesPartModeler.Data
 
                     Double[] facetVertexCoordBuffer = new Double[0];
 
-                    // The facet vertex buffer holds coordinates in sets of x, y, z. The rectangle
-                    // size is measured from it further down.
+                    // The last buffer receives the texture coordinates, a u, v pair per vertex. The
+                    // rectangle size is measured from it further down.
                     m_FaceObject.CalculateFacetsAndTextureMap(-1d, out vertexCount, out facetCount,
                        out facetIndexBuffer, out tritexCoordBuffer, out normalVectorIndexs, out facetVertexCoordBuffer);
 
@@ -369,8 +369,8 @@ namespace UtilitiesPartModeler.Data
                     else if (this.FaceObject.Edges.Count == 4)
                     {
                         // The first x and y seed the min and max values. After that the loop
-                        // switches between x and y on each value. Only two values are read per
-                        // step, so buffer values are not grouped in sets of three here.
+                        // switches between x and y on each value, as the buffer holds u, v
+                        // pairs.
                         var minX = 0.0;
                         var minY = 0.0;
                         var maxX = 0.0;
