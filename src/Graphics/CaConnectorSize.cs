@@ -150,10 +150,9 @@ namespace UtilitiesPartModeler.Graphics
                 {
                     orientation = geoMetricInference.Orientation;
                 }
-                // newOrientation refers to the same matrix as the stored orientation, so
-                // TransformBy here also changes what is stored.
-                CaMatrix newOrientation = orientation;
-                newOrientation.TransformBy(proxyOrient);
+                // The product is a new matrix, so the stored orientation is left as it is and each
+                // read applies the proxy orientation once.
+                CaMatrix newOrientation = proxyOrient * orientation;
                 return newOrientation;
             }
             set { orientation = value; }

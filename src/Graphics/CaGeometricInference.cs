@@ -17,7 +17,7 @@ namespace UtilitiesPartModeler.Graphics
         // Constructor 
         public CaGeometricInference()
         {
-
+            orientation = new CaMatrix();
         }
 
         // Get/SET Properties to inferred geomety location in the graphics 
@@ -177,7 +177,7 @@ namespace UtilitiesPartModeler.Graphics
                         xVector.Normalize();
                         CaVector zVector = new CaVector();
                         // A normal taken from the inputs wins over the circle's own normal.
-                        if (!inputs.GetInputNormal(zVector))
+                        if (!inputs.GetInputNormal(ref zVector))
                         {
                             zVector = circle.Normal;
                         }
@@ -189,8 +189,7 @@ namespace UtilitiesPartModeler.Graphics
                         // triad right-handed.
                         CaVector yVector = zVector ^ xVector;
                         CaTriad triad = new CaTriad(xVector, yVector, zVector);
-                        // orientation must be set already, since this writes into it and does not
-                        // create it.
+                        // The constructor creates orientation; this writes into it.
                         orientation.Triad = triad;
                         orientation.SetTranslation(circle.Center);
                         returnValue = true;

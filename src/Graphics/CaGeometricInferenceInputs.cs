@@ -77,7 +77,7 @@ namespace UtilitiesPartModeler.Graphics
         /// of the first sketch curve's planar sketch. Returns false if none yields a normal or if
         /// any Inventor call throws.
         /// </summary>
-        public bool GetInputNormal(CaVector vecNormal)
+        public bool GetInputNormal(ref CaVector vecNormal)
         {
             bool b = false;
 
@@ -148,7 +148,7 @@ namespace UtilitiesPartModeler.Graphics
 
                     if (defineface != null)
                     {
-                        b = GetNormalOfFace(defineface, vecNormal);
+                        b = GetNormalOfFace(defineface, ref vecNormal);
                     }
                 }
                 else if (size == 1)
@@ -171,7 +171,7 @@ namespace UtilitiesPartModeler.Graphics
                                 {
                                     if (faces[i].SurfaceType == SurfaceTypeEnum.kCylinderSurface)
                                     {
-                                        if (b = GetNormalOfFace(faces[i], vecNormal))
+                                        if (b = GetNormalOfFace(faces[i], ref vecNormal))
                                         {
                                             break;
                                         }
@@ -192,7 +192,7 @@ namespace UtilitiesPartModeler.Graphics
 
                         if (fa != null)
                         {
-                            if (b = GetNormalOfFace(fa, vecNormal))
+                            if (b = GetNormalOfFace(fa, ref vecNormal))
                             {
                                 break;
                             }
@@ -253,7 +253,7 @@ namespace UtilitiesPartModeler.Graphics
         /// Evaluates the face normal at the face's own PointOnFace. Returns false if any step
         /// yields no data or throws.
         /// </summary>
-        public bool GetNormalOfFace(Face spiFace, CaVector vecNormal)
+        public bool GetNormalOfFace(Face spiFace, ref CaVector vecNormal)
         {
             bool b = false;
 

@@ -114,10 +114,14 @@ namespace UtilitiesPartModeler.Graphics
             try
             {
                 Inventor.Vector spiVector = null;
-                // When both centers coincide the vector has zero length, so the unit vector step
-                // can fail and the result stays false.
                 spiVector = spiArc1.Center.VectorTo(spiArc2.Center);
-                if (spiVector != null)
+                // When both centers coincide the vector has zero length and no unit vector, so
+                // concentric arcs are coplanar when their normals are parallel.
+                if (IsTwoPointsEqual(spiArc1.Center, spiArc2.Center))
+                {
+                    bRes = spiArc1.Normal.IsParallelTo(spiArc2.Normal);
+                }
+                else if (spiVector != null)
                 {
                     Inventor.UnitVector spiUnitVector = spiVector.AsUnitVector();
                     if (spiUnitVector != null)

@@ -158,7 +158,9 @@ namespace UtilitiesPartModeler.Graphics
 
         private int GetNextDataSetId()
         {
-            // Pre-increment, so data set IDs start at 1 and are never reused within this context.
+            // Counts on past the sets the shared data sets already hold (an earlier context's
+            // among them), so data set IDs start at 1 and are never reused.
+            nextDataSetId = System.Math.Max(nextDataSetId, graphicsDataSets.Count);
             return ++nextDataSetId;
         }
 

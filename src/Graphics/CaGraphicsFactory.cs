@@ -269,9 +269,9 @@ namespace UtilitiesPartModeler.Graphics
                 lmatrix.Translate(-localCP);
                 dmatrix.Translate(localCP);
 
-                // Matrices apply right to left: the definition rotation comes first, then the
-                // shift to the origin, then the placement matrix, then the shift back.
-                ucsConnector.Orientation = dmatrix*ucsConnector.Orientation*lmatrix*ucsDef.Orientation;
+                // Matrices apply right to left: the placement matrix comes first, then the shift
+                // to the origin, then the definition rotation, then the shift back.
+                ucsConnector.Orientation = dmatrix*ucsDef.Orientation*lmatrix*ucsConnector.Orientation;
             }
             else
                 ucsConnector.Radius = 1;

@@ -190,10 +190,10 @@ namespace UtilitiesPartModeler.Graphics
         public void UpdateGraphics(CaConnectorManager connMgr)
         {
             // first remove the old stuff
-            foreach (string key in connectorGraphics.Keys)
+            foreach (string key in new List<string>(connectorGraphics.Keys))
             {
-                // Removing entries from the dictionary being enumerated ends the loop with an
-                // exception after the first removal.
+                // The keys are enumerated from a copy, so removing entries from the dictionary
+                // does not end the loop.
                 if (connMgr[key] == null) // It is not in the conn mgr, so it needs to be destroyed here
                 {
                     connectorGraphics[key].DestroyGraphics(); // destroy the graphics
@@ -210,8 +210,9 @@ namespace UtilitiesPartModeler.Graphics
 
                 var connector = FindConnectorGraphics(id);
                 // Visibility is read before the rebuild, because rebuilding sets it from the
-                // definition's display state.
-                bool bVisible = connector.Visible;
+                // definition's display state; a connector not cached yet (one a redo brings
+                // back) keeps that state.
+                bool bVisible = null != connector ? connector.Visible : conn.DisplayState != DisplayState.Hidden;
 
                 // Immediately replace the graphics for this connector, then
                 // restore its previous visibility.

@@ -51,7 +51,7 @@ namespace UtilitiesPartModeler.Graphics
 
             // The three arc calls and two straight points walk the outline in order, so each point
             // joins the next one to form the sides.
-            CalculateArcPoints(points, d, 0, Segments / 4, x, Segments);
+            CalculateArcPoints(points, y, 0, Segments / 4, x, Segments);
             points.Add(new CaPoint(d, y, 0));
             CalculateArcPoints(points, y, Segments / 4, Segments * 3 / 4, d, Segments);
             points.Add(new CaPoint(d, -y, 0));

@@ -74,22 +74,23 @@ namespace UtilitiesPartModeler.Graphics
             trans.SetTranslation(p5);
 
             // Create the top and bottom, using this object's Orientation property.
+            // The face orientation is the lift followed by this object's orientation, so the
+            // top sits Height above the base in the final position; it is set for a hidden face
+            // too, since the side wall is placed by it.
+            topDisc.Orientation = trans;
+            topDisc.AddOrientation(this);
             if (!HideTop)
             {
                 topDisc.Radius = TopRadius;
                 topDisc.Segments = Segments;
-                // The face orientation is the lift followed by this object's orientation, so the
-                // top sits Height above the base in the final position.
-                topDisc.Orientation = trans;
-                topDisc.AddOrientation(this);
                 topDisc.CreateGraphics();
             }
 
+            bottomDisc.SetOrientation(this);
             if (!HideBottom)
             {
                 bottomDisc.Radius = BottomRadius;
                 bottomDisc.Segments = Segments;
-                bottomDisc.SetOrientation(this);
                 bottomDisc.CreateGraphics();
             }
 
@@ -113,7 +114,7 @@ namespace UtilitiesPartModeler.Graphics
             // Top and bottom points alternate, so the strip zigzags between the two rims; six
             // values per pair.
             double[] coords = new double[(cp << 2) + (cp << 1)];
-            double[] normals = new double[(cn << 2) + (cn << 1)];
+            double[] normals = new double[((cn + 1) << 2) + ((cn + 1) << 1)];
 
             //Make the array for the coordinates from the top and the base. 
             for (i = 0; i < cp; i++)
@@ -144,10 +145,10 @@ namespace UtilitiesPartModeler.Graphics
             }
 
             //Add the missing 2 values to the normals array.
-            i = cp - 1;
-            // Points at the last two normal slots, which join the last rim points back to the
-            // first.
-            i1 = ((cn << 2) + (cn << 1)) - 6;
+            // The last rim points (before the one that repeats the first) join back to the first;
+            // their pair goes in the two slots after the loop's.
+            i = cp - 2;
+            i1 = (cn << 2) + (cn << 1);
             CaVector v = GetFaceNormal(topCP[i], bottomCP[i], topCP[0]);
             normals[i1] = v.X;
             normals[++i1] = v.Y;

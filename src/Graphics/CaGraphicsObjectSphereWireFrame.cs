@@ -20,9 +20,9 @@ namespace UtilitiesPartModeler.Graphics
         {
             set
             {
-                // Only multiples of 4 above 16 are accepted; anything else leaves the previous
+                // Only multiples of 4 above 4 are accepted; anything else leaves the previous
                 // value.
-                if (value > 16 && value % 4 == 0)
+                if (value > 4 && value % 4 == 0)
                     base.Segments = value;
             }
         }

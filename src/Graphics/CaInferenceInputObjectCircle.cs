@@ -75,7 +75,7 @@ namespace UtilitiesPartModeler.Graphics
 				if (spiPS != null)
 				{
 
-					Plane spiPlane = spiPS.Parent as Plane;
+					Plane spiPlane = spiPS.PlanarEntityGeometry as Plane;
 					if (spiPlane != null)
 					{
 						Circle2d spiCircle2d2 = spiSketchCircle.Geometry;

@@ -287,23 +287,26 @@ public partial class GraphicsDataSetsCollection : HostCollection<GraphicsDataSet
         "graphics data sets '" + clientId + "' already exist", nameof(clientId));
 }
 
-/// <summary>
-/// One client's data sets (coordinates, colours, indices, normals). An id may be used again (a new graphics context
-/// of the add-in counts its ids from 1 again): each call makes a new set.
-/// </summary>
+/// <summary>One client's data sets (coordinates, colours, indices, normals); each id names one set, as the host keeps them.</summary>
 public partial class GraphicsDataSets
 {
+    private readonly HashSet<int> ids = new HashSet<int>();
+
     internal GraphicsDataSets(string clientId)
     {
         ClientId = clientId;
     }
 
     public string ClientId { get; }
+    public int Count => ids.Count;
 
-    public GraphicsColorSet CreateColorSet(int id) => new GraphicsColorSet(id);
-    public GraphicsCoordinateSet CreateCoordinateSet(int id) => new GraphicsCoordinateSet(id);
-    public GraphicsIndexSet CreateIndexSet(int id) => new GraphicsIndexSet(id);
-    public GraphicsNormalSet CreateNormalSet(int id) => new GraphicsNormalSet(id);
+    public GraphicsColorSet CreateColorSet(int id) => new GraphicsColorSet(Take(id));
+    public GraphicsCoordinateSet CreateCoordinateSet(int id) => new GraphicsCoordinateSet(Take(id));
+    public GraphicsIndexSet CreateIndexSet(int id) => new GraphicsIndexSet(Take(id));
+    public GraphicsNormalSet CreateNormalSet(int id) => new GraphicsNormalSet(Take(id));
+
+    /// <summary>An id already in use is refused, as the host refuses it.</summary>
+    private int Take(int id) => ids.Add(id) ? id : throw new ArgumentException("data set " + id + " already exists", nameof(id));
 }
 
 /// <summary>The stand-in's own base of the coordinate and normal sets: x, y, z triples.</summary>

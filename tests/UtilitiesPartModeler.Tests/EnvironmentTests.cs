@@ -99,6 +99,21 @@ namespace UtilitiesPartModeler.Tests
         }
 
         [Fact]
+        public void EnterAgain_DrawsTheConnectorsAgainInFull()
+        {
+            using (HostFixture host = new HostFixture())
+            {
+                host.Open(Part + ".xml");
+                host.Do("env ContentBuilderEnv", "env PMxPartEnvironment", "env ContentBuilderEnv");
+                string graphics = host.Do("print graphics");
+                Assert.Equal(new[] { "  node 1 \"Port1\" visible selectable", "  node 2 \"P1\" visible selectable" },
+                    graphics.Split('\n').Where(l => l.StartsWith("  node ")));
+                // the arrow's side wall: a normal for each of its triangles
+                Assert.Contains("TriangleStripGraphics 66 points, 64 normals", graphics);
+            }
+        }
+
+        [Fact]
         public void Close_InTheEnvironment_LeavesIt_SoTheReopenedPartEntersAndLeavesAfresh()
         {
             string file = Path.Combine(Path.GetTempPath(), "close-in-environment.xml");

@@ -144,7 +144,9 @@ namespace UtilitiesPartModeler.Tests
 
                 host.Do("select-node P2", "exec ContentBuilderSuppressReferencePointCmd");
                 Assert.Contains("at (20 0 0) along (0 0 1) kAllSuppressedState", host.Do("print connectors"));
-                Assert.Contains("node 2 \"P2\" hidden", host.Do("print graphics"));
+                string graphics = host.Do("print graphics");
+                Assert.Contains("node 2 \"P2\" hidden", graphics);
+                Assert.Contains("    LineStripGraphics 9 points", graphics); // drawn as a wireframe sphere of 8 segments
                 host.Do("undo");
                 Assert.Contains("node 2 \"P2\" visible", host.Do("print graphics"));
 
