@@ -27,7 +27,7 @@ namespace UtilitiesPartModeler.Graphics
 
         /// <summary>
         /// Order matters. The points are built, then rotated by Orientation once, before any face
-        /// reads them. The draw methods assume pts[0] is the top pole, then Segments-2 rings of
+        /// reads them. The draw methods assume pts[0] is the top pole, then Segments-1 rings of
         /// Segments+1 points, with the bottom pole last.
         /// </summary>
         public override void CreateGraphics()
@@ -44,8 +44,8 @@ namespace UtilitiesPartModeler.Graphics
         }
 
         /// <summary>
-        /// Each band joins ring i to ring i+1 as one triangle strip. That gives Segments-3 bands
-        /// between Segments-2 rings.
+        /// Each band joins ring i to ring i+1 as one triangle strip. That gives Segments-2 bands
+        /// between Segments-1 rings.
         /// </summary>
         private void DrawSphereBody(CaPoints pts)
         {
