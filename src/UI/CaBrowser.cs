@@ -1005,21 +1005,21 @@ namespace UtilitiesPartModeler.UI
 
         private void AddConnectorGroups(Document doc, BrowserNode parentNode)
         {
-            BrowserNode node1 = null;
-            this.AddConnectorGroupNode(BrowserNodeType.eConnectorGroupsNode, doc, parentNode, ref node1);
+            BrowserNode connectorGroupsNode = null;
+            this.AddConnectorGroupNode(BrowserNodeType.eConnectorGroupsNode, doc, parentNode, ref connectorGroupsNode);
 
-            BrowserNode node2 = null;
-            this.AddConnectorGroupNode(BrowserNodeType.eReferencePointGroupNode, doc, parentNode, ref node2);
+            BrowserNode referencePointGroupNode = null;
+            this.AddConnectorGroupNode(BrowserNodeType.eReferencePointGroupNode, doc, parentNode, ref referencePointGroupNode);
 
             // Pipe and assembly groups are nested under the connector-groups node; reference
             // points sit at top level beside it.
-            if (node1 != null)
+            if (connectorGroupsNode != null)
             {
-                BrowserNode node3 = null;
-                this.AddConnectorGroupNode(BrowserNodeType.ePipeGroupNode, doc, node1, ref node3);
+                BrowserNode pipeGroupNode = null;
+                this.AddConnectorGroupNode(BrowserNodeType.ePipeGroupNode, doc, connectorGroupsNode, ref pipeGroupNode);
 
-                BrowserNode node4 = null;
-                this.AddConnectorGroupNode(BrowserNodeType.eAssemblyGroupNode, doc, node1, ref node4);
+                BrowserNode assemblyGroupNode = null;
+                this.AddConnectorGroupNode(BrowserNodeType.eAssemblyGroupNode, doc, connectorGroupsNode, ref assemblyGroupNode);
             }
         }
 
