@@ -372,10 +372,10 @@ namespace UtilitiesPartModeler.UI
                 {
                     // Returns a one-item collection for any node that has an ID; the item is
                     // whatever GetGraphicsNode returns for that ID.
-                    GraphicsNode obj = CaAddInModelerGlobals.CaEnvironment.GetGraphicsNode(this.document, nodeId);
+                    GraphicsNode graphicsNode = CaAddInModelerGlobals.CaEnvironment.GetGraphicsNode(this.document, nodeId);
 
                     objects = CaAddInGlobals.Application.TransientObjects.CreateObjectCollection();
-                    objects.Add(obj);
+                    objects.Add(graphicsNode);
                 }
             }
         }
@@ -916,9 +916,9 @@ namespace UtilitiesPartModeler.UI
             // Expanded icons exist only for group nodes, the only types that set ExpandResBmpID.
             if (!string.IsNullOrEmpty(nodeResInfo.ExpandResBmpID) && nodeResInfo.ExpandClientResID > -1 && expandNodeResource == null)
             {
-                Bitmap bitmap1 = (Bitmap)Properties.Resources.ResourceManager.GetObject(nodeResInfo.ExpandResBmpID);
-                stdole.IPictureDisp pic1 = PictureDispConverter.ToIPictureDisp(bitmap1);
-                expandNodeResource = clientNodeResources.Add(CaAddInGlobals.ClientID, nodeResInfo.ExpandClientResID, pic1);
+                Bitmap expandBitmap = (Bitmap)Properties.Resources.ResourceManager.GetObject(nodeResInfo.ExpandResBmpID);
+                stdole.IPictureDisp expandPic = PictureDispConverter.ToIPictureDisp(expandBitmap);
+                expandNodeResource = clientNodeResources.Add(CaAddInGlobals.ClientID, nodeResInfo.ExpandClientResID, expandPic);
             }
 
 			return true;
@@ -1107,15 +1107,15 @@ namespace UtilitiesPartModeler.UI
                 return false;
             }
 
-            object obj = browserNode.NativeObject;
+            object nativeObject = browserNode.NativeObject;
 
-            if (obj != null)
+            if (nativeObject != null)
             {
-                if (this.IsWorkFeatures(obj))
+                if (this.IsWorkFeatures(nativeObject))
                 {
                     return true;
                 }
-                else if (this.IsCustomType1(obj))
+                else if (this.IsCustomType1(nativeObject))
                 {
                     return true;
                 }
@@ -1126,20 +1126,20 @@ namespace UtilitiesPartModeler.UI
                     // objects are kept whole.
                     bRequireRecursion = true;
 
-                    if (this.IsCustomType2(obj))
+                    if (this.IsCustomType2(nativeObject))
                     {
                         return true;
                     }
-                    else if ((obj as AssemblyComponentDefinition) != null || (obj as WeldmentComponentDefinition) != null)
+                    else if ((nativeObject as AssemblyComponentDefinition) != null || (nativeObject as WeldmentComponentDefinition) != null)
                     {
                         // Assembly and weldment definitions are cleared so the code below judges
                         // them by their first child.
-                        obj = null;
+                        nativeObject = null;
                     }
                 }
             }
 
-            if (obj == null)
+            if (nativeObject == null)
             {
                 BrowserNodesEnumerator childBrowserNodes = browserNode.BrowserNodes;
 
@@ -1151,11 +1151,11 @@ namespace UtilitiesPartModeler.UI
 
                     if (childBrowserNode != null)
                     {
-                        obj = childBrowserNode.NativeObject;
+                        nativeObject = childBrowserNode.NativeObject;
 
-                        if (obj != null)
+                        if (nativeObject != null)
                         {
-                            if (this.IsWorkFeatures(obj))
+                            if (this.IsWorkFeatures(nativeObject))
                             {
                                 return true;
                             }
