@@ -1115,18 +1115,18 @@ namespace UtilitiesPartModeler.UI
                 {
                     return true;
                 }
-                else if (this.IsCustomType1(nativeObject))
+                else if (this.IsKeptWholeObject(nativeObject))
                 {
                     return true;
                 }
                 else
                 {
                     // Set before the checks below, so pattern, folder, occurrence and sheet-metal
-                    // nodes also have their children filtered. Work features and the type-1
-                    // objects are kept whole.
+                    // nodes also have their children filtered. Work features, representations and
+                    // user coordinate systems are kept whole.
                     bRequireRecursion = true;
 
-                    if (this.IsCustomType2(nativeObject))
+                    if (this.IsFilteredContainerObject(nativeObject))
                     {
                         return true;
                     }
@@ -1199,7 +1199,7 @@ namespace UtilitiesPartModeler.UI
             return false;
         }
 
-        private bool IsCustomType1(object nativeObject)
+        private bool IsKeptWholeObject(object nativeObject)
         {
             if ((nativeObject as RepresentationsManager) != null)
             {
@@ -1213,7 +1213,7 @@ namespace UtilitiesPartModeler.UI
             return false;
         }
 
-        private bool IsCustomType2(object nativeObject)
+        private bool IsFilteredContainerObject(object nativeObject)
         {
             if ((nativeObject as FeatureBasedOccurrencePattern) != null)
             {
