@@ -290,7 +290,7 @@ namespace UtilitiesPartModeler
             {
                 if (this.buttonDefinitions.ContainsKey(key))
                 {
-                    return (this.buttonDefinitions[key] as ButtonDefinition);
+                    return this.buttonDefinitions[key];
                 }
                 return null;
             }
@@ -433,8 +433,8 @@ namespace UtilitiesPartModeler
             // Hook the visible command bars of our environment
             if (env != null)
             {
-                ((PanelBarObject)env.PanelBar).CommandBarList.Add(caCommandBar);
-                ((PanelBarObject)env.PanelBar).DefaultCommandBar = caCommandBar;
+                env.PanelBar.CommandBarList.Add(caCommandBar);
+                env.PanelBar.DefaultCommandBar = caCommandBar;
             }
         }
 
