@@ -359,13 +359,13 @@ namespace UtilitiesPartModeler.Data
             {
                 string currentKeyName = refKeyName + suff;
                 byte[] contextKeyObject = (byte[])cpAttributeSet.get_Item( currentKeyName ).Value;
-                object _par;
+                object matchType;
                 foundEntity = null;
                 try
                 {
                     // Any key that fails to bind makes the whole dependency unresolved, even when
                     // the other keys bound.
-                    if ( !refKeyManager.CanBindKeyToObject( ref contextKeyObject, context, out foundEntity, out _par ) )
+                    if ( !refKeyManager.CanBindKeyToObject( ref contextKeyObject, context, out foundEntity, out matchType ) )
                     {
                         return null;
                     }
@@ -425,8 +425,8 @@ namespace UtilitiesPartModeler.Data
                         // The first item uses the bare tag and later items get "_i", matching the
                         // names LoadDependency probes. i advances only for a stored key, so an
                         // empty key leaves no gap in the sequence.
-                        string suffix = i > 1 ? (string.Format("{0}_{1}", entityTag, i)) : entityTag;
-                        attrSet.Add(suffix, ValueTypeEnum.kByteArrayType, refKey);
+                        string keyName = i > 1 ? (string.Format("{0}_{1}", entityTag, i)) : entityTag;
+                        attrSet.Add(keyName, ValueTypeEnum.kByteArrayType, refKey);
                         ++i;
                     }
                 }
