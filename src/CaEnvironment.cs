@@ -32,7 +32,7 @@ namespace UtilitiesPartModeler
         DisplayModeEnum m_saveDisplayModeEnum = DisplayModeEnum.kShadedWithHiddenEdgesRendering;
         private Inventor.Point m_saveCameraEye = null;
         private Inventor.Point m_saveCameraTarget = null;
-        private Inventor.UnitVector m_saveUpTarget = null;
+        private Inventor.UnitVector m_saveUpVector = null;
         private CaAutoCompleteManager m_AutoCompleteManager;
 
         bool m_firstCall = true;
@@ -190,7 +190,7 @@ namespace UtilitiesPartModeler
                 Camera cam = currentView.Camera;
                 m_saveCameraEye = cam.Eye;
                 m_saveCameraTarget = cam.Target;
-                m_saveUpTarget = cam.UpVector;
+                m_saveUpVector = cam.UpVector;
 
                 UtilitiesPartModeler.Common.CaUtils.AdjustCamera();
 
@@ -260,8 +260,8 @@ namespace UtilitiesPartModeler
                     m_saveCameraEye = null;
                     cam.Target = m_saveCameraTarget;
                     m_saveCameraTarget = null;
-                    cam.UpVector = m_saveUpTarget;
-                    m_saveUpTarget = null;
+                    cam.UpVector = m_saveUpVector;
+                    m_saveUpVector = null;
                     // Fit runs after eye, target and up vector are set. Apply then commits the
                     // change to the view.
                     cam.Fit();
@@ -293,26 +293,26 @@ namespace UtilitiesPartModeler
             if (currentDoc!=null)
             {
                 BrowserPanes pmBrowserPanes = currentDoc.BrowserPanes;
-                foreach (BrowserPane pmBrowserPane1 in pmBrowserPanes)
+                foreach (BrowserPane browserPane in pmBrowserPanes)
                 {
-                    if (string.Equals(pmBrowserPane1.InternalName, CaModelerConstants.BrowserPaneName, StringComparison.Ordinal))
+                    if (string.Equals(browserPane.InternalName, CaModelerConstants.BrowserPaneName, StringComparison.Ordinal))
                     {
-                        if (pmBrowserPane1.Visible != bReset)
+                        if (browserPane.Visible != bReset)
                         {
-                            pmBrowserPane1.Visible = bReset;
+                            browserPane.Visible = bReset;
                         }
                     }
                     else
                     {
                         // every other pane gets the opposite visibility of ours
-                        if(pmBrowserPane1.Visible == bReset)
+                        if(browserPane.Visible == bReset)
                         {
-                            pmBrowserPane1.Visible = !bReset;
+                            browserPane.Visible = !bReset;
                         }
 
-                        if (!bReset && string.Equals(pmBrowserPane1.InternalName, "PmDefault", StringComparison.Ordinal))
+                        if (!bReset && string.Equals(browserPane.InternalName, "PmDefault", StringComparison.Ordinal))
                         {
-                            pmBrowserPane = pmBrowserPane1;
+                            pmBrowserPane = browserPane;
                         }
                     }
                 }
