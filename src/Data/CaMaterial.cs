@@ -89,9 +89,8 @@ namespace UtilitiesPartModeler.Data
 
             // PreviousType is set before CleanMaterial runs, so a later reset to None can fall
             // back to Cover.
-            var previousType = CoverGrateType.Cover;
             Type = CoverGrateType.Cover;
-            PreviousType = previousType;
+            PreviousType = CoverGrateType.Cover;
 
             CleanMaterial();
         }
