@@ -59,9 +59,9 @@ namespace UtilitiesPartModeler
                 // The document is refreshed before its connectors so they rebuild geometry against
                 // the updated document state.
                 CaDocumentManager.Instance.RefreshDocument(document);
-                foreach (CaConnector s in CaDocumentManager.Instance[document].ConnectorManager.Connectors.Values)
+                foreach (CaConnector connector in CaDocumentManager.Instance[document].ConnectorManager.Connectors.Values)
                 {
-                    s.RefreshGeometry(null, null);
+                    connector.RefreshGeometry(null, null);
                 }
                 // The UI refresh comes last, once the document and every connector have been
                 // updated.
