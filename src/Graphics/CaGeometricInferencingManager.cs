@@ -57,7 +57,7 @@ namespace UtilitiesPartModeler.Graphics
                 Inventor.UnitVector spiLineUV2 = spiLineSegment2.Direction;
                 if (spiLineUV1 != null && spiLineUV2 != null)
                 {
-                    bRes = ((Inventor.UnitVector)spiLineUV1).IsParallelTo(spiLineUV2);
+                    bRes = spiLineUV1.IsParallelTo(spiLineUV2);
                 }
             }
             catch
@@ -332,7 +332,7 @@ namespace UtilitiesPartModeler.Graphics
                     {
                         // A zero-length second segment gives dLength 0, which yields infinity or
                         // NaN rather than a failure.
-                        pdDistance = ((CaVector)(spiVector1 ^ spiVector2)).Length / dLength;
+                        pdDistance = (spiVector1 ^ spiVector2).Length / dLength;
                     }
                 }
             }
