@@ -263,38 +263,38 @@ namespace UtilitiesPartModeler.Graphics
 
                 if (p != null)
                 {
-                    double[] u = new double[0];
-                    double[] v = new double[0];
-                    double[] x = new double[0];
-                    double[] y = new double[0];
-                    double[] z = new double[0];
+                    double[] points = new double[0];
+                    double[] guessParams = new double[0];
+                    double[] maxDeviations = new double[0];
+                    double[] parameters = new double[0];
+                    double[] normals = new double[0];
 
-                    SolutionNatureEnum[] na = new SolutionNatureEnum[0];
+                    SolutionNatureEnum[] solutionNatures = new SolutionNatureEnum[0];
 
-                    // Fills u with the point's x, y, z coordinates.
-                    p.GetPointData(ref u);
+                    // Fills points with the point's x, y, z coordinates.
+                    p.GetPointData(ref points);
 
-                    if (u.Length > 0)
+                    if (points.Length > 0)
                     {
                         SurfaceEvaluator e = spiFace.Evaluator;
 
                         if (e != null)
                         {
                             // In Inventor's GetParamAtPoint, the arguments are, in order: points,
-                            // guess parameters, maximum deviations, resulting parameters (y) and
-                            // solution natures. Therefore y holds the (u, v) parameters of the
-                            // point on the surface.
-                            e.GetParamAtPoint(ref u, ref v, ref x, ref y, ref na);
+                            // guess parameters, maximum deviations, resulting parameters and
+                            // solution natures. Therefore parameters holds the (u, v) parameters
+                            // of the point on the surface.
+                            e.GetParamAtPoint(ref points, ref guessParams, ref maxDeviations, ref parameters, ref solutionNatures);
 
-                            if (na.Length > 0)
+                            if (solutionNatures.Length > 0)
                             {
-                                // Takes the parameters in y and writes the normal for each point
-                                // to z. The first three values are the normal at the single point
+                                // Takes the parameters and writes the normal for each point to
+                                // normals. The first three values are the normal at the single point
                                 // passed in.
-                                e.GetNormal(ref y, ref z);
+                                e.GetNormal(ref parameters, ref normals);
 
 
-                                vecNormal = new CaVector(z[0], z[1], z[2]);
+                                vecNormal = new CaVector(normals[0], normals[1], normals[2]);
                                 b = true;
                             }
                         }
