@@ -20,24 +20,24 @@ namespace UtilitiesPartModeler.Graphics
             if (context == null)
                 return null;
 
-            CaGraphicsConnector constructionGraphicsType = null;
+            CaGraphicsConnector connectorGraphics = null;
             switch (type)
             {
                 case CaConnectorGraphicsType.Circular:
-                    constructionGraphicsType = new CaGraphicsConnectorCircular(context);
+                    connectorGraphics = new CaGraphicsConnectorCircular(context);
                     break;
                 case CaConnectorGraphicsType.Point:
-                    constructionGraphicsType = new CaGraphicsConnectorPoint(context);
+                    connectorGraphics = new CaGraphicsConnectorPoint(context);
                     break;
                 case CaConnectorGraphicsType.UCS:
-                    constructionGraphicsType = new CaGraphicsConnectorUCS(context);
+                    connectorGraphics = new CaGraphicsConnectorUCS(context);
                     break;
                 case CaConnectorGraphicsType.Conical:
-                    constructionGraphicsType = new CaGraphicsConnectorConical(context);
+                    connectorGraphics = new CaGraphicsConnectorConical(context);
                     break;
             }
 
-            return constructionGraphicsType;
+            return connectorGraphics;
         }
                 
         public abstract CaConnectorGraphicsType GraphicsType { get; }
