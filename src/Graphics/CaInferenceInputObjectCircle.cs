@@ -78,10 +78,10 @@ namespace UtilitiesPartModeler.Graphics
 					Plane spiPlane = spiPS.PlanarEntityGeometry as Plane;
 					if (spiPlane != null)
 					{
-						Circle2d spiCircle2d2 = spiSketchCircle.Geometry;
-						if (spiCircle2d2 != null)
+						Circle2d spiCircle2d = spiSketchCircle.Geometry;
+						if (spiCircle2d != null)
 						{
-							double dRadius = spiCircle2d2.Radius;
+							double dRadius = spiCircle2d.Radius;
 
 							//make the start a radius over so we can get the midpoint 
 
@@ -89,15 +89,15 @@ namespace UtilitiesPartModeler.Graphics
 								new CaPoint();
 							// Takes the point one radius to the left of the centre in sketch
 							// space; for centre (3,4) and radius 2 this is (1,4).
-							ptSketchStart.X = spiCircle2d2.Center.X - dRadius;
-							ptSketchStart.Y = spiCircle2d2.Center.Y;
+							ptSketchStart.X = spiCircle2d.Center.X - dRadius;
+							ptSketchStart.Y = spiCircle2d.Center.Y;
 							Point2d spiPtStart = MakePoint2d(ptSketchStart);
 
 							CaPoint ptmid, ptSketchEnd;
 							// Both the centre and that left point must map into model space,
 							// otherwise the result stays null.
 							if ( CaGeometricInferencingManager.PlanarSketchToModelSpace (
-								spiPS, spiCircle2d2.Center , out ptmid) &&
+								spiPS, spiCircle2d.Center , out ptmid) &&
 								CaGeometricInferencingManager.PlanarSketchToModelSpace (
 								spiPS, spiPtStart, out ptSketchEnd))
 							{
