@@ -17,7 +17,7 @@ namespace UtilitiesPartModeler.Graphics
 
         GraphicsCoordinateSet coordinateSet;
 
-        LineGraphics lineStrip;
+        LineGraphics line;
 
         public CaGraphicsObjectRoundPlatformWireFrame(CaGraphicsGroup group) : base(group) 
         {
@@ -55,7 +55,7 @@ namespace UtilitiesPartModeler.Graphics
             {
                 if (!HideBottom) { bottomDisc.Opacity = value; }
                 if (!HideTop) { topDisc.Opacity = value; }
-                lineStrip.ColorSet.Color[1] = GetInventorColor(value);
+                line.ColorSet.Color[1] = GetInventorColor(value);
             }
         }
 
@@ -120,11 +120,11 @@ namespace UtilitiesPartModeler.Graphics
             coordinateSet = GraphicsContext.GetCoordinateSet();
             coordinateSet.PutCoordinates(ref coords);
 
-            lineStrip = GraphicsGroup.GetLineGraphics();
-            lineStrip.ColorSet = colorSet;
-            lineStrip.LineWeight = 1;
-            lineStrip.CoordinateSet = coordinateSet;
-            lineStrip.BurnThrough = true;
+            line = GraphicsGroup.GetLineGraphics();
+            line.ColorSet = colorSet;
+            line.LineWeight = 1;
+            line.CoordinateSet = coordinateSet;
+            line.BurnThrough = true;
         }
 
         public override void DestroyGraphics()
@@ -139,10 +139,10 @@ namespace UtilitiesPartModeler.Graphics
         {
             if (!HideBottom) { bottomDisc.SetTransformBehavior(anchor, behavior, pixelScale); }
             if (!HideTop) { topDisc.SetTransformBehavior(anchor, behavior, pixelScale); }
-            // Make the line strip moveable.
-            if (lineStrip != null)
+            // Make the lines moveable.
+            if (line != null)
             {
-                lineStrip.SetTransformBehavior(MakePoint(anchor), behavior, pixelScale);
+                line.SetTransformBehavior(MakePoint(anchor), behavior, pixelScale);
             }
         }
     }
