@@ -15,7 +15,7 @@ namespace UtilitiesPartModeler.Processor
     {
         #region Members
         private static CaTransactionManager instance = null;
-        private static object obj = new object();
+        private static object instanceLock = new object();
 
         private Stack<Transaction> stackTransactions = new Stack<Transaction>();
 
@@ -45,7 +45,7 @@ namespace UtilitiesPartModeler.Processor
             {
                 if (instance == null)
                 {
-                    lock (obj)
+                    lock (instanceLock)
                     {
                         if (instance == null)
                         {
