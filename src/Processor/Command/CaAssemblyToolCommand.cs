@@ -268,11 +268,11 @@ namespace UtilitiesPartModeler.Processor.Command
                 m_jsonData["Id"] = ShapeId;
                 m_jsonData["AssemblyFileName"] = m_fileName;
 
-                using (StreamWriter reader = new StreamWriter(daFile))
+                using (StreamWriter writer = new StreamWriter(daFile))
                 {
                     var newdata = JsonConvert.SerializeObject(m_jsonData);
 
-                    reader.Write(newdata);
+                    writer.Write(newdata);
 
                 }
 
