@@ -388,7 +388,7 @@ namespace UtilitiesPartModeler.Processor.Command
             if (wpData.ContainsKey("CutOutMustMirror"))
             {
                 string strcutOutMustMirror = null;
-                strcutOutMustMirror = strcutOutMustMirror = wpData["CutOutMustMirror"].ToString();
+                strcutOutMustMirror = wpData["CutOutMustMirror"].ToString();
                 if (!string.IsNullOrEmpty(strcutOutMustMirror))
                 {
                     bCutOutMustMirror = strcutOutMustMirror.ToUpper().Trim() == "TRUE" ? true : false;
