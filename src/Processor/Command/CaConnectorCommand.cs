@@ -338,7 +338,7 @@ namespace UtilitiesPartModeler.Processor.Command
                 // occurrence.
                 if (document is Inventor.AssemblyDocument)
                 {
-                    Inventor.AssemblyComponentDefinition componentWkAssy = (document as Inventor.AssemblyDocument).ComponentDefinition as AssemblyComponentDefinition;
+                    Inventor.AssemblyComponentDefinition componentWkAssy = (document as Inventor.AssemblyDocument).ComponentDefinition;
                     if (componentWkAssy != null)
                     {
                         Inventor.ComponentOccurrence occurrence = componentWkAssy.ActiveOccurrence;

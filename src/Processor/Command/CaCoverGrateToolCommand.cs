@@ -195,7 +195,7 @@ namespace UtilitiesPartModeler.Processor.Command
                 // one is active.
                 if (this._document is AssemblyDocument && (_document as AssemblyDocument).ComponentDefinition != null)
                 {
-                    ComponentOccurrence occurrence = ((_document as AssemblyDocument).ComponentDefinition as AssemblyComponentDefinition).ActiveOccurrence;
+                    ComponentOccurrence occurrence = (_document as AssemblyDocument).ComponentDefinition.ActiveOccurrence;
                     if (occurrence != null)
                     {
                         // select occurrence
@@ -358,7 +358,7 @@ namespace UtilitiesPartModeler.Processor.Command
 
                     // Scale is the number of image widths across the material length; for example
                     // length 50 with a 25.4 cm image gives about 1.97.
-                    double utWidth = (double)material.Length / imgWidth ;
+                    double utWidth = material.Length / imgWidth ;
 
                     double rotation = CaUtils.DegreeToRadian(material.Rotation);
 
