@@ -25,9 +25,8 @@ namespace UtilitiesPartModeler.Processor.Command
             // takes that id as its name.
             var connector = new CaPointConnector(CaDocumentManager.Instance.Current.ConnectorManager.GetNextConnectorId(), ConnectorType.Point);
             connector.ConnectorName = connector.ConnectorId;
-            var connectorIn = connector as CaConnector;
-            connectorIn.Document = CaAddInGlobals.Application.ActiveDocument;
-            return connectorIn;
+            connector.Document = CaAddInGlobals.Application.ActiveDocument;
+            return connector;
         }
 
         protected override void OnExecute(Inventor.NameValueMap context)
