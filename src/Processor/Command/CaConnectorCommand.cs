@@ -250,9 +250,9 @@ namespace UtilitiesPartModeler.Processor.Command
                 if (caseOfMultiSelectionComplete)
                 {
                     // Add multiple object it mainly based on colleciton.
-                    foreach (var obj in m_multiSelect)
+                    foreach (var entity in m_multiSelect)
                     {
-                        selectEvents.AddToSelectedEntities(obj);
+                        selectEvents.AddToSelectedEntities(entity);
                     }
                 }
                 else
