@@ -250,9 +250,9 @@ namespace UtilitiesPartModeler.Processor.Command
                 if (caseOfMultiSelectionComplete)
                 {
                     // Add multiple object it mainly based on colleciton.
-                    foreach (var obj in m_multiSelect)
+                    foreach (var entity in m_multiSelect)
                     {
-                        selectEvents.AddToSelectedEntities(obj);
+                        selectEvents.AddToSelectedEntities(entity);
                     }
                 }
                 else
@@ -338,7 +338,7 @@ namespace UtilitiesPartModeler.Processor.Command
                 // occurrence.
                 if (document is Inventor.AssemblyDocument)
                 {
-                    Inventor.AssemblyComponentDefinition componentWkAssy = (document as Inventor.AssemblyDocument).ComponentDefinition as AssemblyComponentDefinition;
+                    Inventor.AssemblyComponentDefinition componentWkAssy = (document as Inventor.AssemblyDocument).ComponentDefinition;
                     if (componentWkAssy != null)
                     {
                         Inventor.ComponentOccurrence occurrence = componentWkAssy.ActiveOccurrence;
