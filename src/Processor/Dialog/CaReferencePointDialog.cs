@@ -38,7 +38,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
         bool bRotateAttr = false;
         bool bConnectAttr = false;
         bool bIsInit = false;
-        DescriptionMode m_NoneDescriptionMode = DescriptionMode.Preset;
+        DescriptionMode m_DescriptionMode = DescriptionMode.Preset;
         /// <summary>
         /// Order matters: combo items are added in this order, and the selected combo index is
         /// looked up in this list.
@@ -413,7 +413,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                     {
                         // None mode, or a description equal to the key, takes the key as it is,
                         // without a suffix.
-                        if (m_NoneDescriptionMode == DescriptionMode.None || this.isReferencePointNameEqualDescription(text))
+                        if (m_DescriptionMode == DescriptionMode.None || this.isReferencePointNameEqualDescription(text))
                         {
                             text = connector.ConnectorName;
                         }
@@ -431,7 +431,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                             }
                         }
 
-                        if (m_NoneDescriptionMode == DescriptionMode.Custom)
+                        if (m_DescriptionMode == DescriptionMode.Custom)
                         {
                             // Writing a changed text raises TextChanged, which re-enters
                             // OnConnectorUpdate with the suffixed text. Writing the same text
@@ -544,7 +544,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
         /// </summary>
         public override void OnConnectorUpdate()
         {
-            bool fNameOK = this.m_NoneDescriptionMode == DescriptionMode.None
+            bool fNameOK = this.m_DescriptionMode == DescriptionMode.None
                                 || (!string.IsNullOrEmpty(m_description) && isConnectorNameValid(m_description));
             bool fPositionOK = (connector != null) && (connector.DependentPositionEntity != null) && (connector.GetDirection() != null);
 
@@ -590,7 +590,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
         private void AlertPortName(bool enable = false)
         {
             Control uiControl;
-            switch (m_NoneDescriptionMode)
+            switch (m_DescriptionMode)
             {
                 case DescriptionMode.Preset:
                     uiControl = this.PointDescriptionList;
@@ -610,7 +610,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                  String.Format(UtilitiesPartModeler.Properties.Resources.Type_ReferencePoint_NameUsedTwice,
                   UtilitiesPartModeler.Properties.Resources.Type_ReferencePoint));
 
-                if (DescriptionMode.Custom == m_NoneDescriptionMode)
+                if (DescriptionMode.Custom == m_DescriptionMode)
                 {
                     uiControl.ForeColor = System.Drawing.Color.Red;
                 }
@@ -622,7 +622,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                     String.Format(UtilitiesPartModeler.Properties.Resources.CaReferencePointDialog_NamedReferencePoint,
                     UtilitiesPartModeler.Properties.Resources.Type_ReferencePoint));
 
-                if (DescriptionMode.Custom == m_NoneDescriptionMode)
+                if (DescriptionMode.Custom == m_DescriptionMode)
                 {
                     uiControl.ForeColor = this.m_oldTextBoxColor;
                 }
@@ -688,7 +688,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
         private void ExpandAutoComplete()
         {
             //Request added to autocomplete list only if custom name is used.
-            if (m_NoneDescriptionMode != DescriptionMode.Custom)
+            if (m_DescriptionMode != DescriptionMode.Custom)
             {
                 return;
             }
@@ -719,7 +719,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
         /// </summary>
         private void PortName_TextChanged(object sender, System.EventArgs e)
         {
-            switch (m_NoneDescriptionMode)
+            switch (m_DescriptionMode)
             {
                 case DescriptionMode.Preset:
                     m_description = this.PointDescriptionList.Text;
@@ -813,7 +813,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
 
                     // None mode uses the key, "P" plus the shown number, as the description.
                     this.m_description = this.generateConnectorKey();
-                    this.m_NoneDescriptionMode = DescriptionMode.None;
+                    this.m_DescriptionMode = DescriptionMode.None;
                 }
                 else if (button.Name == "radioButtonPreset")
                 {
@@ -821,7 +821,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                     this.ShowDescriptionPreset(true);
 
                     this.m_description = this.PointDescriptionList.Text;
-                    this.m_NoneDescriptionMode = DescriptionMode.Preset;
+                    this.m_DescriptionMode = DescriptionMode.Preset;
                 }
                 else if (button.Name == "radioButtonCustom")
                 {
@@ -831,7 +831,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
                     // Custom mode starts from the key as editable text.
                     this.PointDescriptionTextBox.Text = this.generateConnectorKey();
                     this.m_description = this.PointDescriptionTextBox.Text;
-                    this.m_NoneDescriptionMode = DescriptionMode.Custom;
+                    this.m_DescriptionMode = DescriptionMode.Custom;
                 }
 
                 this.panelMain.ResumeLayout(false);
