@@ -108,7 +108,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
             : base(handler)
         {
             // Captured once here. RefreshReferencePointNumberIndexArray reads the active document
-            // again on each call, through a local of the same name.
+            // again on each call, through a local of its own.
             m_connMgr = global::UtilitiesPartModeler.Data.CaDocumentManager.Instance[CaAddInGlobals.Application.ActiveDocument].ConnectorManager
 ;
             try
@@ -310,10 +310,10 @@ namespace UtilitiesPartModeler.Processor.Dialog
 
         private ArrayList RefreshReferencePointNumberIndexArray()
         {
-            CaConnectorManager m_connMgr;
-            m_connMgr = global::UtilitiesPartModeler.Data.CaDocumentManager.Instance[CaAddInGlobals.Application.ActiveDocument].ConnectorManager
+            CaConnectorManager connMgr;
+            connMgr = global::UtilitiesPartModeler.Data.CaDocumentManager.Instance[CaAddInGlobals.Application.ActiveDocument].ConnectorManager
 ;
-            List<CaConnector> connectorList = m_connMgr.GetConnectors(ConnectorType.CA_CONNECTOR_REFERENCE);
+            List<CaConnector> connectorList = connMgr.GetConnectors(ConnectorType.CA_CONNECTOR_REFERENCE);
             this.m_RefPtIndexArray = new ArrayList();
             // Because of that fallback, a connector whose name holds no number is recorded under
             // the current index when that index is positive.
