@@ -112,7 +112,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
             {
                 // Escaping makes the entry match literally, so characters in stored names are not
                 // treated as regex syntax.
-                Regex autoCompleteMatch = new Regex(string.Format("^{0}", (object) Regex.Escape(autoCompleteItem)),
+                Regex autoCompleteMatch = new Regex(string.Format("^{0}", Regex.Escape(autoCompleteItem)),
                     RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                 try
                 {
