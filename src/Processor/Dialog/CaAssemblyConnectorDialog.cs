@@ -307,9 +307,9 @@ namespace UtilitiesPartModeler.Processor.Dialog
 
         private void ExpandAutoComplete()
         {
-            string autoCompleteMatch = PortName.Text;
-            if (!m_AutoCompleteSource.Contains(autoCompleteMatch))
-                m_AutoCompleteSource.Add(autoCompleteMatch);
+            string name = PortName.Text;
+            if (!m_AutoCompleteSource.Contains(name))
+                m_AutoCompleteSource.Add(name);
         }
 
         /// <summary>
