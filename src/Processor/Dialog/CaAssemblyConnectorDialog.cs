@@ -112,7 +112,7 @@ namespace UtilitiesPartModeler.Processor.Dialog
             {
                 // Escaping makes the entry match literally, so characters in stored names are not
                 // treated as regex syntax.
-                Regex autoCompleteMatch = new Regex(string.Format("^{0}", (object) Regex.Escape(autoCompleteItem)),
+                Regex autoCompleteMatch = new Regex(string.Format("^{0}", Regex.Escape(autoCompleteItem)),
                     RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                 try
                 {
@@ -307,9 +307,9 @@ namespace UtilitiesPartModeler.Processor.Dialog
 
         private void ExpandAutoComplete()
         {
-            string autoCompleteMatch = PortName.Text;
-            if (!m_AutoCompleteSource.Contains(autoCompleteMatch))
-                m_AutoCompleteSource.Add(autoCompleteMatch);
+            string name = PortName.Text;
+            if (!m_AutoCompleteSource.Contains(name))
+                m_AutoCompleteSource.Add(name);
         }
 
         /// <summary>
