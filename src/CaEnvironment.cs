@@ -19,7 +19,7 @@ namespace UtilitiesPartModeler
     public class CaEnvironment
     {
         static CaEnvironment instance = null;
-        static object obj = new object();
+        static object instanceLock = new object();
 
         private Dictionary<Inventor.Document, CaDocumentUIManager> docUIMgrDic;
 
@@ -76,7 +76,7 @@ namespace UtilitiesPartModeler
                     // The first null test skips the lock once the instance exists. The second test
                     // inside the lock stops two threads that both saw null from creating two
                     // instances.
-                    lock (obj)  // ThreadSafe
+                    lock (instanceLock)  // ThreadSafe
                     {
                         if (instance == null)  // Double-Check
                         {
